@@ -1,0 +1,9 @@
+/// <summary>
+/// Values are implicit, 0 to 2, in declaration order; add new members at the end.
+/// </summary>
+public enum ButtonLongClickPisition
+{
+    productlineUpgradeX1,
+    productlineUpgradeX5,
+    storageUpgrade,
+}

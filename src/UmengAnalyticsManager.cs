@@ -1,0 +1,43 @@
+using UnityEngine;
+
+
+public class Example : MonoBehaviour
+{
+    void Start()
+    {
+        Umeng.Analytics.StartWithAppKeyAndChannelId("app key", "App Store");
+        Umeng.Analytics.SetLogEnabled(true);
+    }
+	
+	 void OnGUI() {
+        if (GUI.Button (new Rect (150, 100, 500, 100), "StartLevel")) {
+			Umeng.GA.StartLevel("your level name");
+        }
+        
+        if (GUI.Button (new Rect (150, 300, 500, 100), "FinishLevel")) {
+			Umeng.GA.FinishLevel("your level name");
+        }
+		
+	 }
+}
+
+
+public class UmengManager : MonoBehaviour {
+
+	void Awake() {
+		DontDestroyOnLoad(transform.gameObject);
+	}
+	
+	void OnApplicationPause(bool isPause) {
+        if (isPause) {
+			Umeng.Analytics.onPause();
+        } else {
+			Umeng.Analytics.onResume();
+        }
+    }
+	
+	void OnApplicationQuit() {
+        Umeng.Analytics.onKillProcess();
+    }
+	
+}
