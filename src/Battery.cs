@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
 using DalmeRex;
-using KBEngine;
 
 /// <summary>
 /// Battery on a product line: it fills to capacity, moves onto the conveyor when the trigger is

@@ -1,8 +1,5 @@
 using System.Collections.Generic;
-using System.Numerics;
 using UnityEngine;
-
-using Game;
 
 
 /// <summary>

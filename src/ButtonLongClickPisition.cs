@@ -3,7 +3,7 @@
 /// </summary>
 public enum ButtonLongClickPisition
 {
-    productlineUpgradeX1,
+    productlineUpgrade,
     productlineUpgradeX5,
     storageUpgrade,
 }

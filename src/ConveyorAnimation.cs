@@ -1,6 +1,5 @@
 using UnityEngine;
 using DG.Tweening;
-using System.Numerics;
 using DalmeRex;
 
 /// <summary>
@@ -98,7 +97,7 @@ public class ConveyorAnimation : KLBehavior {
                     speedUPTime = Time.time;
                     // At step 3 this tap is the one the guide waits for, so it unpauses the belts.
                     if (Guide.Step == 3) {
-                        Singleton<Guide>.GetInstance().Hide();
+                        Singleton.GetInstance<Guide>().Hide();
                         tw_top.Play();
                         tw_bottom.Play();
                     }

@@ -1,6 +1,5 @@
 using UnityEngine;
 using DG.Tweening;
-using System.Numerics;
 using DalmeRex;
 
 [Subscribe(new UniEventType[] { UniEventType.ConveyorSpeedup })]
@@ -40,7 +39,7 @@ public class ConveyorUpAnimation : KLBehavior {
                     speedScale = GameAlgorithm.GetConveyorSpeedSlideScale();
                     speedUPTime = Time.time;
                     if (Guide.Step == 1) {
-                        Singleton<Guide>.GetInstance().Hide();
+                        Singleton.GetInstance<Guide>().Hide();
                         tw.Play();
                     }
                     // At most one counted tap per slide duration, however fast the player taps.

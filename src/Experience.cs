@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using System.Collections;
 using DG.Tweening;
-using System.Numerics;
 using DalmeRex;
 
 [Subscribe(new UniEventType[] { UniEventType.OnUpdateExperience, UniEventType.OnLevelup })]

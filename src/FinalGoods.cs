@@ -3,7 +3,6 @@ using UnityEngine.UI;
 using DG.Tweening;
 using DG.Tweening.Core.Surrogates;
 using DalmeRex;
-using System.Numerics;
 
 [Subscribe(new UniEventType[] { UniEventType.OnRandomBuffValueOn, UniEventType.OnStorageUpgrade, UniEventType.DeliverySpeedup })]
 public class FinalGoods : KLBehavior {

@@ -17,6 +17,9 @@ public static class GameAlgorithm
     private static BigInteger intshift = new BigInteger(1000);
     private static BigInteger intshift_W = new BigInteger(1000000);// 1000 * 1000
 
+    public static int robotCount = 3;       // PK 机器人数量
+    public static int standardWidth = 1080; // 设计分辨率宽度
+
     // 管理员的配置
 
     public static List<AdminConfigs> WorldAdminConfigs = new List<AdminConfigs>();

@@ -6,7 +6,6 @@ using CommonWorkFlow;
 using DG.Tweening;
 using DalmeRex;
 using UnityEngine;
-using UnityEngine.Purchasing;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 

@@ -129,7 +129,7 @@ public class GameDoubleBuff : KLBehavior {
         txt_show.text = string.Concat((nextDurationMin/60).ToString(),  content);
     }
     public void StartDoubleBuff () {
-        { CommonWorkFlow.SoundManager.MSoundManager.PlaySound("se", 1.0f, false); }
+        { CommonWorkFlow.SoundManager.MSoundManager.PlaySound("se", 1.0f); }
         SDKSupervisorDemo._ins.log2TT("gt_ad_button_click",
            new string[] { "lev", "ad_type", "ad_position_type", "ad_position", "ad_reason", "ad_reasonid" },
            new string[] { GameController.GetUiLevel().ToString(), "video", "加速", "buff_Double", "0", "0" });

@@ -39,7 +39,7 @@ public class GameOptimization : KLBehavior
 
     List<int> list_optimize = new List<int>();
     int lastIndex;
-    protected override void Awake()
+    public override void Awake()
     {
         base.Awake();
         followContent_y = new float[followContent.Length];

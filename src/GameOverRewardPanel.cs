@@ -3,7 +3,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using CommonWorkFlow;
 using CommonWorkFlow.SoundManager;
-using CommonWorkFlow.ResourceManager;
 using CommonWorkFlow.HexColor;
 using DalmeRex;
 

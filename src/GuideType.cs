@@ -1,6 +1,7 @@
 public enum GuideType
 {
-    NotGuide                    = 0,
+    NOT_GUIDE                   = 0,
+    FlowGuide                   = 0,
     FlowGuideComplete           = 1,
     ConditionGuideComplete      = 2,
     /// <summary>

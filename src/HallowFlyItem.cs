@@ -124,7 +124,7 @@ public class HallowFlyItem : MonoBehaviour
     private void OnPointerClick()
     {
         {
-            CommonWorkFlow.SoundManager.MSoundManager.PlaySound("se", 1.0f, false);
+            CommonWorkFlow.SoundManager.MSoundManager.PlaySound("se", 1.0f);
         }
         // The reward panel gets the creature type before this object is destroyed.
         GameController._instance.ClickFlyRewardPanel.InitPanel(_type);

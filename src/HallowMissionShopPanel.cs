@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using CommonWorkFlow;
 using DG.Tweening;
 using UnityEngine;
-using UnityEngine.Purchasing.Security;
 using UnityEngine.UI;
 
 /// <summary>

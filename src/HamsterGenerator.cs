@@ -4,7 +4,6 @@ using Lean.Pool;
 using UnityEngine;
 using DG.Tweening;
 using Spine.Unity;
-using TooSimpleFramework;
 using UnityEngine.Events;
 
 public class HamsterGenerator : MonoBehaviour

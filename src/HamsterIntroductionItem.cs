@@ -1,13 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-public enum HamsterBookType
-{
-    moreGold,
-    moreExp,
-    levelupCount
-}
-
 //倉鼠图鉴界面条目
 public class HamsterIntroductionItem : MonoBehaviour
 {

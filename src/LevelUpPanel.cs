@@ -48,12 +48,12 @@ public class LevelUpPanel : NormalPanel
             hasAD = value;
             if (hasAD)
             {
-                UIUtility.SetButtonInteraction(true, btn_x2, txt_triple, img_x2);
+                UIUtility.SetButtonInteraction(true, btn_x2, new Text[] { txt_triple }, img_x2);
             }
             else
             {
 
-                UIUtility.SetButtonInteraction(false, btn_x2, txt_triple, img_x2);
+                UIUtility.SetButtonInteraction(false, btn_x2, new Text[] { txt_triple }, img_x2);
             }
         }
     }

@@ -2,10 +2,8 @@ using UnityEngine;
 using UnityEngine.UI;
 using CommonWorkFlow;
 using CommonWorkFlow.SoundManager;
-using CommonWorkFlow.EasingCore;
 using DalmeRex;
 using DG.Tweening;
-using CommonWorkFlow.FrameworkUI;
 using System;
 using CommonWorkFlow.HexColor;
 

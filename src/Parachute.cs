@@ -59,7 +59,7 @@ public class Parachute : MonoBehaviour, IPointerClickHandler
     //To add hours by level
     public void OnPointerClick(PointerEventData eventData)
     {
-        { CommonWorkFlow.SoundManager.MSoundManager.PlaySound("se", 1.0f, false); }
+        { CommonWorkFlow.SoundManager.MSoundManager.PlaySound("se", 1.0f); }
         // The panel opens before the parachute is destroyed.
         panel.Initialize();
         Destroy(gameObject);

@@ -160,7 +160,7 @@ public class ProductItem : MonoBehaviour {
             }
             else if(id == 9 && GameController.GetCurrentLineResetCount(line.index) == 0)
             {
-                SDKSupervisorDemo._ins.log2TT("gt_guide", new string[]{"lev", "guide_id", "guide_name"}, GameController.GetUiLevel().ToString(), "108", "productLine1_cage_max");
+                SDKSupervisorDemo._ins.log2TT("gt_guide", new string[]{"lev", "guide_id", "guide_name"}, new string[] { GameController.GetUiLevel().ToString(), "108", "productLine1_cage_max" });
                 SDKSupervisorDemo.NewDesignEvent("newPlayer_line1_cage10");
             }
         }

@@ -1,5 +1,4 @@
 using DG.Tweening;
-using KlakUtility;
 using DalmeRex;
 using System.Collections;
 using System.Collections.Generic;
@@ -89,7 +88,7 @@ public class ProductLineUIEvent : KLBehavior, IPointerClickHandler
     {
         if (state == ProductLineState.LOCK)
             return;
-        KlakUtility.SDKSupervisorDemo._ins.Vibrator();
+        SDKSupervisorDemo._ins.Vibrator();
         // At max level in RESET state, the upgrade panel opens in reset mode. Execution then falls
         // through to the else branch below, which calls Initialize again with false.
         if (line.level == max && state == ProductLineState.RESET)

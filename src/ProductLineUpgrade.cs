@@ -253,7 +253,7 @@ public class ProductLineUpgrade : NormalPanel, IObserver
     /// </summary>
     public void Levelup()
     {
-        if (state == ProductLineState.NORMAL)
+        if (state == ProductLineState.UPGRADE)
         {
 			BigInteger _levelupCost =currentIntro.levelupCost;
 			
@@ -342,7 +342,7 @@ public class ProductLineUpgrade : NormalPanel, IObserver
     /// </summary>
 	public void MangLevelup()
 	{
-		if (state == ProductLineState.NORMAL)
+		if (state == ProductLineState.UPGRADE)
 		{
             // The number of levels bought is computed from the current level, so it can differ
             // from five.
@@ -573,7 +573,7 @@ public class ProductLineUpgrade : NormalPanel, IObserver
             UIUtility.SetButtonInteraction(false, btn_levelUpWithFive, new Text[] { txt_fixedFive, costWithFive });
         }
 
-        if (GameController.IsOpenLvUpFiveLvButton() && state == ProductLineState.NORMAL)
+        if (GameController.IsOpenLvUpFiveLvButton() && state == ProductLineState.UPGRADE)
         {
             if (!btn_levelUpWithFive.gameObject.activeSelf)
             {

@@ -1,11 +1,5 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
-public enum ButtonLongClickPisition {
-    productlineUpgrade,
-    productlineUpgradeX5,
-    storageUpgrade
-}
-
 public class ProductLineUpgradeButton : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
 {
     public ProductLineUpgrade upgrade;

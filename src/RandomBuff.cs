@@ -1,8 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using CommonWorkFlow.SoundManager;
-using CommonWorkFlow.TimeManager;
-using CommonWorkFlow.UIManager;
 using DalmeRex;
 using UnityEngine;
 using UnityEngine.UI;

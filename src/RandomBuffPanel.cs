@@ -1,5 +1,4 @@
 using CommonWorkFlow.SoundManager;
-using CommonWorkFlow.UIManager;
 using UnityEngine;
 using UnityEngine.UI;
 

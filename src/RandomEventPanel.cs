@@ -68,7 +68,7 @@ public class RandomEventPanel : NormalPanel
         txt_x1.text = string.Format("${0}", profit.ToUnitDecimal(1));
         txt_x2.text = string.Format("${0}", (profit * 3).ToUnitDecimal(1));
 
-        KlakUtility.SDKSupervisorDemo.NewDesignEvent("RandomEvent_Click");
+        SDKSupervisorDemo.NewDesignEvent("RandomEvent_Click");
 
     }
 
@@ -83,7 +83,7 @@ public class RandomEventPanel : NormalPanel
             #region [飞船动画表现]
             ADS.Instance.PlayAnimation_Gather(0);
             #endregion 
-            KlakUtility.SDKSupervisorDemo.NewDesignEvent("RandomEvent_x1");
+            SDKSupervisorDemo.NewDesignEvent("RandomEvent_x1");
             // Must run before the sends: it sets lastProfit and lastExp.
             GetProfitNum();
             Observer.Send(this, UniEventType.OnUpdateMoney, lastProfit);
@@ -94,31 +94,31 @@ public class RandomEventPanel : NormalPanel
             {
                 Config.headline_Method = "offline_randomEvent_normal";
             }
-            KlakUtility.SDKSupervisorDemo._ins.log2TT("gt_scene_levup",
+            SDKSupervisorDemo._ins.log2TT("gt_scene_levup",
             new string[] { "lev", "scene_id", "scene_lev", "get_exp", "get_exp_unit", "method", "scene_aflev", "reset" },
             new string[] { GameController.GetLevel().ToString(), "1", GameController.GetLevel().ToString(), GameController.SplitStr((profit*scale).ToString()),
                 GameController.ReturnStrLength((profit * scale).ToString()), "降落伞单倍", GameController.GetExpPercent()/100f<1? GameController.GetLevel().ToString()
                 :(GameController.GetLevel()+1).ToString() , "0"});
             //SDK调试代喻位置，金币流控埋点
-            KlakUtility.SDKSupervisorDemo._ins.log2TT("gt_get_coins",
+            SDKSupervisorDemo._ins.log2TT("gt_get_coins",
             new string[] { "lev", "coin_type", "method", "coin_num", "coin_num_unit", "coin_left", "coin_left_unit" },
             new string[] { GameController.GetUiLevel().ToString(), "金币", "randomEvent_normal", GameController.SplitStr(profit.ToString()),
                 GameController.ReturnStrLength(profit.ToString()), GameController.SplitStr(GameController.GetMoney().ToString()), GameController.ReturnStrLength(GameController.GetMoney().ToString()) });
         }
         else
         {
-            KlakUtility.SDKSupervisorDemo._ins.log2TT("gt_ad_button_click",
+            SDKSupervisorDemo._ins.log2TT("gt_ad_button_click",
                 new string[] { "lev", "ad_type", "ad_position_type", "ad_position", "ad_reason", "ad_reasonid" }
                 , new string[] { GameController.GetUiLevel().ToString(), "vedio", "多倍奖励", "randomEvent", "0", "0" });
-            KlakUtility.SDKSupervisorDemo._ins.DelayScends(new string[] { GameController.GetUiLevel().ToString(), "video", "多倍奖励", "randomEvent", "0", "0" });
-            KlakUtility.SDKSupervisorDemo.NewDesignEvent("RandomEvent_x3");
+            SDKSupervisorDemo._ins.DelayScends(new string[] { GameController.GetUiLevel().ToString(), "video", "多倍奖励", "randomEvent", "0", "0" });
+            SDKSupervisorDemo.NewDesignEvent("RandomEvent_x3");
 
             #region 新广告对接
             // The boosted path uses profit exactly as last computed. It does not call GetProfitNum
             // first.
             ProfitDoubleAction();
             #endregion
-            KlakUtility.SDKSupervisorDemo._ins.log2TT("gt_ad_show_end",
+            SDKSupervisorDemo._ins.log2TT("gt_ad_show_end",
               new string[] { "lev", "ad_type", "ad_position_type", "ad_position", "ad_reason" },
               new string[] { GameController.GetUiLevel().ToString(), "video", "多倍奖励", "randomEvent", "0" });
         }
@@ -152,7 +152,7 @@ public class RandomEventPanel : NormalPanel
         ADS.Instance.PlayAnimation_Gather(1);
        // The boosted reward is 3x. The x2 button label also shows profit * 3.
        int double_bouns = 3;
-        KlakUtility.SDKSupervisorDemo.NewDesignEvent("RandomEvent_ADS");
+        SDKSupervisorDemo.NewDesignEvent("RandomEvent_ADS");
         MutilPowerData mutilPowerData = GameController.RenturnMutilPowerData(GameController.GetMaxProductLineLevel());
         // Without power data, the boosted money and experience are both plainly profit * 3.
         lastProfit = profit * double_bouns ;
@@ -166,13 +166,13 @@ public class RandomEventPanel : NormalPanel
         Observer.Send(this, UniEventType.OnUpdateExperience, lastExp);
         SoundManager.MSoundManager.PlaySound("getGold", 1);
         //SDK调试代喻位置，关卡信息埋点
-        KlakUtility.SDKSupervisorDemo._ins.log2TT("gt_scene_levup",
+        SDKSupervisorDemo._ins.log2TT("gt_scene_levup",
            new string[] { "lev", "scene_id", "scene_lev", "get_exp", "get_exp_unit", "method", "scene_aflev", "reset" },
            new string[] { GameController.GetLevel().ToString(), "1", GameController.GetLevel().ToString(), GameController.SplitStr((profit* double_bouns).ToString()),
                 GameController.ReturnStrLength((profit * double_bouns ).ToString()), "降落伞多倍", GameController.GetExpPercent()/100f<1? GameController.GetLevel().ToString()
                 :(GameController.GetLevel()+1).ToString() , "0"});
         //SDK调试代喻位置，金币流控埋点
-        KlakUtility.SDKSupervisorDemo._ins.log2TT("gt_get_coins",
+        SDKSupervisorDemo._ins.log2TT("gt_get_coins",
            new string[] { "lev", "coin_type", "method", "coin_num", "coin_num_unit", "coin_left", "coin_left_unit" },
            new string[] { GameController.GetUiLevel().ToString(), "金币", "offline_randomEvent_ad", GameController.SplitStr((profit * double_bouns).ToString()),
                 GameController.ReturnStrLength((profit * double_bouns).ToString()), GameController.SplitStr(GameController.GetMoney().ToString()), GameController.ReturnStrLength(GameController.GetMoney().ToString()) });

@@ -5,7 +5,6 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using CommonWorkFlow;
 using DalmeRex;
-using KlakUtility;
 
 /// <summary>
 /// Setting panel.

@@ -129,7 +129,7 @@ public class Storage : KLBehavior
                 {
                     if (!guiding)
                     {
-                        Landelix.GameGuide.Singleton.GetInstance<Guide>().StartGuide();
+                        Singleton.GetInstance<Guide>().StartGuide();
                         guiding = true;
                     }
                     return;
@@ -246,7 +246,7 @@ public class Storage : KLBehavior
                 speedUPTime = Time.time;
                 if (Guide.Step == 2)
                 {
-                    Landelix.GameGuide.Singleton.GetInstance<Guide>().Hide();
+                    Singleton.GetInstance<Guide>().Hide();
                 }
                 break;
             case UniEventType.ProductLineReset:

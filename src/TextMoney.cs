@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using UnityEngine.UI;
 using DalmeRex;
-using Landelix.GameCommon;
 
 public class TextMoney : KLBehavior
 {

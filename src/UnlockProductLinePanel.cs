@@ -121,7 +121,7 @@ public class UnlockProductLinePanel : NormalPanel, IObserver
         }
         
         SDKSupervisorDemo._ins.FBDataUnlock(currentLine.index);
-        currentLine.OpenThisProductLine();
+        currentLine.OpenThisProductLine(true);
         // The character name is taken only when the data list exists and covers this index;
         // otherwise an empty name is passed.
         if (GameAlgorithm._hamsterDataList != null && GameAlgorithm._hamsterDataList.data != null)

@@ -2,7 +2,6 @@ using DG.Tweening;
 using UnityEngine;
 using UnityEngine.EventSystems;
 
-using Dth;
 using Lean.Pool;
 using DalmeRex;
 
@@ -40,7 +39,7 @@ public class WheelAnimation : KLBehavior, IPointerClickHandler
         // Hides the guide on the first step only when a staff member is in position on the line.
         if (Guide.Step == 0 && product.staff && product.staff.onPosition)
         {
-            Landelix.GameGuide.Singleton.GetInstance<Guide>().Hide();
+            Singleton.GetInstance<Guide>().Hide();
         }
 
         clickWheel.wheelSpeedupScale = 2;

@@ -23,6 +23,7 @@ public enum UniEventType
     OnLanguageChanged,
     OnProductLineUpgradeWithFive,
     OnUpdateDiamondCount,
+    OnDontLeaveGun,
 }
 
 // 底盘状态枚举

@@ -1,0 +1,109 @@
+// Stand-in for the Spine runtime (spine-csharp): AnimationState, TrackEntry and ExposedList<T>; keeps which animation plays on each track and its time.
+namespace Spine
+{
+    /// <summary>
+    /// A list whose backing array and count are open to the caller.
+    /// </summary>
+    public class ExposedList<T>
+    {
+        public T[] Items = new T[4];
+        public int Count;
+
+        public void Add(T item)
+        {
+            if (Count == Items.Length)
+            {
+                System.Array.Resize(ref Items, Items.Length * 2);
+            }
+            Items[Count++] = item;
+        }
+
+        public ExposedList<T> Resize(int newSize)
+        {
+            if (newSize > Items.Length)
+            {
+                System.Array.Resize(ref Items, System.Math.Max(newSize, Items.Length * 2));
+            }
+            for (int i = newSize; i < Count; i++)
+            {
+                Items[i] = default(T);
+            }
+            Count = newSize;
+            return this;
+        }
+    }
+
+    /// <summary>
+    /// One animation playing on one track. The skeleton data is not loaded here, so the entry knows
+    /// its animation by name only.
+    /// </summary>
+    public class TrackEntry
+    {
+        internal string animationName;
+        internal int trackIndex;
+        internal bool loop;
+        internal float trackTime;
+
+        public int TrackIndex
+        {
+            get { return trackIndex; }
+        }
+
+        public bool Loop
+        {
+            get { return loop; }
+            set { loop = value; }
+        }
+
+        public float TrackTime
+        {
+            get { return trackTime; }
+            set { trackTime = value; }
+        }
+
+        public override string ToString()
+        {
+            return animationName == null ? "<none>" : animationName;
+        }
+    }
+
+    /// <summary>
+    /// Plays animations on tracks: SetAnimation replaces what a track plays, Update advances the
+    /// track times.
+    /// </summary>
+    public class AnimationState
+    {
+        private readonly ExposedList<TrackEntry> tracks = new ExposedList<TrackEntry>();
+
+        public TrackEntry SetAnimation(int trackIndex, string animationName, bool loop)
+        {
+            if (trackIndex >= tracks.Count)
+            {
+                tracks.Resize(trackIndex + 1);
+            }
+            TrackEntry entry = new TrackEntry();
+            entry.animationName = animationName;
+            entry.trackIndex = trackIndex;
+            entry.loop = loop;
+            tracks.Items[trackIndex] = entry;
+            return entry;
+        }
+
+        public TrackEntry GetCurrent(int trackIndex)
+        {
+            return trackIndex < tracks.Count ? tracks.Items[trackIndex] : null;
+        }
+
+        public void Update(float delta)
+        {
+            for (int i = 0; i < tracks.Count; i++)
+            {
+                TrackEntry entry = tracks.Items[i];
+                if (entry != null)
+                {
+                    entry.trackTime += delta;
+                }
+            }
+        }
+    }
+}

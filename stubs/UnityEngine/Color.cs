@@ -1,0 +1,134 @@
+// Stand-in for Unity's UnityEngine.Color, Color32 and ColorUtility: RGBA values and HTML colour parsing.
+using System;
+using System.Globalization;
+
+namespace UnityEngine
+{
+    [Serializable]
+    public struct Color : IEquatable<Color>
+    {
+        public float r;
+        public float g;
+        public float b;
+        public float a;
+
+        public Color(float r, float g, float b, float a)
+        {
+            this.r = r;
+            this.g = g;
+            this.b = b;
+            this.a = a;
+        }
+
+        public Color(float r, float g, float b)
+        {
+            this.r = r;
+            this.g = g;
+            this.b = b;
+            a = 1f;
+        }
+
+        public static Color white { get { return new Color(1f, 1f, 1f, 1f); } }
+        public static Color black { get { return new Color(0f, 0f, 0f, 1f); } }
+        public static Color gray { get { return new Color(0.5f, 0.5f, 0.5f, 1f); } }
+        public static Color grey { get { return gray; } }
+        public static Color clear { get { return new Color(0f, 0f, 0f, 0f); } }
+        public static Color red { get { return new Color(1f, 0f, 0f, 1f); } }
+        public static Color green { get { return new Color(0f, 1f, 0f, 1f); } }
+        public static Color blue { get { return new Color(0f, 0f, 1f, 1f); } }
+        public static Color yellow { get { return new Color(1f, 0.92156863f, 0.015686275f, 1f); } }
+
+        public static Color Lerp(Color a, Color b, float t)
+        {
+            t = Mathf.Clamp01(t);
+            return new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t);
+        }
+
+        public static Color operator +(Color a, Color b) { return new Color(a.r + b.r, a.g + b.g, a.b + b.b, a.a + b.a); }
+        public static Color operator -(Color a, Color b) { return new Color(a.r - b.r, a.g - b.g, a.b - b.b, a.a - b.a); }
+        public static Color operator *(Color a, float f) { return new Color(a.r * f, a.g * f, a.b * f, a.a * f); }
+        public static Color operator *(Color a, Color b) { return new Color(a.r * b.r, a.g * b.g, a.b * b.b, a.a * b.a); }
+        public static bool operator ==(Color a, Color b) { return a.Equals(b); }
+        public static bool operator !=(Color a, Color b) { return !a.Equals(b); }
+        public static implicit operator Vector4(Color c) { return new Vector4(c.r, c.g, c.b, c.a); }
+        public static implicit operator Color(Vector4 v) { return new Color(v.x, v.y, v.z, v.w); }
+
+        public bool Equals(Color other) { return r == other.r && g == other.g && b == other.b && a == other.a; }
+        public override bool Equals(object obj) { return obj is Color && Equals((Color)obj); }
+        public override int GetHashCode() { return HashCode.Combine(r, g, b, a); }
+        public override string ToString() { return string.Format("RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a); }
+    }
+
+    [Serializable]
+    public struct Color32
+    {
+        public byte r;
+        public byte g;
+        public byte b;
+        public byte a;
+
+        public Color32(byte r, byte g, byte b, byte a)
+        {
+            this.r = r;
+            this.g = g;
+            this.b = b;
+            this.a = a;
+        }
+
+        public static implicit operator Color(Color32 c) { return new Color(c.r / 255f, c.g / 255f, c.b / 255f, c.a / 255f); }
+        public static implicit operator Color32(Color c)
+        {
+            return new Color32(ToByte(c.r), ToByte(c.g), ToByte(c.b), ToByte(c.a));
+        }
+
+        static byte ToByte(float f) { return (byte)Math.Round(Mathf.Clamp01(f) * 255f); }
+    }
+
+    public static class ColorUtility
+    {
+        static readonly string[] Names = { "red", "cyan", "blue", "darkblue", "lightblue", "purple", "yellow", "lime", "fuchsia", "white", "silver", "grey", "black", "orange", "brown", "maroon", "green", "olive", "navy", "teal", "aqua", "magenta" };
+        static readonly string[] Hex = { "FF0000", "00FFFF", "0000FF", "0000A0", "ADD8E6", "800080", "FFFF00", "00FF00", "FF00FF", "FFFFFF", "C0C0C0", "808080", "000000", "FFA500", "A52A2A", "800000", "008000", "808000", "000080", "008080", "00FFFF", "FF00FF" };
+
+        // "#RGB", "#RGBA", "#RRGGBB", "#RRGGBBAA" or a colour name
+        public static bool TryParseHtmlString(string htmlString, out Color color)
+        {
+            color = new Color(0f, 0f, 0f, 1f);
+            if (string.IsNullOrEmpty(htmlString)) return false;
+            string s = htmlString;
+            if (s[0] != '#')
+            {
+                int i = Array.IndexOf(Names, s.ToLowerInvariant());
+                if (i < 0) return false;
+                s = Hex[i];
+            }
+            else
+            {
+                s = s.Substring(1);
+            }
+            if (s.Length == 3 || s.Length == 4)
+            {
+                string longer = "";
+                foreach (char c in s) longer += new string(c, 2);
+                s = longer;
+            }
+            if (s.Length != 6 && s.Length != 8) return false;
+            uint v;
+            if (!uint.TryParse(s, NumberStyles.HexNumber, CultureInfo.InvariantCulture, out v)) return false;
+            if (s.Length == 6) v = (v << 8) | 0xFF;
+            color = new Color32((byte)(v >> 24), (byte)(v >> 16), (byte)(v >> 8), (byte)v);
+            return true;
+        }
+
+        public static string ToHtmlStringRGB(Color color)
+        {
+            Color32 c = color;
+            return string.Format("{0:X2}{1:X2}{2:X2}", c.r, c.g, c.b);
+        }
+
+        public static string ToHtmlStringRGBA(Color color)
+        {
+            Color32 c = color;
+            return string.Format("{0:X2}{1:X2}{2:X2}{3:X2}", c.r, c.g, c.b, c.a);
+        }
+    }
+}

@@ -1,0 +1,135 @@
+// Stand-in for Unity's coroutine types (Coroutine, YieldInstruction, WaitForSeconds …, CustomYieldInstruction, AsyncOperation): what Player's coroutine runner waits on.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class YieldInstruction
+    {
+    }
+
+    public sealed class Coroutine : YieldInstruction
+    {
+        internal MonoBehaviour m_Owner;
+        internal IEnumerator m_Root;
+        internal string m_MethodName;
+        internal readonly Stack<IEnumerator> m_Stack = new Stack<IEnumerator>();
+        internal object m_Waiting;
+        internal double m_WaitUntil;
+        internal int m_SteppedFrame;
+        internal bool m_Done;
+
+        internal Coroutine()
+        {
+        }
+    }
+
+    public sealed class WaitForSeconds : YieldInstruction
+    {
+        internal float m_Seconds;
+
+        public WaitForSeconds(float seconds)
+        {
+            m_Seconds = seconds;
+        }
+    }
+
+    public sealed class WaitForEndOfFrame : YieldInstruction
+    {
+    }
+
+    public sealed class WaitForFixedUpdate : YieldInstruction
+    {
+    }
+
+    public abstract class CustomYieldInstruction : IEnumerator
+    {
+        public abstract bool keepWaiting { get; }
+
+        public object Current { get { return null; } }
+
+        public bool MoveNext() { return keepWaiting; }
+
+        public virtual void Reset()
+        {
+        }
+    }
+
+    public class WaitForSecondsRealtime : CustomYieldInstruction
+    {
+        float m_WaitUntil = -1f;
+
+        public WaitForSecondsRealtime(float time)
+        {
+            waitTime = time;
+        }
+
+        public float waitTime { get; set; }
+
+        public override bool keepWaiting
+        {
+            get
+            {
+                if (m_WaitUntil < 0f) m_WaitUntil = Time.realtimeSinceStartup + waitTime;
+                bool wait = Time.realtimeSinceStartup < m_WaitUntil;
+                if (!wait) m_WaitUntil = -1f;
+                return wait;
+            }
+        }
+    }
+
+    public sealed class WaitUntil : CustomYieldInstruction
+    {
+        readonly Func<bool> m_Predicate;
+
+        public WaitUntil(Func<bool> predicate)
+        {
+            m_Predicate = predicate;
+        }
+
+        public override bool keepWaiting { get { return !m_Predicate(); } }
+    }
+
+    public sealed class WaitWhile : CustomYieldInstruction
+    {
+        readonly Func<bool> m_Predicate;
+
+        public WaitWhile(Func<bool> predicate)
+        {
+            m_Predicate = predicate;
+        }
+
+        public override bool keepWaiting { get { return m_Predicate(); } }
+    }
+
+    public class AsyncOperation : YieldInstruction
+    {
+        internal bool m_IsDone;
+        internal float m_Progress;
+        internal Action<AsyncOperation> m_Completed;
+
+        public bool allowSceneActivation = true;
+        public int priority;
+
+        public bool isDone { get { return m_IsDone; } }
+        public float progress { get { return m_Progress; } }
+
+        public event Action<AsyncOperation> completed
+        {
+            add
+            {
+                if (m_IsDone) value(this);
+                else m_Completed += value;
+            }
+            remove { m_Completed -= value; }
+        }
+
+        internal void Finish()
+        {
+            m_Progress = 1f;
+            m_IsDone = true;
+            if (m_Completed != null) m_Completed(this);
+        }
+    }
+}

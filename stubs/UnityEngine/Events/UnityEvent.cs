@@ -1,0 +1,77 @@
+// Stand-in for Unity's UnityEngine.Events (UnityEvent, UnityEvent<T0>, UnityAction): runtime listeners called in order.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine.Events
+{
+    public delegate void UnityAction();
+    public delegate void UnityAction<T0>(T0 arg0);
+
+    public abstract class UnityEventBase
+    {
+        // A listener whose target is a destroyed Object is skipped, as Unity does.
+        internal static bool AllowInvoke(Delegate call)
+        {
+            if (call == null) { return false; }
+            Object target = call.Target as Object;
+            return ReferenceEquals(target, null) || target != null;
+        }
+    }
+
+    public class UnityEvent : UnityEventBase
+    {
+        readonly List<UnityAction> calls = new List<UnityAction>();
+
+        public void AddListener(UnityAction call)
+        {
+            calls.Add(call);
+        }
+
+        public void RemoveListener(UnityAction call)
+        {
+            calls.RemoveAll(c => c == call);
+        }
+
+        public void RemoveAllListeners()
+        {
+            calls.Clear();
+        }
+
+        // Runs the listeners present when Invoke starts; those added meanwhile wait for the next Invoke.
+        public void Invoke()
+        {
+            foreach (UnityAction call in calls.ToArray())
+            {
+                if (AllowInvoke(call)) { call(); }
+            }
+        }
+    }
+
+    public class UnityEvent<T0> : UnityEventBase
+    {
+        readonly List<UnityAction<T0>> calls = new List<UnityAction<T0>>();
+
+        public void AddListener(UnityAction<T0> call)
+        {
+            calls.Add(call);
+        }
+
+        public void RemoveListener(UnityAction<T0> call)
+        {
+            calls.RemoveAll(c => c == call);
+        }
+
+        public void RemoveAllListeners()
+        {
+            calls.Clear();
+        }
+
+        public void Invoke(T0 arg0)
+        {
+            foreach (UnityAction<T0> call in calls.ToArray())
+            {
+                if (AllowInvoke(call)) { call(arg0); }
+            }
+        }
+    }
+}

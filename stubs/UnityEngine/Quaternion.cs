@@ -1,0 +1,96 @@
+// Stand-in for Unity's UnityEngine.Quaternion: rotations as unit quaternions, Euler angles in degrees (Z, then X, then Y, as Unity).
+using System;
+
+namespace UnityEngine
+{
+    [Serializable]
+    public struct Quaternion : IEquatable<Quaternion>
+    {
+        public float x;
+        public float y;
+        public float z;
+        public float w;
+
+        public Quaternion(float x, float y, float z, float w)
+        {
+            this.x = x;
+            this.y = y;
+            this.z = z;
+            this.w = w;
+        }
+
+        public static Quaternion identity { get { return new Quaternion(0f, 0f, 0f, 1f); } }
+
+        public static Quaternion AngleAxis(float angle, Vector3 axis)
+        {
+            Vector3 n = axis.normalized;
+            double half = angle * Mathf.Deg2Rad * 0.5;
+            float s = (float)Math.Sin(half);
+            return new Quaternion(n.x * s, n.y * s, n.z * s, (float)Math.Cos(half));
+        }
+
+        public static Quaternion Euler(float x, float y, float z)
+        {
+            return AngleAxis(y, Vector3.up) * AngleAxis(x, Vector3.right) * AngleAxis(z, Vector3.forward);
+        }
+
+        public static Quaternion Euler(Vector3 euler) { return Euler(euler.x, euler.y, euler.z); }
+
+        public static Quaternion Inverse(Quaternion q) { return new Quaternion(-q.x, -q.y, -q.z, q.w); }
+
+        public Vector3 eulerAngles
+        {
+            get
+            {
+                // inverse of Euler(): q = Ry * Rx * Rz
+                float sinX = 2f * (w * x - y * z);
+                float ex, ey, ez;
+                if (Math.Abs(sinX) >= 0.9999f)
+                {
+                    ex = (float)(Math.Sign(sinX) * Math.PI / 2);
+                    ez = 0f;
+                    ey = (float)Math.Atan2(-2f * (x * z - w * y), 1f - 2f * (y * y + z * z));
+                }
+                else
+                {
+                    ex = (float)Math.Asin(sinX);
+                    ey = (float)Math.Atan2(2f * (x * z + w * y), 1f - 2f * (x * x + y * y));
+                    ez = (float)Math.Atan2(2f * (x * y + w * z), 1f - 2f * (x * x + z * z));
+                }
+                return new Vector3(Wrap(ex * Mathf.Rad2Deg), Wrap(ey * Mathf.Rad2Deg), Wrap(ez * Mathf.Rad2Deg));
+            }
+            set { this = Euler(value); }
+        }
+
+        static float Wrap(float degrees)
+        {
+            degrees %= 360f;
+            if (degrees < 0f) degrees += 360f;
+            return degrees;
+        }
+
+        public static Quaternion operator *(Quaternion a, Quaternion b)
+        {
+            return new Quaternion(
+                a.w * b.x + a.x * b.w + a.y * b.z - a.z * b.y,
+                a.w * b.y + a.y * b.w + a.z * b.x - a.x * b.z,
+                a.w * b.z + a.z * b.w + a.x * b.y - a.y * b.x,
+                a.w * b.w - a.x * b.x - a.y * b.y - a.z * b.z);
+        }
+
+        public static Vector3 operator *(Quaternion q, Vector3 v)
+        {
+            Vector3 u = new Vector3(q.x, q.y, q.z);
+            Vector3 t = 2f * Vector3.Cross(u, v);
+            return v + q.w * t + Vector3.Cross(u, t);
+        }
+
+        public static bool operator ==(Quaternion a, Quaternion b) { return Math.Abs(a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w) > 0.999999f; }
+        public static bool operator !=(Quaternion a, Quaternion b) { return !(a == b); }
+
+        public bool Equals(Quaternion other) { return x == other.x && y == other.y && z == other.z && w == other.w; }
+        public override bool Equals(object obj) { return obj is Quaternion && Equals((Quaternion)obj); }
+        public override int GetHashCode() { return HashCode.Combine(x, y, z, w); }
+        public override string ToString() { return string.Format("({0:F5}, {1:F5}, {2:F5}, {3:F5})", x, y, z, w); }
+    }
+}
