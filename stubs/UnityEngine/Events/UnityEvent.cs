@@ -13,7 +13,7 @@ namespace UnityEngine.Events
         internal static bool AllowInvoke(Delegate call)
         {
             if (call == null) { return false; }
-            Object target = call.Target as Object;
+            UnityEngine.Object target = call.Target as UnityEngine.Object;
             return ReferenceEquals(target, null) || target != null;
         }
     }
