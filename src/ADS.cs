@@ -385,7 +385,9 @@ public class ADS : MonoBehaviour
 			   LoopWebTime();
 
 			   _canvas_Main_Ctrl.ShowOrHideRedPoint_Diamond();
-			   _canvas_Main_Ctrl.ShowOrHideRedPoint_SignIn();
+			   // The first server day known since launch may open the sign-in panel; after that it
+			   // sets the sign-in badge.
+			   _canvas_Main_Ctrl.AutoShowSignInPanel();
 			   GameController.ReduceOfflineTimeTurnable();
 			   GameController.ReduceDiamondADSCDTime();
 			   GameController.GainUserData().webTicksInOffline = Config.webTicks;

@@ -25,6 +25,9 @@ public class AutoReplaceLocalized : MonoBehaviour {
         alignment = origin.alignment;
         DestroyImmediate(origin);
 
+        // The LocalizedText wakes only once its text is set, so it keeps that text as its key.
+        bool active = gameObject.activeSelf;
+        gameObject.SetActive(false);
         LocalizedText lt = gameObject.AddComponent<LocalizedText>();
         lt.color = color;
         lt.text = text;
@@ -32,6 +35,7 @@ public class AutoReplaceLocalized : MonoBehaviour {
         lt.fontStyle = fontStyle;
         lt.alignment = alignment;
         lt.font = font;
+        gameObject.SetActive(active);
         DestroyImmediate(this);
     }
 }

@@ -475,10 +475,10 @@ public class Canvas_Main_Ctrl : MonoBehaviour
                     SignInRedPointObjSign(false);
                 }
             }
+            // isAutoShow is true only until the first call that knows the server day. That call
+            // may open the sign-in panel, and every later call only sets the badge.
+            isAutoShow = false;
         }
-        // isAutoShow is true only on the first call. That call may open the sign-in panel, and
-        // every later call only sets the badge.
-        isAutoShow = false;
     }
 
     public void ShowOrHideRedPoint_SignIn()
@@ -735,11 +735,10 @@ public class Canvas_Main_Ctrl : MonoBehaviour
 
                 if (batteryConsume > hamsterOutputCount)
                 {
-                    // The quotient is truncated before it is scaled by 10, so only a ratio of 2 or
-                    // more passes the "> 12" test. Consumption 19 against output 10 gives 1*10 =
-                    // 10, with no warning. Consumption 20 against 10 gives 20, and the warning
-                    // shows.
-                    BigInteger factor = (batteryConsume / hamsterOutputCount) * (BigInteger)10;
+                    // The ratio is scaled by 10 before the whole-number division, so a ratio of 1.3
+                    // or more passes the "> 12" test. Consumption 13 against output 10 gives 13,
+                    // and the warning shows.
+                    BigInteger factor = batteryConsume * (BigInteger)10 / hamsterOutputCount;
                     if (factor > (BigInteger)12)
                     {
                         GameController._instance.OpenCloseGameObject(capacityWarningButton.gameObject, true);
@@ -752,9 +751,9 @@ public class Canvas_Main_Ctrl : MonoBehaviour
                 }
                 else if (batteryConsume < hamsterOutputCount)
                 {
-                    // This mirrors the shortage branch. Output 25 against consumption 10 gives
-                    // 2*10 = 20, which is above 12, so the surplus warning shows.
-                    BigInteger factor = (hamsterOutputCount / batteryConsume) * (BigInteger)10;
+                    // This mirrors the shortage branch. Output 13 against consumption 10 gives
+                    // 13, which is above 12, so the surplus warning shows.
+                    BigInteger factor = hamsterOutputCount * (BigInteger)10 / batteryConsume;
                     if (factor > (BigInteger)12)
                     {
                         GameController._instance.OpenCloseGameObject(capacityWarningButton.gameObject, true);

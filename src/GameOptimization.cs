@@ -66,9 +66,7 @@ public class GameOptimization : KLBehavior
 
         for (int i = 0; i < list_optimize.Count; i++)
         {
-            // index4 is not in this keep-check, so the fourth line drops on the next change even
-            // if it would stay in range.
-            if (list_optimize[i] != TopIndex && list_optimize[i] != index2 && list_optimize[i] != index3) {
+            if (list_optimize[i] != TopIndex && list_optimize[i] != index2 && list_optimize[i] != index3 && list_optimize[i] != index4) {
                 if (dic_optimize.ContainsKey(list_optimize[i]))
                 {
                     foreach (var item in dic_optimize[list_optimize[i]])

@@ -156,7 +156,6 @@ public class LuckyTurnablePanel : MonoBehaviour
     public void OpenPanel()
     {
         isCanPrizeDraw = false;                           // 抽奖按钮不可点击
-        lastTimeCount.text = "今日剩余次数" + GameAlgorithm.LuckyTurnableUseData.currentDayCount;   // 更新剩余抽奖抽奖次数
 
         initRewardItem();                                // 初始化转盘中的物体和每个物体对应的奖金
         isLoadingWebRequest = true;
@@ -213,6 +212,7 @@ public class LuckyTurnablePanel : MonoBehaviour
             // stays true; the RequestWebView object is expected to handle the request.
             RequestWebViewObj.gameObject.SetActive(true);   // 先激活审核界面，里面会自动调用审核请求              
         }
+        lastTimeCount.text = "今日剩余次数" + GameAlgorithm.LuckyTurnableUseData.currentDayCount;   // 更新剩余抽奖抽奖次数
         // This reschedules itself every second through the logic scheduler under one name,
         // "LoopTurntableButton".
         LoopTurntableButton();                // 每一秒调用一次函数Loop
@@ -394,8 +394,8 @@ public class LuckyTurnablePanel : MonoBehaviour
             SDKSupervisorDemo.NewDesignEvent("diamondDraw_click_callback");
             SDKSupervisorDemo._ins.log2TT("gt_ad_show_end", new string[] { "lev", "ad_type", "ad_position_type", "ad_position" }, new string[] { GameController.GetUiLevel().ToString(), "video", "获取钻石", "diamond_draw" });
             ADS.Instance._canvas_Main_Ctrl.ShowOrHideRedPoint_Diamond();
-            lastTimeCount.text = "今日剩余次数" + GameAlgorithm.LuckyTurnableUseData.currentDayCount;
         }
+        lastTimeCount.text = "今日剩余次数" + GameAlgorithm.LuckyTurnableUseData.currentDayCount;
 
     }
 

@@ -91,7 +91,7 @@ public class OperationalEvent : MonoBehaviour
 
 
                 //左滑
-                if (y + SlidingDistance < x && y > -x - SlidingDistance)
+                if (y + SlidingDistance < x && y > -x + SlidingDistance)
                 {
                     // The event fires on every sample. A repeated direction returns before the
                     // timer and start point are reset, so later drags keep measuring from the same

@@ -149,8 +149,8 @@ public class ProductItem : MonoBehaviour {
 
         @lock.gameObject.SetActive(false);
         readyToUnlock.enabled = false;
-        line.CheckCanUnlock();
         state = WheelState.unlock;
+        line.CheckCanUnlock();
 
         if (line.index == 0)
         {

@@ -55,7 +55,6 @@ public class ProductLine : KLBehavior,IOptimize
     Transform canvas_hamster;
     PowerStationManager psm;
     ClawGroup clawGroup;
-    bool listening;
     ProductLineIntro info;
 
     Dictionary<int, ProductItem> dic_products = new Dictionary<int, ProductItem>();
@@ -161,6 +160,13 @@ public class ProductLine : KLBehavior,IOptimize
         {
             UpdateText();
         };
+        // The line hears its events in view or not, so an upgrade is saved wherever the line is.
+        Observer.AddListener(this,
+            UniEventType.OnProductLineUpgrade
+            , UniEventType.OnProductLineUpgradeWithFive
+            , UniEventType.OnUpdateMoney
+            , UniEventType.OnLevelup
+            , UniEventType.OnProductLineUnlock);
         InitProductLine();
         Singleton.GetInstance<GameOptimization>().AddOptimizeList(index, this);
 
@@ -273,19 +279,6 @@ public class ProductLine : KLBehavior,IOptimize
     public void InView()
     {
         _inView = true;
-        // Event listeners are active only while the line is in view. Upgrade and money events sent
-        // while it is off screen are not handled here.
-        if (!listening)
-        {
-            listening = true;
-            Observer.AddListener(this,
-                UniEventType.OnProductLineUpgrade
-                , UniEventType.OnProductLineUpgradeWithFive
-                , UniEventType.OnUpdateMoney
-                , UniEventType.OnLevelup
-                , UniEventType.OnProductLineUnlock);
-        }
-
 
         if (line_on)
         {
@@ -304,12 +297,6 @@ public class ProductLine : KLBehavior,IOptimize
     public void OutView()
     {
         _inView = false;
-        if (listening)
-        {
-            listening = false;
-            Observer.RemoveListener(this);
-        }
-
 
         if (currentConveyor)
         {

@@ -163,26 +163,7 @@ public class ProductLineUpgrade : NormalPanel, IObserver
 
         txt_level.text = string.Format ("{0} {1}",DalmeRex.LocalizedText.GetCurrentLanguageText("Level"),currentIntro.level)+"/50";
 
-        if(Config.moreAccount > 0)
-        {
-            // The discount is passed as per-mille: a moreAccount of 15 gives (int)(15 / 100f *
-            // 1000) = 150.
-            cost.text = "$" + (currentIntro.levelupCost - GameAlgorithm.MultiplyBigInteger(currentIntro.levelupCost, (int)(Config.moreAccount / 100f * 1000))).ToUnitDecimal(1);
-        }
-        else
-        {
-            cost.text = "$" + (currentIntro.levelupCost).ToUnitDecimal(1);
-        }
-
-        // This branch always overwrites the text set just above, so the hallow discount replaces
-        // moreAccount rather than stacking with it.
-        if (GameAlgorithm.hallowData.HallowMoreDiscount > 0)
-        {
-            cost.text = "$" + (currentIntro.levelupCost - GameAlgorithm.MultiplyBigInteger(currentIntro.levelupCost, (int)(GameAlgorithm.hallowData.HallowMoreDiscount / 100f * 1000))).ToUnitDecimal(1);
-        }
-        else {
-            cost.text = "$" + (currentIntro.levelupCost).ToUnitDecimal(1);
-        }
+        cost.text = "$" + LevelupCharge().ToUnitDecimal(1);
 
         txt_fixed.text = string.Format("{0} +1", DalmeRex.LocalizedText.GetCurrentLanguageText("Level"));
         if (GameController.IsOpenLvUpFiveLvButton())
@@ -255,27 +236,7 @@ public class ProductLineUpgrade : NormalPanel, IObserver
     {
         if (state == ProductLineState.UPGRADE)
         {
-			BigInteger _levelupCost =currentIntro.levelupCost;
-			
-			if(Config.moreAccount > 0)
-			{
-				_levelupCost = currentIntro.levelupCost -GameAlgorithm.MultiplyBigInteger(currentIntro.levelupCost, (int)(Config.moreAccount / 100f * 1000));
-			}
-
-            if (GameAlgorithm.hallowData.HallowMoreDiscount > 0)
-            {
-                // Like the displayed price, the hallow discount replaces the moreAccount price
-                // instead of applying on top of it.
-                _levelupCost = currentIntro.levelupCost - GameAlgorithm.MultiplyBigInteger(currentIntro.levelupCost, (int)(GameAlgorithm.hallowData.HallowMoreDiscount / 100f * 1000));
-            }
-
-            MutilPowerData powerData = GameController.RenturnMutilPowerData(GameController.GetMaxProductLineLevel());
-            if (powerData != null)
-            {
-                // Scales by a per-mille multiplier: costTypeMulti 1.5 gives cost * 1500 / 1000.
-                // The displayed price leaves this out, so it may differ from the amount charged.
-                _levelupCost = (_levelupCost * (BigInteger)((int)(powerData.costTypeMulti * 1000))) / 1000;
-            }
+			BigInteger _levelupCost = LevelupCharge();
 
             if (GameController.GetMoney() >=  _levelupCost)
 			{
@@ -327,6 +288,36 @@ public class ProductLineUpgrade : NormalPanel, IObserver
         }
         CheckSelfState();
     }
+    /// <summary>
+    /// The price of one level, as Levelup charges it and the cost label shows it.
+    /// </summary>
+    BigInteger LevelupCharge()
+    {
+			BigInteger _levelupCost =currentIntro.levelupCost;
+			
+			if(Config.moreAccount > 0)
+			{
+				// The discount is passed as per-mille: a moreAccount of 15 gives (int)(15 / 100f *
+				// 1000) = 150.
+				_levelupCost = currentIntro.levelupCost -GameAlgorithm.MultiplyBigInteger(currentIntro.levelupCost, (int)(Config.moreAccount / 100f * 1000));
+			}
+
+            if (GameAlgorithm.hallowData.HallowMoreDiscount > 0)
+            {
+                // The hallow discount replaces the moreAccount price instead of applying on top of
+                // it.
+                _levelupCost = currentIntro.levelupCost - GameAlgorithm.MultiplyBigInteger(currentIntro.levelupCost, (int)(GameAlgorithm.hallowData.HallowMoreDiscount / 100f * 1000));
+            }
+
+            MutilPowerData powerData = GameController.RenturnMutilPowerData(GameController.GetMaxProductLineLevel());
+            if (powerData != null)
+            {
+                // Scales by a per-mille multiplier: costTypeMulti 1.5 gives cost * 1500 / 1000.
+                _levelupCost = (_levelupCost * (BigInteger)((int)(powerData.costTypeMulti * 1000))) / 1000;
+            }
+        return _levelupCost;
+    }
+
     void PassAllLevel()
     {
         // The pass-all panel appears only for the player's last line and only before its first

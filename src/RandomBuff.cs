@@ -328,9 +328,8 @@ public class RandomBuff : KLBehavior
                 break;
         }
         count += 1;
-        // Countdown starts at 86400 and drops by one per second; UpdateUI shows only the
-        // remainder, so 86400 - 1 displays 1439:59.
-        countdownTime = 86400;
+        // The countdown starts at durTime and drops by one per second, so 180 shows 03:00.
+        countdownTime = durTime;
         UpdateUI();
         StartCoroutine(TimeCountDown());
         GameController.RandomBuffCounter();
@@ -338,7 +337,7 @@ public class RandomBuff : KLBehavior
 
     IEnumerator TimeCountDown()
     {
-        countdownTime = 86400;
+        countdownTime = durTime;
 
         // Runs durTime ticks of one realtime second each; with 180 this is three minutes whatever
         // timeScale is.

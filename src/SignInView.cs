@@ -277,7 +277,7 @@ public class SignInView : MonoBehaviour
 
     private void AddSignInItemsButtonListener(int index)
     {
-
+        signInItems[index].onClick.AddListener(() => OnSignInItemsButtonClick(index));
     }
 
     private void OnSignInItemsButtonClick(int index)
@@ -288,10 +288,7 @@ public class SignInView : MonoBehaviour
         if (ADS.Instance._userData.signInIndex != index)
             return;
 
-        GameController.AddDiamond(GameAlgorithm.DailSignGemNum[index]);
-        ADS.Instance._userData.signInIndex++;
-
-        ADS.Instance._userData.signTimeStr = webTimeStr;
+        Award(1);
     }
     /// <summary>
     /// This runs again every second under the key "LoopAdsButtonState" to follow video-ad
@@ -305,6 +302,7 @@ public class SignInView : MonoBehaviour
         button_SingleText.color = CommonWorkFlow.HexColor.HexColor.HexToColor("FFD05AFF");
         button_DoubleText.color = CommonWorkFlow.HexColor.HexColor.HexToColor("765000FF");
         button_Single.image.material = null;
+        button_SingleText.material = null;
 
         if (SDKSupervisorDemo._ins.HasVideoADS)
         {

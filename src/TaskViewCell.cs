@@ -118,6 +118,8 @@ public class TaskViewCell : BaseCell<TaskCellData>
             btnl.image.material = null;
             btnText.material = null;
             btnl.interactable = true;
+            MaxTexTran.gameObject.SetActive(false);
+            btnl.gameObject.SetActive(true);
         }
         else if (!tempDataIndex.isMax)
         {

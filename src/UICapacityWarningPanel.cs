@@ -208,7 +208,7 @@ public class UICapacityWarningPanel : MonoBehaviour
                     new string[] { GameController.GetUiLevel().ToString(), "随机事件道具", "无限电量", "随机出现", "1" });
                 break;
             case "产能过剩":
-                buffOver.Duration = 2.1e9f;
+                buffOver.Duration = 60;
                 GameAlgorithm.BaseBuffDic[BaseBuffType.OverCapacity.ToString()] = buffOver;
                 ceObj.baseBuff = buffOver;
                 CommonWorkFlow.CommonFlowEventMonitor._ins.DispatchDBEvent("CapacityAddBaseBuff", ceObj);

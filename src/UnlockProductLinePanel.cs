@@ -72,8 +72,7 @@ public class UnlockProductLinePanel : NormalPanel, IObserver
         if (MPD != null)
         {
             // Multiplier is applied in thousandths: a multiplier of 1.25 gives cost * 1250 / 1000.
-            // It changes the stored cost, so it compounds on each pressed attempt.
-            unlockCost = unlockCost * (int)(MPD.costTypeMulti * 1000) / 1000;
+            unlockCost = GameAlgorithm.ProductLineUnlockCost(line.index) * (int)(MPD.costTypeMulti * 1000) / 1000;
         }
 
         // Money is only deducted if the full cost is available; a failed attempt just plays the

@@ -42,6 +42,7 @@ namespace NativeSdk
             {
                 instance = new AdSdk();
             }
+            UnityPlayer.ClearMessages();
             instance.BannerShowing = false;
             instance.ReportLoaded(Banner);
             instance.ReportLoaded(Interstitial);

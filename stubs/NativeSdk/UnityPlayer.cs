@@ -21,6 +21,12 @@ namespace NativeSdk
             pending.Add(new string[] { gameObjectName, methodName, message });
         }
 
+        // A new start of the app: what the last one had not yet delivered is gone with it.
+        internal static void ClearMessages()
+        {
+            pending.Clear();
+        }
+
         private static void DeliverMessages()
         {
             if (pending.Count == 0)

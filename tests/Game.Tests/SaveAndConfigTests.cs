@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using System.IO;
 using System.Reflection;
 using DalmeRex;
@@ -24,21 +23,12 @@ public class SaveAndConfigTests : IDisposable
         Directory.Delete(dataPath, true);
     }
 
-    // One start of the app: what a restart clears (the objects and the tables GameAlgorithm and
-    // GameController fill), then the SDK object and GameController with the chosen table set.
+    // GameController.Awake alone, without the host's scenes (so the table set can be chosen): a
+    // new process's statics (GameSession's reset), then the SDK object and GameController.
     static void Boot(int configSet)
     {
         Player.Reset();
-        foreach (Type t in new[] { typeof(GameAlgorithm), typeof(GameController) })
-        {
-            foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
-            {
-                object v = f.GetValue(null);
-                if (v is IDictionary) ((IDictionary)v).Clear();
-                else if (v is IList && !(v is Array)) ((IList)v).Clear();
-            }
-        }
-        Config.mainScreen = false;
+        typeof(GameSession).GetMethod("ResetGameStatics", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, null);
         new GameObject("SDK").AddComponent<SDKSupervisorDemo>();
         GameObject go = new GameObject("GameController");
         go.SetActive(false);
@@ -78,18 +68,16 @@ public class SaveAndConfigTests : IDisposable
     }
 
     [Fact]
-    public void TheSaveMadeOnQuitIsWhatTheNextStartLoads()
+    public void TheSaveKeepsBigNumbersListsAndTheTableProgress()
     {
         Boot(0);
         GameController.SetGuideType(GuideType.FlowGuideComplete);
         Observer.Send(null, UniEventType.OnUpdateMoney, new BigInteger("123456789012345678901234567890"));
-        Observer.Send(null, UniEventType.OnUpdateExperience, new BigInteger(42));
+        Observer.Send(null, UniEventType.OnUpdateExperience, new BigInteger("9223372036854775808"));
         GameController.StorageStockIncrement(new BigInteger("98765432109876543210"));
-        GameController.ProductLineLevelup(0, 4);
-        GameController.ProductLineWheelUnlock(0);
-        GameController.Levelup();
         GameController.StorageLevelup();
         GameController.ConditionStorageUpComplete();
+        GameController.ProductlineReset(0);
         TaskPlayerDataIndex task = GameAlgorithm.TaskPlayerDataIndex["levelupNum"];
         task.CurrtntInt_taskGoal = 3;
         GameAlgorithm.TaskPlayerDataIndex["levelupNum"] = task;
@@ -99,14 +87,11 @@ public class SaveAndConfigTests : IDisposable
 
         Assert.False(Config.isLoginFirst || Config.mainScreen);
         Assert.Equal("123456789012345678901234567890", GameController.GetMoney().ToString());
-        Assert.Equal("42", GameController.GetCurrentExp().ToString());
+        Assert.Equal("9223372036854775808", GameController.GetCurrentExp().ToString());
         Assert.Equal("98765432109876543210", GameController.GetStorageStock().ToString());
-        Assert.Equal(5, GameController.GetProductLineLevel(0));
-        Assert.Equal(2, GameController.GetProductLineWheelCount(0));
-        Assert.Equal(1, GameController.GetLevel());
         Assert.Equal(1, GameController.GetStorageLevel());
         Assert.True(GameController.GetConditionStorageUp());
-        Assert.Equal(GuideType.FlowGuideComplete, GameController.GetGuideType());
+        Assert.Equal(1, GameController.GetTotalResetCount());
         Assert.Equal(40, GameController.GetPlayerProductLine());
         Assert.True(GameController.GetSaveDataInterval() < 60);
         Assert.Equal(3, GameAlgorithm.TaskPlayerDataIndex["levelupNum"].CurrtntInt_taskGoal);

@@ -4,10 +4,13 @@ using System.Threading;
 using TimeServer;
 using UnityEngine;
 using UnityEngine.Purchasing;
+using UnityEngine.UI;
 using Xunit;
 
-// The store (Purchaser over the billing stand-in) and the web time (WebRequestMonitor against the
-// local time servers of src/Resources/WebTimeAddress.txt: 127.0.0.1:47380, then :47381).
+// The native SDK bridge (SDKSupervisorDemo through AndroidSDKMsgHandler to the ad service stand-in),
+// the licence check, the store (Purchaser over the billing stand-in) and the web time
+// (WebRequestMonitor against the local time servers of src/Resources/WebTimeAddress.txt:
+// 127.0.0.1:47380, then :47381).
 public class SdkTests : IDisposable
 {
     readonly string dataPath = Path.Combine(Path.GetTempPath(), "sdk-" + Guid.NewGuid().ToString("N"));
@@ -40,18 +43,61 @@ public class SdkTests : IDisposable
     }
 
     [Fact]
-    public void NoAdsPurchaseAnswersUnpaidAndRestoreFindsNothing()
+    public void SignatureCheckRefusesSoAnalyticsDoNotStart()
     {
-        Purchaser purchaser = new GameObject("GameController").AddComponent<Purchaser>();
+        GameAnalyticsSDK.GameAnalytics.Recorded.Clear();
+        Umeng.Analytics.Recorded.Clear();
+
+        new GameObject("SDK").AddComponent<SDKSupervisorDemo>();
+
+        Assert.Null(Player.LastException);
+        // The SDK's params turn both analytics on, so only the refused check keeps them off.
+        Assert.True(SDKSupervisorDemo._ins.IsVerifySign() && SDKSupervisorDemo._ins.IsUseUmeng() && SDKSupervisorDemo._ins.IsUseGameAnalytics());
+        Assert.Contains("SetCustomDimension01(newPlayer)", GameAnalyticsSDK.GameAnalytics.Recorded);
+        Assert.DoesNotContain(GameAnalyticsSDK.GameAnalytics.Recorded, c => c.StartsWith("Initialize"));
+        Assert.Empty(Umeng.Analytics.Recorded);
+    }
+
+    [Fact]
+    public void LoadedAdsReachTheGameAndAnInterstitialReturnsThroughItsCallback()
+    {
+        new GameObject("SDK").AddComponent<SDKSupervisorDemo>();
+        new GameObject("GameController").AddComponent<GameController>();
+        Player.Step();
+        SDKSupervisorDemo sdk = SDKSupervisorDemo._ins;
+        Assert.True(sdk.HasVideoADS && sdk.HasScreenADS && sdk.HasBanner);
+
+        bool returned = false;
+        sdk.ShowADS(1, 0, () => returned = true);
+        Assert.True(sdk.ADSPlaying && !sdk.HasScreenADS);
         Player.Step();
 
-        int state = -1;
-        purchaser.DoIapPurchase(0, s => state = s);
-        bool restored = false;
-        purchaser.RestorePurchases(() => restored = true);
+        Assert.True(returned);
+        Assert.False(sdk.ADSPlaying);
+        Assert.True(sdk.HasScreenADS);
+    }
 
-        Assert.Equal(0, state);
-        Assert.False(restored);
+    [Fact]
+    public void NoAdsPurchaseAnswersUnpaidAndRestoreFindsNothing()
+    {
+        new GameObject("GameController").AddComponent<GameController>();
+        GameObject go = new GameObject("SettingPanel");
+        go.SetActive(false);
+        SettingPanel panel = go.AddComponent<SettingPanel>();
+        panel.rect = panel.settingBgRecttrform = panel.btn_closeRectTransform = (RectTransform)go.transform;
+        panel.btn_noads = new GameObject("NoAds").AddComponent<Button>();
+        panel.btn_restory = new GameObject("Restore").AddComponent<Button>();
+        go.SetActive(true);
+        Player.Step();
+
+        panel.NOADS();
+        panel.RestoryPurchaser();
+        Player.RunSeconds(3.1f);
+
+        Assert.False(GameController.GetNoADs());
+        Assert.True(panel.btn_noads.interactable && panel.btn_noads.gameObject.activeSelf);
+        // The restore button comes back only while ads are still on.
+        Assert.True(panel.btn_restory.interactable);
     }
 
     [Fact]

@@ -1,6 +1,8 @@
 // Stand-in for Unity's UnityEngine.Events (UnityEvent, UnityEvent<T0>, UnityAction): runtime listeners called in order.
 using System;
 using System.Collections.Generic;
+using System.Reflection;
+using System.Runtime.ExceptionServices;
 
 namespace UnityEngine.Events
 {
@@ -18,9 +20,33 @@ namespace UnityEngine.Events
         }
     }
 
+    // A call set in the inspector: a target and a method name, copied with a clone of its object
+    // (the target then being the clone's own copy).
+    internal class PersistentCall
+    {
+        public UnityEngine.Object m_Target;
+        public string m_MethodName;
+
+        internal void Invoke()
+        {
+            if (m_Target == null) { return; }
+            MethodInfo method = m_Target.GetType().GetMethod(m_MethodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
+            try
+            {
+                method.Invoke(m_Target, null);
+            }
+            catch (TargetInvocationException e)
+            {
+                ExceptionDispatchInfo.Capture(e.InnerException).Throw();
+            }
+        }
+    }
+
     public class UnityEvent : UnityEventBase
     {
         readonly List<UnityAction> calls = new List<UnityAction>();
+        // the inspector's calls (UnityEditor.Events.UnityEventTools), run before the runtime listeners
+        internal List<PersistentCall> m_PersistentCalls = new List<PersistentCall>();
 
         public void AddListener(UnityAction call)
         {
@@ -40,6 +66,10 @@ namespace UnityEngine.Events
         // Runs the listeners present when Invoke starts; those added meanwhile wait for the next Invoke.
         public void Invoke()
         {
+            foreach (PersistentCall call in m_PersistentCalls.ToArray())
+            {
+                call.Invoke();
+            }
             foreach (UnityAction call in calls.ToArray())
             {
                 if (AllowInvoke(call)) { call(); }
