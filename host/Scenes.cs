@@ -65,6 +65,14 @@ public static class Scenes
         BuildStorage(canvas, prefabs, psm);
         BuildPanels(canvas, prefabs);
 
+        // the Halloween creatures before Canvas_Main too: their Start listens for the "OpenHallowItemFly"
+        // that the canvas's Start sends while the event runs
+        HallowRandomEvent hallow = Make("HallowRandomEvent", canvas, typeof(HallowRandomEvent)).GetComponent<HallowRandomEvent>();
+        hallow.isOpenHallowRandomEvent = true;
+        hallow.CanvasUITr = canvas;
+        hallow.flyItemPrefabs = Make("HallowFlyItem", prefabs, typeof(HallowFlyItem)).GetComponent<HallowFlyItem>();
+        hallow._currentFlyItem = Empty<HallowFlyItem>();
+
         Transform canvasMain = Make("Canvas_Main", canvas, typeof(Canvas_Main_Ctrl)).transform;
         // the capacity warning's button starts hidden; the canvas shows it
         canvasMain.Find("Topbar_BG/CapacityWarningButton").gameObject.SetActive(false);
@@ -178,8 +186,9 @@ public static class Scenes
 
             ProductLineUIEvent upgrade = Make("UpgradeButton", line.transform, typeof(ProductLineUIEvent)).GetComponent<ProductLineUIEvent>();
             upgrade.line = line;
-            upgrade.c_productup = Guidance(upgrade.transform, ConditionGuideType.ProductLineUp);
-            Make("BtnImg", upgrade.transform, typeof(Animation));
+            // the second line's hint asks for its unlock (ConditionGuide completes that one for line 1 only)
+            upgrade.c_productup = Guidance(upgrade.transform, i == 1 ? ConditionGuideType.UnlockProductLine : ConditionGuideType.ProductLineUp);
+            Jitter(Make("BtnImg", upgrade.transform, typeof(Animation)));
         }
         return psm;
     }
@@ -226,7 +235,7 @@ public static class Scenes
         storage.hamalPrefab = goods;
         storage.canvas_text = psm.canvas_text;
         StorageUpgradeUIEvent upgrade = Make("StorageUpgradeButton", storage.transform, typeof(Image), typeof(StorageUpgradeUIEvent)).GetComponent<StorageUpgradeUIEvent>();
-        Make("BtnImg", upgrade.transform, typeof(Animation));
+        Jitter(Make("BtnImg", upgrade.transform, typeof(Animation)));
         upgrade.c_upgrade = Guidance(upgrade.transform, ConditionGuideType.StorageUp);
 
         // the conveyor along the top to the storage: swiped right to speed up the delivery
@@ -244,8 +253,8 @@ public static class Scenes
     {
         Transform bar = Make("ExpBar", canvas).transform;
         Experience exp = Make("Experience", bar, typeof(Experience)).GetComponent<Experience>();
-        Make("FillFinish", bar, typeof(Animation));
-        exp.txt_level = Make("Text_Level", bar, typeof(Text), typeof(Animation)).GetComponent<Text>();
+        Jitter(Make("FillFinish", bar, typeof(Animation)));
+        exp.txt_level = Jitter(Make("Text_Level", bar, typeof(Text), typeof(Animation))).GetComponent<Text>();
         exp.txt_levelAniamtion = exp.txt_level.GetComponent<Animation>();
         exp.progress = Make("Progress", bar, typeof(Progress)).GetComponent<Progress>();
         exp.btn_levelup = Make("LevelupButton", bar, typeof(Image), typeof(Button)).GetComponent<Button>();
@@ -271,13 +280,12 @@ public static class Scenes
         randomEvent.canvas = canvas;
         randomEvent.Parachute = Make("Parachute", prefabs, typeof(Parachute));
 
-        HallowRandomEvent hallow = Make("HallowRandomEvent", canvas, typeof(HallowRandomEvent)).GetComponent<HallowRandomEvent>();
-        hallow.isOpenHallowRandomEvent = true;
-        hallow.CanvasUITr = canvas;
-        hallow.flyItemPrefabs = Make("HallowFlyItem", prefabs, typeof(HallowFlyItem)).GetComponent<HallowFlyItem>();
-        hallow._currentFlyItem = Empty<HallowFlyItem>();
-
-        Make("HeadLine_CrossExtension", canvas, typeof(HeadLine_CrossExtension));
+        // the cross-promotion shows for a line that is in view between these two points: the screen's edges
+        HeadLine_CrossExtension headLine = Make("HeadLine_CrossExtension", canvas, typeof(HeadLine_CrossExtension)).GetComponent<HeadLine_CrossExtension>();
+        headLine.topPoint = Make("TopPoint", headLine.transform).transform;
+        headLine.topPoint.localPosition = new Vector3(0f, 960f, 0f);
+        headLine.bottomPoint = Make("BottomPoint", headLine.transform).transform;
+        headLine.bottomPoint.localPosition = new Vector3(0f, -960f, 0f);
     }
 
     static void BuildGuide(RectTransform canvas)
@@ -327,15 +335,22 @@ public static class Scenes
         EvaluatePanel evaluate = Panel<EvaluatePanel>(canvas);
         evaluate.closer = Closer(canvas, typeof(EvaluatePanel));
         evaluate.stars = Blanks(evaluate.rect, "Star", 5);
-        Panel<PassAllLevelPanel>(canvas);
+        Rating(evaluate);
+        PassAllLevelPanel passAll = Panel<PassAllLevelPanel>(canvas);
+        Make("LinkButton", passAll.rect, typeof(Image), typeof(Button)).GetComponent<Button>().onClick.AddListener(passAll.LinkToAntherGame);
+        LegacySettings(canvas, prefabs);
 
         UIDiamondPanel diamond = Parked<UIDiamondPanel>(canvas);
         LuckyTurnable(diamond.transform);
         UIHamster_IntroductionPanel introduction = Parked<UIHamster_IntroductionPanel>(canvas);
-        Transform toggles = Make("ToggleInfo", introduction.rect).transform;
-        Make("AdminToggle", toggles, typeof(Toggle));
-        Make("IllustratedToggle", toggles, typeof(Toggle));
+        // its two tabs, admin and book, in one group; each book entry's upgrade button shakes when clicked,
+        // and its lock shows only for a locked entry
+        ToggleGroup bookTabs = Make("ToggleInfo", introduction.rect, typeof(ToggleGroup)).GetComponent<ToggleGroup>();
+        Make("AdminToggle", bookTabs.transform, typeof(Toggle)).GetComponent<Toggle>().group = bookTabs;
+        Make("IllustratedToggle", bookTabs.transform, typeof(Toggle)).GetComponent<Toggle>().group = bookTabs;
         introduction.hamsterItemPrefab = Make("HamsterIntroductionItem", prefabs, typeof(HamsterIntroductionItem)).GetComponent<HamsterIntroductionItem>();
+        Make("Button", introduction.hamsterItemPrefab.transform, typeof(Image), typeof(Button), typeof(ButtonClickEffect));
+        Make("LockInfo", introduction.hamsterItemPrefab.transform).SetActive(false);
         HallowMissionShopPanel hallow = Parked<HallowMissionShopPanel>(canvas);
         hallow.ShopItemPrefabs = Make("HallowShopItem", prefabs, typeof(HallowShopItem)).GetComponent<HallowShopItem>();
         hallow.MissionPrefabs = Make("HallowMissionItem", prefabs, typeof(HallowMissionItem)).GetComponent<HallowMissionItem>();
@@ -344,7 +359,7 @@ public static class Scenes
         pk._pkRobotItemPre = Make("PK_RobotItem", prefabs, typeof(PK_RobotItem)).GetComponent<PK_RobotItem>();
         GameOverRewardPanel reward = Make("GameOverRewardPanel", pk.transform, typeof(GameOverRewardPanel)).GetComponent<GameOverRewardPanel>();
         reward.rankSpriteArray = Blanks<Sprite>("rank", 4);
-        PKRace(Parked<PKGamePanel>(canvas).transform);
+        PKRace(Parked<PKGamePanel>(canvas).transform, prefabs);
     }
 
     // the sign-in panel: its three tabs (sign-in, tasks, achievements: Toggles in one group), the
@@ -367,6 +382,53 @@ public static class Scenes
         tasks.cellPrefab = Make("TaskViewCell", prefabs, typeof(TaskViewCell));
     }
 
+    // the rating prompt: its five stars (EvaluateStar, 0 to 4) and the rate button
+    static void Rating(EvaluatePanel evaluate)
+    {
+        for (int i = 0; i < evaluate.stars.Length; i++)
+        {
+            EvaluateStar star = evaluate.stars[i].gameObject.AddComponent<EvaluateStar>();
+            star.index = i;
+            star.evaluate = evaluate;
+        }
+        evaluate.btn_eva = Make("EvaluateButton", evaluate.rect, typeof(Image), typeof(Button));
+        evaluate.btn_eva.GetComponent<Button>().onClick.AddListener(evaluate.Evaluate);
+    }
+
+    // the older settings panel, which no code opens: rating, privacy, language, the sound switch, and
+    // the ad removal's buy and restore; the language panel's buttons are named by language code
+    static void LegacySettings(Transform canvas, Transform prefabs)
+    {
+        SettingPanel setting = Panel<SettingPanel>(canvas);
+        setting.closer = Closer(canvas, typeof(SettingPanel));
+        setting.privacy = Make("Privacy", prefabs);
+        setting.btn_noads = LegacyButton(setting.rect, "NoAdsButton", setting.NOADS);
+        setting.btn_restory = LegacyButton(setting.rect, "RestoreButton", setting.RestoryPurchaser);
+        LegacyButton(setting.rect, "EvaluateButton", setting.Evaluate);
+        LegacyButton(setting.rect, "PrivacyButton", setting.Privacy);
+        LegacyButton(setting.rect, "LanguageButton", setting.OpenLanuagePanel);
+        Button mute = Make("MuteButton", setting.rect, typeof(Image), typeof(Button), typeof(MuteButton)).GetComponent<Button>();
+        mute.GetComponent<MuteButton>().voiceImg = mute.image;
+        mute.onClick.AddListener(mute.GetComponent<MuteButton>().changeVoive);
+
+        LanguageSelectionPanel language = Panel<LanguageSelectionPanel>(canvas);
+        setting.languagePanel = language;
+        foreach (string code in new string[] { "en", "cs" })
+        {
+            SelectionButton select = Make(code, language.rect, typeof(Image), typeof(Button), typeof(SelectionButton)).GetComponent<SelectionButton>();
+            select.btn = select.GetComponent<Image>();
+            select.txt = Make("Text", select.transform, typeof(Text)).GetComponent<Text>();
+            select.GetComponent<Button>().onClick.AddListener(() => language.SelectLanguage(select.name));
+        }
+    }
+
+    static Button LegacyButton(Transform parent, string name, UnityEngine.Events.UnityAction click)
+    {
+        Button button = Make(name, parent, typeof(Image), typeof(Button)).GetComponent<Button>();
+        button.onClick.AddListener(click);
+        return button;
+    }
+
     // the lucky wheel inside the diamond panel: one slot per row of Config/LuckyTurnableInfo (6); the
     // wheel's clip calls TurnableAnimationEvent at its start and end
     static void LuckyTurnable(Transform diamondPanel)
@@ -381,22 +443,44 @@ public static class Scenes
         ani.clip = AddClip(ani, "Turntable_ani", 3f, WrapMode.Once, 0f, "StartAnimationCallback", 3f, "EndAnimationCallback");
     }
 
-    // the race: two floor strips with their audiences, and four runners under HamaterRoot (three
-    // robots, then the player at index GameAlgorithm.robotCount), each with its Animator; the
-    // countdown clip calls DownTimeAnimation once a second
-    static void PKRace(Transform panel)
+    // the race: two floor strips with their audiences, one screen wide (1080 = 100M) side by side, and
+    // four runners under HamaterRoot (three robots, then the player at index GameAlgorithm.robotCount),
+    // each with its Animator, starting left of centre; the countdown clip calls DownTimeAnimation once
+    // a second; the tap bar: the float runs along its 600-wide track over the green zone, whose
+    // trigger "colliderGreen" gives MaxSpeed (speeds from the robot table's slowest to its fastest);
+    // the speed lines' pool
+    static void PKRace(Transform panel, Transform prefabs)
     {
         for (int i = 0; i < 2; i++)
         {
-            Make("Floor" + i, panel, typeof(PK_FloorMove));
-            Make("Audience" + i, panel, typeof(PK_AudienceMove));
+            foreach (Type strip in new Type[] { typeof(PK_FloorMove), typeof(PK_AudienceMove) })
+            {
+                RectTransform rect = (RectTransform)Make(strip == typeof(PK_FloorMove) ? "Floor" + i : "Audience" + i, panel, strip).transform;
+                rect.sizeDelta = new Vector2(1080f, 400f);
+                rect.localPosition = new Vector3(1080f * i, 0f, 0f);
+            }
         }
         Transform root = Make("HamaterRoot", panel).transform;
         for (int i = 0; i <= GameAlgorithm.robotCount; i++)
         {
             PK_HamsterMove runner = Make("Hamster" + i, root, typeof(SpriteRenderer), typeof(Animator), typeof(PK_HamsterMove)).GetComponent<PK_HamsterMove>();
             runner.isPlayer = i == GameAlgorithm.robotCount;
+            runner.transform.localPosition = new Vector3(-400f, -100f * i, 0f);
         }
+        RectTransform track = (RectTransform)Make("EneryRoot", Make("RunTest", panel).transform).transform;
+        track.sizeDelta = new Vector2(600f, 60f);
+        RectTransform green = (RectTransform)Make("Green", track).transform;
+        green.sizeDelta = new Vector2(150f, 60f);
+        Make("colliderGreen", green, typeof(BoxCollider2D)).GetComponent<BoxCollider2D>().size = new Vector2(150f, 60f);
+        green.GetComponentInChildren<BoxCollider2D>().isTrigger = true;
+        GameObject marker = Make("float", track, typeof(Rigidbody2D), typeof(BoxCollider2D), typeof(FloatEnergyMove));
+        ((RectTransform)marker.transform).anchorMin = ((RectTransform)marker.transform).anchorMax = new Vector2(0f, 0.5f);
+        marker.GetComponent<Rigidbody2D>().isKinematic = true;
+        marker.GetComponent<BoxCollider2D>().size = new Vector2(20f, 60f);
+        marker.GetComponent<FloatEnergyMove>().MinSpeed = 200f;
+        marker.GetComponent<FloatEnergyMove>().MaxSpeed = 450f;
+        CommonWorkFlow.PoolManager pool = Make("PoolManager", null, typeof(CommonWorkFlow.PoolManager)).GetComponent<CommonWorkFlow.PoolManager>();
+        pool.pk_MaxSpeedLine = Make("PK_MaxSpeedLine", prefabs, typeof(PK_MaxSpeedLineMove));
         GameObject countdown = Make("DownTimeText", Make("CalculateDownTime", panel).transform, typeof(Animation), typeof(DownTimeAnimation));
         Animation ani = countdown.GetComponent<Animation>();
         ani.playAutomatically = false;
@@ -454,6 +538,7 @@ public static class Scenes
         // the line upgrade: x1 and x5 buttons (held down, they repeat), and the close button
         ProductLineUpgrade upgrade = canvas.Find("ProductLineUpgrade").GetComponent<ProductLineUpgrade>();
         upgrade.btn_levelup = UpgradeButton(upgrade.rect, "LevelupButton", ButtonLongClickPisition.productlineUpgrade, upgrade, null);
+        Make("Text", upgrade.btn_levelup.transform, typeof(DalmeRex.LocalizedText)).GetComponent<Text>().text = "UPGRADE";
         upgrade.btn_levelUpWithFive = UpgradeButton(upgrade.rect, "LevelupFiveButton", ButtonLongClickPisition.productlineUpgradeX5, upgrade, null);
         upgrade.closeButton = upgrade.closer.GetComponent<Button>();
         upgrade.closeButton.onClick.AddListener(upgrade.closer.Close);
@@ -556,6 +641,15 @@ public static class Scenes
             images[i] = Make(name + i, parent, typeof(Image)).GetComponent<Image>();
         }
         return images;
+    }
+
+    // the shake of a button that can be used ("ButtonJitter_ani"), played by the code when it is
+    static GameObject Jitter(GameObject go)
+    {
+        Animation ani = go.GetComponent<Animation>();
+        ani.playAutomatically = false;
+        AddClip(ani, "ButtonJitter_ani", 0.5f, WrapMode.Loop);
+        return go;
     }
 
     // a clip with its events, given as time, function name pairs

@@ -385,9 +385,9 @@ public class ADS : MonoBehaviour
 			   LoopWebTime();
 
 			   _canvas_Main_Ctrl.ShowOrHideRedPoint_Diamond();
-			   // The first server day known since launch may open the sign-in panel; after that it
-			   // sets the sign-in badge.
+			   // The first server day known since launch may open the sign-in panel.
 			   _canvas_Main_Ctrl.AutoShowSignInPanel();
+			   _canvas_Main_Ctrl.ShowOrHideRedPoint_SignIn();
 			   GameController.ReduceOfflineTimeTurnable();
 			   GameController.ReduceDiamondADSCDTime();
 			   GameController.GainUserData().webTicksInOffline = Config.webTicks;

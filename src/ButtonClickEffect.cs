@@ -1,3 +1,4 @@
+using DG.Tweening;
 using UnityEngine;
 using UnityEngine.EventSystems;
 
@@ -13,6 +14,10 @@ public class ButtonClickEffect : MonoBehaviour, IPointerClickHandler
 
 	public void OnPointerClick(PointerEventData eventData)
 	{
+		transform.DOShakeScale(shakeTime, shakeStrength);
+		particle.SetActive(true);
+		showTime += particleTime;
+		Invoke("HideParticle", particleTime);
 	}
 
 	void HideParticle()

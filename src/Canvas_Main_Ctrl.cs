@@ -121,6 +121,7 @@ public class Canvas_Main_Ctrl : MonoBehaviour
         GainPreviousSignInState();
         LoopCheckTaskHasReadPoint();
         LoopCheckHasRedPointAdmin();
+        CountHallowLastDay();
         // The holiday badge loop is only started while the event is still running. After it ends,
         // nothing polls it.
         if (GameAlgorithm.hallowData.LastDay < GameAlgorithm.HallowArguments.ArgumentsLastDay)
@@ -130,7 +131,6 @@ public class Canvas_Main_Ctrl : MonoBehaviour
         LoopCheckCanMoveRect();
         LoopCheckIsUnlockPkGame();
         ShowOrHideRedPoint_HamsterIntroduction();
-        CountHallowLastDay();
         CountPkIsNewDay();
         CheckPKGameRedPoint();
         LoopPkIntervalTime();
@@ -291,6 +291,11 @@ public class Canvas_Main_Ctrl : MonoBehaviour
         if (GameAlgorithm.hallowData.LastDay >= GameAlgorithm.HallowArguments.ArgumentsLastDay)
         {
             CloseHallowEnterBtn(false);
+        }
+        else
+        {
+            // While the event runs, the creatures fly (HallowRandomEvent).
+            CommonFlowEventMonitor._ins.DispatchDBEvent("OpenHallowItemFly");
         }
     }
     public void CountPkIsNewDay()
@@ -517,6 +522,8 @@ public class Canvas_Main_Ctrl : MonoBehaviour
 
     public void ShowOrHideRedPoint_HamsterIntroduction()
     {
+        // the book's buttons follow the diamonds as its red point does
+        ADS.Instance._uIHamster_IntroductionPanel.UpdateAllHamsterItemButton();
         if (ADS.Instance._uIHamster_IntroductionPanel.isEnoughDiamondToUpgradeHamsterItem())
         {
             redPoint_Introduction.SetActive(true);
@@ -857,9 +864,9 @@ public class Canvas_Main_Ctrl : MonoBehaviour
 
             if (MissionInfo.isMax == false)
             {
-                // The mission info list holds three stages per mission row, so row i, stage Index
-                // lives at i*3+Index. Row 1, stage 2 maps to entry 5.
-                HallowMissionInfo missionTargetNum = GameAlgorithm.HallowMissionInfoList[i * 3 + MissionInfo.Index];
+                // The mission info list holds MissionLength stages per mission row, so row i, stage
+                // Index lives at i*MissionLength+Index. Row 1, stage 2 maps to entry 7.
+                HallowMissionInfo missionTargetNum = GameAlgorithm.HallowMissionInfoList[i * ADS.Instance.HallowShopMissionPanel.MissionLength + MissionInfo.Index];
                 float monsterNum = GameAlgorithm.hallowData.TotalMonsterNum[i];
                 int maxNum = missionTargetNum.MissionTargetNum;
                 // A mission is ready once the total monster count reaches the target for its

@@ -54,6 +54,7 @@ public class ConditionGuide : MonoBehaviour, IObserver
             UniEventType.OnStorageUpgrade,
             UniEventType.OnRandombuffClick,
             UniEventType.OnProductLineUpgrade,
+            UniEventType.OnProductLineUpgradeWithFive,
             UniEventType.OnProductLineUnlock });
     }
 

@@ -213,10 +213,9 @@ public class HallowMissionShopPanel : NormalPanel
     {
         HallowMission currentInfo = GameAlgorithm.HallowMissionItemDataList[CEventObj.MissionType];
 
-        // Each task type owns three consecutive entries in HallowMissionInfoList. For example,
-        // type 1 at Index 2 reads entry 1*3+2 = 5. Index can reach MissionLength (5), so the list
-        // must be large enough for that lookup.
-        CurrentInfo = GameAlgorithm.HallowMissionInfoList[CEventObj.MissionType * 3 + currentInfo.Index];
+        // Each task type owns MissionLength consecutive entries in HallowMissionInfoList, as
+        // HallowMissionItem shows them. For example, type 1 at Index 2 reads entry 1*5+2 = 7.
+        CurrentInfo = GameAlgorithm.HallowMissionInfoList[CEventObj.MissionType * MissionLength + currentInfo.Index];
         // The reward is read before Index goes up, so the ad panel offers the step that was just
         // finished.
         rewardNum = CurrentInfo.RewardNum;

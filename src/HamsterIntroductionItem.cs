@@ -173,7 +173,18 @@ public class HamsterIntroductionItem : MonoBehaviour
 
     public void UpdateUpgradeButtonState()
     {
-
+        if (isEnoughToUpgrade())
+        {
+            upgradeButton.image.sprite = ADS.Instance._uIHamster_IntroductionPanel.itemButtonOriginSprite;
+            buttonText.color = originButtonTextColor;
+            costText.color = costTextColor;
+        }
+        else
+        {
+            upgradeButton.image.sprite = ADS.Instance._uIHamster_IntroductionPanel.itemButtonGreySprite;
+            buttonText.color = greyButtonTextColor;
+            costText.color = greyButtonTextColor;
+        }
     }
 
     /// <summary>

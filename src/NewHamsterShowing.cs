@@ -82,6 +82,10 @@ public class NewHamsterShowing : NormalPanel, IPointerClickHandler
 
     void DelayShowEvaluate()
     {
+        if (showingEvaluateIndex.Contains(index))
+        {
+            GameController._instance.eva.Initialize();
+        }
     }
 
     void Update()

@@ -275,6 +275,7 @@ public class PKGamePanel : MonoBehaviour {
         // Clearing robot data on close means pkRobotHamsterData must be refilled before the next
         // show, since FixedUpdate indexes it.
         GameAlgorithm.pkRobotHamsterData = new List<PKHamsterData>();
+        GameController.WindowsCount(-1);
         // The panel is hidden by moving it far off-screen, not by deactivating it, so its
         // listeners and components stay alive.
         transform.localPosition = Vector2.one * 5000;

@@ -134,10 +134,6 @@ public class PK_HamsterMove : MonoBehaviour
             {
                 transform.Translate(transform.right * Time.fixedDeltaTime * (robotSpeed - floorSpeed));
             }
-            else
-            {
-                transform.Translate(transform.right * Time.fixedDeltaTime * robotSpeed);
-            }
 
             mineAnimator.speed = MineAnimatorSpeedController(robotSpeed);
             playerDisplacement += Time.fixedDeltaTime * robotSpeed;

@@ -322,7 +322,7 @@ public class ProductLineUpgrade : NormalPanel, IObserver
     {
         // The pass-all panel appears only for the player's last line and only before its first
         // reset.
-        if (currentIntro.index == (GameController.GetPlayerProductLine() - 1) && currentIntro.line.reset == 0)
+        if (currentIntro.index == (ADS.Instance._powerStationManager.productLineList.Count - 1) && currentIntro.line.reset == 0)
         {
             passPanel.Init();
         }

@@ -159,16 +159,18 @@ public class Storage : KLBehavior
 
 
                 // With the low-capacity buff active, a full level's profit is sent whatever the
-                // stock, so the stock can go below zero.
+                // stock, and the stock is not used up.
                 buffLow = GameAlgorithm.BaseBuffDic[BaseBuffType.LowCapacity.ToString()];
                 if (buffLow.Duration > 0)
                 {
                     profit = storageLevelNum;
                 }
-
-                // Stock is reduced before spawning, so the label already shows the lowered amount
-                // when the item appears.
-                StockIn(-profit);
+                else
+                {
+                    // Stock is reduced before spawning, so the label already shows the lowered
+                    // amount when the item appears.
+                    StockIn(-profit);
+                }
 
                 SpawnFinalGoods(profit, CountBatteryCapacity(profit));
 

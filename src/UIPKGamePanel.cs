@@ -186,8 +186,7 @@ public class UIPKGamePanel : NormalPanel
         // three robot views.
         RequireRobotHamster();
 
-        // Race speeds are sampled once each time the panel is shown. A later rival refresh does
-        // not call this again, so hamsterObj keeps the speeds from before the refresh.
+        // Race speeds are sampled each time the panel is shown, and again after a rival refresh.
         GainRobotHamsterSpeed();
         // The panel is shown by moving it back to the origin. Closing it parks it at 5000,5000
         // instead of deactivating it, so listeners and scheduled loops stay alive.
@@ -302,6 +301,7 @@ public class UIPKGamePanel : NormalPanel
         SDKSupervisorDemo.NewDesignEvent("pk_startPage_refresh_ad:" + GameAlgorithm.pkUserHamsterData.dailyChangeRobotTimes);
 
         RandomReduceRobotLevelList();
+        GainRobotHamsterSpeed();
         UpdateUI();
     }
 
@@ -581,20 +581,20 @@ public class UIPKGamePanel : NormalPanel
         {
             totalWeight += copyRobotJsonData[i].pk_ai_weight;
         }
-        // The integer Random.Range excludes its max, so this draws from 0 to totalWeight
-        // inclusive. With weights 3, 5 and 2 (total 10), a draw of 0 to 3 picks the first row, 4
-        // to 8 the second and 9 to 10 the third.
-        int randoWeight = UnityEngine.Random.Range(0, totalWeight + 1);
+        // The integer Random.Range excludes its max, so this draws from 0 to totalWeight - 1.
+        // With weights 3, 5 and 2 (total 10), a draw of 0 to 2 picks the first row, 3 to 7 the
+        // second and 8 to 9 the third.
+        int randoWeight = UnityEngine.Random.Range(0, totalWeight);
         int totalWeight2 = 0;
 
         for (int j = 0; j < copyRobotJsonData.Count; j++)
         {
             totalWeight2 += copyRobotJsonData[j].pk_ai_weight;
 
-            // This is a cumulative-weight pick: the first row whose running sum reaches the draw
+            // This is a cumulative-weight pick: the first row whose running sum exceeds the draw
             // is chosen. If copyRobotJsonData is empty, totalWeight stays 0, the loop never runs
             // and no robot is added.
-            if (randoWeight <= totalWeight2)
+            if (randoWeight < totalWeight2)
             {
                 robotData = new PKHamsterData();
                 robotData.hamsterID = copyRobotJsonData[j].pk_ai_id;

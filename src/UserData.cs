@@ -106,7 +106,8 @@ public class UserData
         data.language = string.Empty;
         data.launchTime = string.Empty;
         data.createTime = TimeUtility.GetCurrentTimeStamp();
-        data.isFirstOpenHallowPanel = true;
+        // the Halloween panel's intro shows while this is false (SetIsFirstOpenHallowPanel(isAlreadyOpen))
+        data.isFirstOpenHallowPanel = false;
         data.isFirstParticipatePKGame = true;
         data.isFirstPurchaseHamsterIllustrate = true;
         data.isFirstRewardTask = true;

@@ -183,6 +183,7 @@ public class LinesTests : IDisposable
 
         // line 1 costs 1000: it opens with its first wheel, its book entry and the new hamster
         SetMoney(1000);
+        ScrollTo(1);
         Line(1).GetComponentInChildren<ProductLineUIEvent>().OnPointerClick(Tap());
         unlock.btn.OnPointerClick(Tap());
         Assert.Equal(new BigInteger(0), GameController.GetMoney());
@@ -232,11 +233,12 @@ public class LinesTests : IDisposable
         Assert.True(ad == null);
         Assert.Equal(new BigInteger(0), GameController.GetMoney());
 
-        // the line upgrade's price label and charge carry the x1.5 too: 26 * 1.5
-        SetMoney(39);
+        // the line upgrade's label and charge carry the x1.5 too, and the 10% off of the book's
+        // opened entries 2 and 5: 26 less 2, times 1.5
+        SetMoney(36);
         ScrollTo(0);
         ProductLineUpgrade panel = OpenUpgrade(0);
-        Assert.Equal("$39", panel.cost.text);
+        Assert.Equal("$36", panel.cost.text);
         Press(panel.btn_levelup);
         Assert.Equal(2, GameController.GetProductLineLevel(0));
         Assert.Equal(new BigInteger(0), GameController.GetMoney());

@@ -221,6 +221,10 @@ public class ProductionTests : IDisposable
         GameSession.RunUntil(() => guide.finger.activeSelf, 30f);
         // the first hamster is at its wheel: the finger taps, the wheel waits, nothing is saved
         Assert.Equal(0, Guide.Step);
+        int turns = 0;
+        Line(0).transform.Find("ProductItem_0").GetComponent<ProductItem>().onFinishOnce += () => turns++;
+        Player.RunSeconds(3f);
+        Assert.Equal(0, turns);
         Assert.False(Singleton.GetInstance<PowerStationManager>().scr.vertical);
         Player.Pause(true);
         Player.Pause(false);

@@ -83,6 +83,8 @@ public class RewardsTests : IDisposable
     [Fact]
     public void PlainLevelUpShowsTheInterstitialFromLevelNineButNotAgainWithinItsCooldown()
     {
+        // a player at level 8: the plain button's level-up to 9 shows it (above 8, divisible by 3),
+        // the one to 12 comes within the 90 s after it
         LevelUpPanel panel = ADS.Instance.levelupPanel;
         GameController.GainUserData().level = 7;
         Player.RunSeconds(1.1f);
@@ -207,17 +209,40 @@ public class RewardsTests : IDisposable
         return Array.Find(Object.FindObjectsOfType<ProductLine>(), l => l.index == index);
     }
 
-    // the player raises line 0 by one level through its upgrade panel's x1 button
+    // the player raises line 0 by one level through its upgrade panel's x1 button and closes it
     static void UpgradeLine0()
     {
         Line(0).GetComponentInChildren<ProductLineUIEvent>().OnPointerClick(Tap());
         ProductLineUpgradeButton x1 = ADS.Instance.lineUpgradePanel.btn_levelup.GetComponent<ProductLineUpgradeButton>();
         x1.OnPointerDown(Tap());
         x1.OnPointerUp(Tap());
+        ADS.Instance.lineUpgradePanel.closeButton.OnPointerClick(Tap());
+    }
+
+    static GameObject CapacityWarningButton()
+    {
+        return Object.FindObjectOfType<Canvas_Main_Ctrl>().transform.Find("Topbar_BG/CapacityWarningButton").gameObject;
+    }
+
+    // the warning's button, then the panel's video button once the panel has checked for a video
+    static void TakeCapacityBuff()
+    {
+        CapacityWarningButton().GetComponent<Button>().OnPointerClick(Tap());
+        UICapacityWarningPanel panel = ADS.Instance.uICapacityWarningPanel;
+        Assert.True(panel.gameObject.activeSelf);
+        Player.RunSeconds(0.5f);
+        panel.transform.Find("PanelInfoBuffBtn/BuffAdsBtn").GetComponent<Button>().OnPointerClick(Tap());
+        Assert.False(panel.gameObject.activeSelf);
+        Assert.False(CapacityWarningButton().activeSelf);
+    }
+
+    static BaseBuff Buff(BaseBuffType type)
+    {
+        return GameAlgorithm.BaseBuffDic[type.ToString()];
     }
 
     [Fact]
-    public void ExploreCapacity()
+    public void ShortageWarningGivesAMinuteOfBatteriesThatDoNotUseTheStockAndSurvivesARestart()
     {
         StartPastTheTutorial(save =>
         {
@@ -226,22 +251,116 @@ public class RewardsTests : IDisposable
             save.MONEY = new BigInteger(1000000);
         });
         Transform canvas = Object.FindObjectOfType<Canvas_Main_Ctrl>().transform;
-        GameObject warning = canvas.Find("Topbar_BG/CapacityWarningButton").gameObject;
         Storage storage = Object.FindObjectOfType<Storage>();
-        System.Console.WriteLine("warning " + warning.activeSelf + " stock " + GameController.GetStorageStock());
+        Text storageBuffLabel = storage.transform.Find("RoundBG/Text_StockWithBuff").GetComponent<Text>();
+        Assert.False(CapacityWarningButton().activeSelf);
+
+        // line 0 at level 15 puts out 51 against the storage's 90: a ratio of 1.76
         UpgradeLine0();
-        System.Console.WriteLine("line " + GameController.GetProductLineLevel(0) + " warning " + warning.activeSelf + " c " + GameAlgorithm.BatteryConsume() + " o " + GameAlgorithm.HamsterOutPutSpeed());
-        warning.GetComponent<Button>().OnPointerClick(Tap());
-        UICapacityWarningPanel panel = ADS.Instance.uICapacityWarningPanel;
-        Player.RunSeconds(0.5f);
-        Button ad = panel.transform.Find("PanelInfoBuffBtn/BuffAdsBtn").GetComponent<Button>();
-        System.Console.WriteLine("panel " + panel.gameObject.activeSelf + " ad " + ad.interactable);
-        ad.OnPointerClick(Tap());
-        for (int i = 0; i < 70; i++)
+        Assert.True(CapacityWarningButton().activeSelf);
+        TakeCapacityBuff();
+        Assert.Equal(60f, Buff(BaseBuffType.LowCapacity).Duration);
+        Assert.True(storageBuffLabel.gameObject.activeSelf);
+
+        BigInteger stock = GameController.GetStorageStock();
+        BigInteger exp = GameController.GetCurrentExp();
+        for (int i = 0; i < 30 * 50; i++)
         {
-            Player.Step(50);
-            if (i % 5 == 0) System.Console.WriteLine(i + " stock " + GameController.GetStorageStock() + " money " + GameController.GetMoney() + " exp " + GameController.GetCurrentExp() + " bar " + canvas.Find("Topbar_BG/BuffDuration").gameObject.activeSelf + " " + canvas.Find("Topbar_BG/BuffDuration/Text").GetComponent<Text>().text + " txt " + storage.txt_stock.text + " cd " + GameAlgorithm.CapacityBuffCdTime + " warning " + warning.activeSelf);
+            Player.Step();
+            Assert.True(GameController.GetStorageStock() >= stock);
+            stock = GameController.GetStorageStock();
         }
+        Assert.True(GameController.GetCurrentExp() > exp);
+        Assert.Equal("无限电量 : 00:30", canvas.Find("Topbar_BG/BuffDuration/Text").GetComponent<Text>().text);
+
+        session.Restart();
+        float left = Buff(BaseBuffType.LowCapacity).Duration;
+        Assert.InRange(left, 28f, 30f);
+        Assert.True(Object.FindObjectOfType<Storage>().transform.Find("RoundBG/Text_StockWithBuff").gameObject.activeSelf);
+        Player.Step((int)(left + 1) * 50);
+
+        // then the two-minute cooldown, and the warning again
+        Assert.Equal(0f, Buff(BaseBuffType.LowCapacity).Duration);
+        Assert.InRange(GameAlgorithm.CapacityBuffCdTime, 119, 120);
+        Assert.False(Object.FindObjectOfType<Storage>().transform.Find("RoundBG/Text_StockWithBuff").gameObject.activeSelf);
+        Assert.True(CapacityWarningButton().activeSelf);
+        Assert.Equal(0, Player.ErrorCount);
+    }
+
+    [Fact]
+    public void SurplusWarningDoublesTheStoragePayoutForOneMinute()
+    {
+        StartPastTheTutorial(save =>
+        {
+            save.level = 3;
+            save.line_level[0] = 26;
+            save.MONEY = new BigInteger(100000000);
+        });
+        // line 0 at level 27 puts out 119 against the storage's 90: a ratio of 1.32
+        UpgradeLine0();
+        Assert.True(CapacityWarningButton().activeSelf);
+        TakeCapacityBuff();
+        Assert.Equal(new BigInteger(200), GameAlgorithm.GetStorageLevelProfit(0));
+
+        Player.Step(61 * 50);
+        Assert.Equal(0f, Buff(BaseBuffType.OverCapacity).Duration);
+        Assert.Equal(new BigInteger(100), GameAlgorithm.GetStorageLevelProfit(0));
+        Assert.True(GameAlgorithm.CapacityBuffCdTime > 0);
+        Assert.Equal(0, Player.ErrorCount);
+    }
+
+    [Fact]
+    public void ParachuteOpensTheRewardPanelWhoseButtonsPayOnceAndTripleAndCountTheTask()
+    {
+        // nothing in the game sets this guide type; the parachutes come only with it
+        GameController.SetGuideType(GuideType.UnKonw);
+        RandomEventPanel panel = ADS.Instance.randomevent;
+
+        // a fifth of what level 1 needs (100)
+        GameSession.RunUntil(() => Object.FindObjectOfType<Parachute>() != null, 46f);
+        Parachute parachute = Object.FindObjectOfType<Parachute>();
+        Assert.Equal("$20", parachute.transform.Find("aircraft_01/umbrella/thing/res/Text").GetComponent<Text>().text);
+        parachute.OnPointerClick(Tap());
+        Assert.True(panel.gameObject.activeSelf);
+        Assert.Equal("$60", panel.txt_x2.text);
+        Player.RunSeconds(1.1f);
+        panel.btn_x2.OnPointerClick(Tap());
+        Player.RunSeconds(0.5f);
+        Assert.False(panel.gameObject.activeSelf);
+        Assert.Equal(new BigInteger(60), GameController.GetMoney());
+        Assert.Equal(new BigInteger(60), GameController.GetCurrentExp());
+        Assert.Equal(1, Task(ETaskType.ufoNum));
+
+        GameSession.RunUntil(() => Object.FindObjectOfType<Parachute>() != null, 46f);
+        Object.FindObjectOfType<Parachute>().OnPointerClick(Tap());
+        panel.btn_close.OnPointerClick(Tap());
+        Player.RunSeconds(0.5f);
+        Assert.False(panel.gameObject.activeSelf);
+        Assert.Equal(new BigInteger(80), GameController.GetMoney());
+        Assert.Equal(2, Task(ETaskType.ufoNum));
+        Assert.Equal(0, Player.ErrorCount);
+    }
+
+    [Fact]
+    public void ValueBuffMultipliesTheBatteriesPayout()
+    {
+        StartPastTheTutorial(save =>
+        {
+            save.randomBuffCount = 1;
+            save.STORAGESTOCK = new BigInteger(100);
+        });
+        RandomBuff buff = Object.FindObjectOfType<RandomBuff>();
+        Player.RunSeconds(1.1f);
+        // the offer as the game's test type 0 makes it: the value buff
+        buff.ShowBuffButton(0);
+        buff.buff.GetComponent<Button>().OnPointerClick(Tap());
+        buff.randomBuffPanel.btn.OnPointerClick(Tap());
+        Assert.True(RandomBuff.RandomBuffValueOn);
+        Assert.Equal(1f, Time.timeScale);
+
+        // the first battery (100) pays five times its experience
+        GameSession.RunUntil(() => GameController.GetCurrentExp() > 0, 30f);
+        Assert.Equal(new BigInteger(500), GameController.GetCurrentExp());
         Assert.Equal(0, Player.ErrorCount);
     }
 }
