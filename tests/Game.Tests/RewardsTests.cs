@@ -45,8 +45,10 @@ public class RewardsTests : IDisposable
     {
         Experience experience = Object.FindObjectOfType<Experience>();
         LevelUpPanel panel = ADS.Instance.levelupPanel;
+        GameObject boost = Object.FindObjectOfType<GameDoubleBuff>().btn;
         Player.RunSeconds(1.1f);
         Assert.False(experience.btn_levelup.interactable);
+        Assert.False(boost.activeSelf);
 
         // what level 1 needs, as the batteries past the belt's end send it
         Observer.Send(null, UniEventType.OnUpdateExperience, new BigInteger(100));
@@ -67,6 +69,9 @@ public class RewardsTests : IDisposable
         Assert.False(experience.btn_levelup.interactable);
         Assert.EndsWith(" 2", experience.txt_level.text);
         Assert.Equal(0, Config.windowsCount);
+        // the double boost is offered from the configured level (1)
+        Player.RunSeconds(1f);
+        Assert.True(boost.activeSelf);
         Assert.Equal(0, Player.ErrorCount);
     }
 
