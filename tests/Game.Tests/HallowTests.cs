@@ -169,8 +169,64 @@ public class HallowTests : IDisposable
         Payouts payouts = new Payouts();
         Observer.AddListener(payouts, UniEventType.CashCollect, UniEventType.OnUpdateExperience);
         GameSession.RunUntil(() => payouts.exp.Count > 0, 30f);
-        Console.WriteLine("paid " + payouts.money[0] + " exp " + payouts.exp[0] + " money " + GameController.GetMoney());
+        // a carrier's load of 50 pays 55 money and 50 experience
         Assert.Equal(payouts.exp[0] + payouts.exp[0] / 10, payouts.money[0]);
+        Observer.RemoveListener(payouts);
+
+        // the first line's level 2 costs 26, less its 10%, 2
+        GameSession.RunUntil(() => GameController.GetMoney() >= 26, 5f);
+        BigInteger before = GameController.GetMoney();
+        ProductLine line = Array.Find(Object.FindObjectsOfType<ProductLine>(), l => l.index == 0);
+        line.GetComponentInChildren<ProductLineUIEvent>().OnPointerClick(new PointerEventData(EventSystem.current));
+        ProductLineUpgradeButton x1 = ADS.Instance.lineUpgradePanel.btn_levelup.GetComponent<ProductLineUpgradeButton>();
+        x1.OnPointerDown(new PointerEventData(EventSystem.current));
+        x1.OnPointerUp(new PointerEventData(EventSystem.current));
+        Assert.Equal(2, GameController.GetProductLineLevel(0));
+        Assert.Equal(before - 24, GameController.GetMoney());
+        Assert.Equal(0, Player.ErrorCount);
+    }
+
+    [Fact]
+    public void TheEventCountsItsDaysResetsTheDailyCountsAndEndsAfterItsLastDay()
+    {
+        session.PlayGuide();
+        int type = Catch();
+        Click(Canvas(), "LeftFunctionEntrance/HallowShopMissionBtn");
+        Click(Panel("bg"), "MissionBtn");
+        Click(Panel("bg/MissionScrollView/Viewport/Content").GetChild(type), "Buy_Btn");
+        // refused, the video's offer pays the stage's reward once
+        Click(Panel("bg"), "HallowMissionAdsPanel/bg/CloseButton");
+        Assert.Equal(20, GameController.GetCurrentHallowCoin());
+
+        // the same day the counts, the candy and the mission's stage survive a restart
+        Restart();
+        Assert.Equal(0, GameAlgorithm.hallowData.LastDay);
+        Assert.Equal(20, GameController.GetCurrentHallowCoin());
+        Assert.Equal(1, GameAlgorithm.hallowData.TodayMonsterNum[type]);
+        Assert.Equal(1, GameAlgorithm.hallowData.TotalMonsterNum[type]);
+        Assert.Equal(1, Mission(type).Index);
+
+        // with every type at today's cap no creature comes
+        Restart(save => ((JsonArray)save[2]).ForEach(o => ((JsonObject)o)["TodayMonsterNum"] = 5));
+        Player.RunSeconds(11f);
+        Assert.Null(Object.FindObjectOfType<HallowFlyItem>());
+
+        // the next day the counts and missions start again, the candy stays, the creatures come
+        Restart(save => ((JsonObject)save[0])["StartTimeDate"] = DateTime.Now.AddDays(-1).ToString("yyyy年MM月dd日"));
+        Assert.Equal(1, GameAlgorithm.hallowData.LastDay);
+        Assert.Equal(new int[3], GameAlgorithm.hallowData.TodayMonsterNum.ToArray());
+        Assert.Equal(new int[3], GameAlgorithm.hallowData.TotalMonsterNum.ToArray());
+        Assert.Equal(0, Mission(type).Index);
+        Assert.Equal(20, GameController.GetCurrentHallowCoin());
+        Assert.True(Canvas().Find("LeftFunctionEntrance/HallowShopMissionBtn").gameObject.activeSelf);
+        GameSession.RunUntil(() => Object.FindObjectOfType<HallowFlyItem>() != null, 11f);
+
+        // after its third day the event's button hides and no creature comes
+        Restart(save => ((JsonObject)save[0])["StartTimeDate"] = DateTime.Now.AddDays(-3).ToString("yyyy年MM月dd日"));
+        Assert.Equal(3, GameAlgorithm.hallowData.LastDay);
+        Assert.False(Canvas().Find("LeftFunctionEntrance/HallowShopMissionBtn").gameObject.activeSelf);
+        Player.RunSeconds(11f);
+        Assert.Null(Object.FindObjectOfType<HallowFlyItem>());
         Assert.Equal(0, Player.ErrorCount);
     }
 }
