@@ -205,6 +205,7 @@ public class LuckyTurnablePanel : MonoBehaviour
             }
             isLoadingWebRequest = false;
             isCanPrizeDraw = true;
+            RequestWebViewObj.gameObject.SetActive(false);   // 已有服务器时间，关闭审核界面
         }
         else                      // 如果审核界面加载完成才调用
         {
