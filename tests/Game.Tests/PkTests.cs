@@ -18,19 +18,20 @@ public class PkTests : IDisposable
         session.Dispose();
     }
 
-    // A player past the tutorial with two lines open (the PK button's unlock), whose PK save was set
-    // by pk, starts again; edit changes the game's save.
-    void StartWithPk(Action pk = null, Action<UserData> edit = null)
+    // A player past the tutorial with two lines open (the PK button's unlock) starts again; pk sets
+    // the PK save, written by the game's own save.
+    void StartWithPk(Action pk = null)
     {
-        if (pk != null) pk();
         session.Restart(() =>
         {
             UserData save = GameController.GainUserData();
             save.guide = (int)GuideType.FlowGuideComplete;
             save.guideStep = 4;
             save.line_level[0] = save.line_level[1] = 1;
-            if (edit != null) edit(save);
             FileUtility.Save(save, "userData");
+            if (pk == null) return;
+            pk();
+            GameAlgorithm.SaveNewUserData();
         });
         Player.RunSeconds(1.5f);
     }
@@ -132,8 +133,8 @@ public class PkTests : IDisposable
 
         PKGamePanel race = Object.FindObjectOfType<PKGamePanel>();
         PK_HamsterMove player = race.GetComponentsInChildren<PK_HamsterMove>()[GameAlgorithm.robotCount];
-        Transform floor = race.transform.Find("Floor0");
-        float floorStart = floor.localPosition.x;
+        Transform floor = race.transform.Find("Floor0"), audience = race.transform.Find("Audience0");
+        Vector3 floorStart = floor.localPosition, audienceStart = audience.localPosition;
         // the speed lines taken from the pool at top speed
         HashSet<PK_MaxSpeedLineMove> used = new HashSet<PK_MaxSpeedLineMove>(), moving = new HashSet<PK_MaxSpeedLineMove>();
         int shown = 0;
@@ -141,17 +142,17 @@ public class PkTests : IDisposable
         {
             foreach (PK_MaxSpeedLineMove line in Object.FindObjectsOfType<PK_MaxSpeedLineMove>())
             {
-                if (line.isMove && moving.Add(line)) shown++;
                 if (!line.isMove) moving.Remove(line);
-                if (line.isMove) used.Add(line);
+                else if (moving.Add(line)) { shown++; used.Add(line); }
             }
         });
         Assert.Equal(0, Player.ErrorCount);
 
-        // the attempt is used; the player ran the whole track, the floor scrolled under it
+        // the attempt is used; the player ran the whole track, the floor and audience scrolled
         Assert.Equal(1, GameAlgorithm.pkUserHamsterData.dailyRemainPKTimes);
         Assert.True(player.playerDisplacement >= Config.pkTotalDistance);
-        Assert.NotEqual(floorStart, floor.localPosition.x);
+        Assert.NotEqual(floorStart, floor.localPosition);
+        Assert.NotEqual(audienceStart, audience.localPosition);
         // the place is the number of rivals faster than the player's time; it pays its diamonds
         int rank = Rank(result);
         float time = GameAlgorithm.pkUserHamsterData.personalRecordTime;
@@ -192,6 +193,113 @@ public class PkTests : IDisposable
         Player.RunSeconds(0.5f);
         Assert.Equal(new Vector3(5000f, 5000f, 0f), lobby.transform.position);
         Assert.Equal(0, Config.windowsCount);
+        Assert.Equal(0, Player.ErrorCount);
+    }
+
+    static PKRobotHamsterJsonData Row(int id, int level, int weight, int speed)
+    {
+        PKRobotHamsterJsonData row = new PKRobotHamsterJsonData();
+        row.pk_ai_id = id;
+        row.pk_ai_level = level;
+        row.pk_ai_weight = weight;
+        row.pk_ai_time_floor = row.pk_ai_time_ceil = 20f;
+        row.pk_ai_speed_floor = row.pk_ai_speed_ceil = speed;
+        return row;
+    }
+
+    [Fact]
+    public void RivalsAreDrawnByWeightAndTheRefreshedOnesRunBesideAnEquallyFastPlayer()
+    {
+        StartWithPk(() => GameAlgorithm.pkUserHamsterData.hamsterName = "Hammy");
+        // a robot table: a row of weight 0, a slow row and a fast top row
+        GameAlgorithm.pkRobotHamsterJsonData = new List<PKRobotHamsterJsonData> { Row(7, 1, 0, 300), Row(8, 2, 1, 200), Row(9, 5, 1, 450) };
+        OpenLobby();
+        Assert.Equal(3, GameAlgorithm.pkRobotHamsterData.Count);
+        Assert.DoesNotContain(GameAlgorithm.pkRobotHamsterData, r => r.hamsterID == 7);
+        // each refresh (video) draws three rivals below the top level: never the row of weight 0
+        for (int i = 1; i <= 3; i++)
+        {
+            Click(Button(Lobby, "PanelInfo/ReplaceRobotButton"));
+            Assert.All(GameAlgorithm.pkRobotHamsterData, r => Assert.Equal(8, r.hamsterID));
+            Assert.Equal(i, GameAlgorithm.pkUserHamsterData.dailyChangeRobotTimes);
+        }
+        Assert.Equal(GameAlgorithm.pkRobotHamsterData.Select(r => r.hamsterName), Lobby.GetComponentsInChildren<PK_RobotItem>().Select(c => Label(c, "NameText")));
+
+        // without taps the player runs at the bar's MinSpeed, 200, as fast as the refreshed rivals:
+        // once the floor scrolls at that speed they keep their place beside the player
+        PK_HamsterMove[] runners = Object.FindObjectOfType<PKGamePanel>().GetComponentsInChildren<PK_HamsterMove>();
+        PK_HamsterMove player = runners[GameAlgorithm.robotCount];
+        int beside = 0;
+        GameOverRewardPanel result = Race(false, () =>
+        {
+            if (!player.isStart || player.transform.localPosition.x < 0f) return;
+            for (int i = 0; i < GameAlgorithm.robotCount; i++)
+            {
+                if (!runners[i].isStart) continue;
+                Assert.Equal(200f, runners[i].robotSpeed);
+                Assert.InRange(runners[i].transform.localPosition.x - player.transform.localPosition.x, -10f, 10f);
+                beside++;
+            }
+        });
+        Assert.True(beside > 1000);
+
+        // the doubled reward (video) pays twice the place's diamonds
+        int reward = GameAlgorithm.PkGameRewardInfoList[Rank(result)].pkDiamondNum;
+        int diamonds = GameController.GainUserData_DiamondCount();
+        Click(Button(result, "DoubleRewadButton"));
+        Player.RunSeconds(1f);
+        Assert.Equal(diamonds + 2 * reward, GameController.GainUserData_DiamondCount());
+        Assert.Equal(0, Player.ErrorCount);
+    }
+
+    [Fact]
+    public void TheExtraAttemptNeedsAnAllowanceAndANewDayRestoresTheAttempts()
+    {
+        // today's two attempts used, one extra allowed, half a minute of the interval to go
+        StartWithPk(() =>
+        {
+            GameAlgorithm.pkUserHamsterData.hamsterName = "Hammy";
+            GameAlgorithm.pkUserHamsterData.dailyRemainPKTimes = 0;
+            GameAlgorithm.pkUserHamsterData.dailyHadPKTimes = 2;
+            GameAlgorithm.pkUserHamsterData.dailyChangeRobotTimes = 2;
+            GameAlgorithm.pkUserHamsterData.dailyCanAddPKRemainTimes = 1;
+            GameAlgorithm.pkUserHamsterData.intervalTime = 30;
+        });
+        OpenLobby();
+        UIPKGamePanel lobby = Lobby;
+        Button begin = Button(lobby, "PanelInfo/BeginGameButton");
+        Button extra = Button(lobby, "PanelInfo/IncreasePKTimesButton");
+        Assert.Equal("今日剩余PK次数：0/2", Label(lobby, "PanelInfo/DailyPKTimes"));
+        Assert.False(begin.interactable);
+
+        // the extra attempt (video) adds one and uses the allowance, which then greys the button
+        Click(extra);
+        Assert.Equal(1, GameAlgorithm.pkUserHamsterData.dailyRemainPKTimes);
+        Assert.Equal(0, GameAlgorithm.pkUserHamsterData.dailyCanAddPKRemainTimes);
+        Assert.Equal("今日剩余PK次数：1/2", Label(lobby, "PanelInfo/DailyPKTimes"));
+        Player.RunSeconds(1.1f);
+        Assert.False(extra.interactable);
+        // Begin waits for the end of the interval
+        Assert.False(begin.interactable);
+        GameSession.RunUntil(() => GameAlgorithm.pkUserHamsterData.intervalTime == 0, 30f);
+        Player.RunSeconds(1.1f);
+        Assert.True(begin.interactable);
+        Assert.Equal("开始比赛", Label(begin, "Text"));
+
+        // the next start on another day restores the attempts and draws new rivals
+        List<PKHamsterData> rivals = new List<PKHamsterData>(GameAlgorithm.pkRobotHamsterData);
+        session.Restart(() =>
+        {
+            UserData save = GameController.GainUserData();
+            save.PkGameTimeStr = "2000年01月01日";
+            FileUtility.Save(save, "userData");
+        });
+        Player.RunSeconds(1f);
+        PKHamsterData pk = GameAlgorithm.pkUserHamsterData;
+        Assert.Equal(new[] { 2, 0, 0, 3 }, new[] { pk.dailyRemainPKTimes, pk.dailyHadPKTimes, pk.dailyChangeRobotTimes, pk.dailyCanAddPKRemainTimes });
+        Assert.Equal(DateTime.Now.ToString("yyyy年MM月dd日"), GameController.GainUserData().PkGameTimeStr);
+        Assert.Equal(3, GameAlgorithm.pkRobotHamsterData.Count);
+        Assert.NotEqual(rivals.Select(r => r.hamsterName + r.personalRecordTime), GameAlgorithm.pkRobotHamsterData.Select(r => r.hamsterName + r.personalRecordTime));
         Assert.Equal(0, Player.ErrorCount);
     }
 }
