@@ -471,8 +471,9 @@ public static class Scenes
         track.sizeDelta = new Vector2(600f, 60f);
         RectTransform green = (RectTransform)Make("Green", track).transform;
         green.sizeDelta = new Vector2(150f, 60f);
-        Make("colliderGreen", green, typeof(BoxCollider2D)).GetComponent<BoxCollider2D>().size = new Vector2(150f, 60f);
-        green.GetComponentInChildren<BoxCollider2D>().isTrigger = true;
+        BoxCollider2D zone = Make("colliderGreen", green, typeof(BoxCollider2D)).GetComponent<BoxCollider2D>();
+        zone.size = new Vector2(150f, 60f);
+        zone.isTrigger = true;
         GameObject marker = Make("float", track, typeof(Rigidbody2D), typeof(BoxCollider2D), typeof(FloatEnergyMove));
         ((RectTransform)marker.transform).anchorMin = ((RectTransform)marker.transform).anchorMax = new Vector2(0f, 0.5f);
         marker.GetComponent<Rigidbody2D>().isKinematic = true;

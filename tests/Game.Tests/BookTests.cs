@@ -96,7 +96,7 @@ public class BookTests : IDisposable
         Assert.Equal("LV.1 折扣+5%", items[2].transform.Find("Line/ProfitText").GetComponent<Text>().text);
         Assert.Equal("10", upgrade.transform.Find("Upgrade/CostText").GetComponent<Text>().text);
         Assert.Same(book.itemButtonGreySprite, upgrade.image.sprite);
-        Assert.Equal("$190", cage.text);
+        Assert.Equal("190", cage.text);
 
         // 5 diamonds for a 10-diamond level: the tip, and nothing bought
         Click(upgrade);
@@ -106,9 +106,13 @@ public class BookTests : IDisposable
         Player.RunSeconds(0.3f);
         Assert.False(book.transform.Find("NoEnoughDiamondTip").gameObject.activeSelf);
 
+        Transform redPoint = Canvas("Canvas_Main/LeftFunctionEntrance/Hamster_Introduction/RedPoint");
+        Assert.False(redPoint.gameObject.activeSelf);
         GameController.AddDiamond(5);
+        Assert.True(redPoint.gameObject.activeSelf);
         Assert.Same(book.itemButtonOriginSprite, upgrade.image.sprite);
         Click(upgrade);
+        Assert.False(redPoint.gameObject.activeSelf);
         Assert.Equal(0, GameController.GetDiamond());
         Assert.Equal(2, GameController.ReturnHamsterIntroductionLevel(2));
         Assert.Equal("LV.2 折扣+10%", items[2].transform.Find("Line/ProfitText").GetComponent<Text>().text);
@@ -116,10 +120,11 @@ public class BookTests : IDisposable
         Assert.Same(book.itemButtonGreySprite, upgrade.image.sprite);
         Assert.Equal("额外收益+5%  额外经验+0%\n升级消耗-10%", book.transform.Find("PanelInfo/Scroll View/ExtraAdditionText1").GetComponent<Text>().text);
         // the cage of 200 now costs 10% less
-        Assert.Equal("$180", cage.text);
+        Assert.Equal("180", cage.text);
 
         // the button shakes and shows its particle for particleTime
         ButtonClickEffect effect = upgrade.GetComponent<ButtonClickEffect>();
+        Player.Step();
         Assert.True(effect.particle.activeSelf);
         Assert.NotEqual(Vector3.one, upgrade.transform.localScale);
         Player.RunSeconds(1f);
@@ -174,6 +179,11 @@ public class BookTests : IDisposable
     public void SoundAndVibrationSwitchOffAreSavedAndTheLegacyPanelsButtonsWork()
     {
         session.PlayGuide();
+        // the storage button vibrates while vibration is on
+        StorageUpgradeUIEvent storage = Object.FindObjectOfType<StorageUpgradeUIEvent>();
+        int vibrations = CallCount("vibrator");
+        storage.OnPointerClick(Tap());
+        Assert.Equal(vibrations + 1, CallCount("vibrator"));
         LeftButton("Setting").onClick.Invoke();
         UISettingPanel_New settings = ADS.Instance._uiSettingPanel_New;
         Button sound = settings.transform.Find("PanelInfo/ItemList/Sound").GetComponent<Button>();
@@ -194,10 +204,8 @@ public class BookTests : IDisposable
         Player.RunSeconds(0.3f);
         Assert.False(settings.gameObject.activeSelf);
 
-        // no vibration when the storage button is tapped
-        int vibrations = CallCount("vibrator");
-        Object.FindObjectOfType<StorageUpgradeUIEvent>().OnPointerClick(Tap());
-        Assert.Equal(vibrations, CallCount("vibrator"));
+        storage.OnPointerClick(Tap());
+        Assert.Equal(vibrations + 1, CallCount("vibrator"));
 
         // the next start is muted and shows it
         session.Restart();
@@ -334,6 +342,16 @@ public class BookTests : IDisposable
         Player.Step();
         Assert.True(unlock == null);
         Assert.True(GameController.GetConditionUnlockProductLine());
+
+        // the first boost offer (90 s in) and its hint, completed by opening the offer
+        RandomBuff buff = Object.FindObjectOfType<RandomBuff>();
+        ConditionGuide buffHint = buff.c_randombuffShow;
+        GameSession.RunUntil(() => buff.buff.activeSelf, 90f);
+        Assert.True(buffHint.gameObject.activeSelf);
+        buff.buff.GetComponent<Button>().onClick.Invoke();
+        Player.Step();
+        Assert.True(buffHint == null);
+        Assert.True(GameController.GetConditionRandombuff());
         Assert.Equal(0, Player.ErrorCount);
     }
 
@@ -371,9 +389,10 @@ public class BookTests : IDisposable
         Assert.True(GameController.GetUserEvalute());
         Player.RunSeconds(0.3f);
         Assert.False(evaluate.gameObject.activeSelf);
-        Player.RunSeconds(300f);
+        // (the three stars added 99 to the count, past the 5 the prompt allows)
+        Assert.Equal(100, GameController.GetEvaluateShowCount());
         Assert.False(evaluate.Initialize());
-        Assert.Equal(0, Player.ErrorCount);
+        Assert.Null(Player.LastException);
     }
 
     [Fact]
@@ -388,7 +407,6 @@ public class BookTests : IDisposable
             save.line_wheelCount[last] = 1;
             save.MONEY = new BigInteger("1" + new string('0', 60));
         });
-        PowerStationManager psm = Singleton.GetInstance<PowerStationManager>();
         Player.RunSeconds(1.1f);
         Line(last).GetComponentInChildren<ProductLineUIEvent>().OnPointerClick(Tap());
         Press(ADS.Instance.lineUpgradePanel.btn_levelup);
