@@ -8,13 +8,19 @@ namespace DG.Tweening
 {
     public static class TweenSettingsExtensions
     {
-        public static T SetEase<T>(this T t, Ease ease) where T : Tween
+        // a setting or control that only a live tween takes; a null or killed tween is passed on as it is
+        internal static T IfActive<T>(T t, Action<T> set) where T : Tween
         {
             if (t != null && t.active)
             {
-                t.ease = ease;
+                set(t);
             }
             return t;
+        }
+
+        public static T SetEase<T>(this T t, Ease ease) where T : Tween
+        {
+            return IfActive(t, x => x.ease = ease);
         }
 
         public static T SetLoops<T>(this T t, int loops) where T : Tween
@@ -37,47 +43,27 @@ namespace DG.Tweening
 
         public static T SetUpdate<T>(this T t, bool isIndependentUpdate) where T : Tween
         {
-            if (t != null && t.active)
-            {
-                t.independentUpdate = isIndependentUpdate;
-            }
-            return t;
+            return IfActive(t, x => x.independentUpdate = isIndependentUpdate);
         }
 
         public static T SetAutoKill<T>(this T t, bool autoKillOnCompletion) where T : Tween
         {
-            if (t != null && t.active)
-            {
-                t.autoKill = autoKillOnCompletion;
-            }
-            return t;
+            return IfActive(t, x => x.autoKill = autoKillOnCompletion);
         }
 
         public static T OnStart<T>(this T t, TweenCallback action) where T : Tween
         {
-            if (t != null && t.active)
-            {
-                t.onStart = action;
-            }
-            return t;
+            return IfActive(t, x => x.onStart = action);
         }
 
         public static T OnUpdate<T>(this T t, TweenCallback action) where T : Tween
         {
-            if (t != null && t.active)
-            {
-                t.onUpdate = action;
-            }
-            return t;
+            return IfActive(t, x => x.onUpdate = action);
         }
 
         public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween
         {
-            if (t != null && t.active)
-            {
-                t.onComplete = action;
-            }
-            return t;
+            return IfActive(t, x => x.onComplete = action);
         }
 
         public static Sequence Append(this Sequence s, Tween t)
@@ -104,11 +90,7 @@ namespace DG.Tweening
 
         public static T Pause<T>(this T t) where T : Tween
         {
-            if (t != null && t.active)
-            {
-                t.playing = false;
-            }
-            return t;
+            return TweenSettingsExtensions.IfActive(t, x => x.playing = false);
         }
 
         public static void Kill(this Tween t, bool complete = false)

@@ -9,15 +9,6 @@ namespace Spine
         public T[] Items = new T[4];
         public int Count;
 
-        public void Add(T item)
-        {
-            if (Count == Items.Length)
-            {
-                System.Array.Resize(ref Items, Items.Length * 2);
-            }
-            Items[Count++] = item;
-        }
-
         public ExposedList<T> Resize(int newSize)
         {
             if (newSize > Items.Length)
@@ -40,26 +31,7 @@ namespace Spine
     public class TrackEntry
     {
         internal string animationName;
-        internal int trackIndex;
-        internal bool loop;
         internal float trackTime;
-
-        public int TrackIndex
-        {
-            get { return trackIndex; }
-        }
-
-        public bool Loop
-        {
-            get { return loop; }
-            set { loop = value; }
-        }
-
-        public float TrackTime
-        {
-            get { return trackTime; }
-            set { trackTime = value; }
-        }
 
         public override string ToString()
         {
@@ -83,15 +55,8 @@ namespace Spine
             }
             TrackEntry entry = new TrackEntry();
             entry.animationName = animationName;
-            entry.trackIndex = trackIndex;
-            entry.loop = loop;
             tracks.Items[trackIndex] = entry;
             return entry;
-        }
-
-        public TrackEntry GetCurrent(int trackIndex)
-        {
-            return trackIndex < tracks.Count ? tracks.Items[trackIndex] : null;
         }
 
         public void Update(float delta)

@@ -30,11 +30,6 @@ namespace UnityEngine
             return Convert<FieldType>(JavaVM.Get(javaObject, fieldName));
         }
 
-        public void CallStatic(string methodName, params object[] args)
-        {
-            JavaVM.CallStatic(className, methodName, Unwrap(args));
-        }
-
         public ReturnType CallStatic<ReturnType>(string methodName, params object[] args)
         {
             return Convert<ReturnType>(JavaVM.CallStatic(className, methodName, Unwrap(args)));

@@ -10,7 +10,6 @@ namespace UnityEngine
     {
         Default = 0,
         Once = 1,
-        Clamp = 1,
         Loop = 2,
         PingPong = 4,
         ClampForever = 8
@@ -60,17 +59,6 @@ namespace UnityEngine
             set { clipLength = value; }
         }
 
-        public AnimationEvent[] events
-        {
-            get { return clipEvents.ToArray(); }
-            set
-            {
-                clipEvents.Clear();
-                foreach (AnimationEvent e in value)
-                    AddEvent(e);
-            }
-        }
-
         public void AddEvent(AnimationEvent evt)
         {
             // Kept in time order; events at the same time keep the order they were added.
@@ -104,19 +92,12 @@ namespace UnityEngine
         public string name { get; set; }
         public float time { get; set; }
         public WrapMode wrapMode { get; set; }
-        public bool enabled { get { return playing; } }
         public float length { get { return clip.length; } }
 
         public float speed
         {
             get { return stateSpeed; }
             set { stateSpeed = value; }
-        }
-
-        public float normalizedTime
-        {
-            get { return length > 0f ? time / length : 0f; }
-            set { time = value * length; }
         }
     }
 
@@ -152,29 +133,12 @@ namespace UnityEngine
             }
         }
 
-        public bool IsPlaying(string name)
-        {
-            AnimationState s = Find(name);
-            return s != null && s.playing;
-        }
-
         public void AddClip(AnimationClip clip, string newName)
         {
             AnimationState s = Find(newName);
             if (s != null)
                 states.Remove(s);
             states.Add(new AnimationState(clip, newName));
-        }
-
-        public AnimationClip GetClip(string name)
-        {
-            AnimationState s = Find(name);
-            return s != null ? s.clip : null;
-        }
-
-        public int GetClipCount()
-        {
-            return states.Count;
         }
 
         public bool Play()
@@ -207,13 +171,6 @@ namespace UnityEngine
         public void Stop()
         {
             foreach (AnimationState s in states)
-                StopState(s);
-        }
-
-        public void Stop(string name)
-        {
-            AnimationState s = Find(name);
-            if (s != null)
                 StopState(s);
         }
 

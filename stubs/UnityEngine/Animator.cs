@@ -1,12 +1,9 @@
-// Stand-in for Unity's Animator (Mecanim, no renderer): it keeps its controller, speed, parameters and the state last played.
-using System.Collections.Generic;
+// Stand-in for Unity's Animator (Mecanim, no renderer): it keeps its controller, update mode and speed; nothing reads the states played or the parameters set.
 
 namespace UnityEngine
 {
     public enum AnimatorUpdateMode
     {
-        Normal = 0,
-        AnimatePhysics = 1,
         UnscaledTime = 2
     }
 
@@ -19,10 +16,7 @@ namespace UnityEngine
 
     public class Animator : Behaviour
     {
-        Dictionary<string, float> floats = new Dictionary<string, float>();
         float playSpeed = 1f;
-        internal string stateName;
-        internal float stateNormalizedTime;
 
         public RuntimeAnimatorController runtimeAnimatorController { get; set; }
         public AnimatorUpdateMode updateMode { get; set; }
@@ -35,21 +29,10 @@ namespace UnityEngine
 
         public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity)
         {
-            // A negative-infinity time keeps the current time when the state is already the one playing.
-            if (normalizedTime != float.NegativeInfinity || this.stateName != stateName)
-                stateNormalizedTime = normalizedTime == float.NegativeInfinity ? 0f : normalizedTime;
-            this.stateName = stateName;
         }
 
         public void SetFloat(string name, float value)
         {
-            floats[name] = value;
-        }
-
-        public float GetFloat(string name)
-        {
-            float v;
-            return floats.TryGetValue(name, out v) ? v : 0f;
         }
     }
 }

@@ -1,7 +1,5 @@
 // Stand-in for Unity's UnityEngine.Component, Behaviour and MonoBehaviour: components on a GameObject, enabled state, coroutines and invokes (run by Player).
-using System;
 using System.Collections;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -42,33 +40,13 @@ namespace UnityEngine
         // whether engine messages reach this component now
         internal virtual bool Receives { get { return m_GameObject != null && m_GameObject.activeInHierarchy; } }
 
-        public bool CompareTag(string tag) { return m_GameObject.tag == tag; }
-
         public T GetComponent<T>() { return m_GameObject.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return m_GameObject.GetComponent(type); }
-        public Component GetComponent(string type) { return m_GameObject.GetComponent(type); }
-        public bool TryGetComponent<T>(out T component) { return m_GameObject.TryGetComponent(out component); }
         public T[] GetComponents<T>() { return m_GameObject.GetComponents<T>(); }
-        public Component[] GetComponents(Type type) { return m_GameObject.GetComponents(type); }
-        public void GetComponents<T>(List<T> results) { m_GameObject.GetComponents(results); }
         public T GetComponentInChildren<T>() { return m_GameObject.GetComponentInChildren<T>(); }
         public T GetComponentInChildren<T>(bool includeInactive) { return m_GameObject.GetComponentInChildren<T>(includeInactive); }
         public T[] GetComponentsInChildren<T>() { return m_GameObject.GetComponentsInChildren<T>(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return m_GameObject.GetComponentsInChildren<T>(includeInactive); }
-        public void GetComponentsInChildren<T>(bool includeInactive, List<T> result) { m_GameObject.GetComponentsInChildren(includeInactive, result); }
-        public T GetComponentInParent<T>() { return m_GameObject.GetComponentInParent<T>(); }
-        public T[] GetComponentsInParent<T>() { return m_GameObject.GetComponentsInParent<T>(); }
-        public T[] GetComponentsInParent<T>(bool includeInactive) { return m_GameObject.GetComponentsInParent<T>(includeInactive); }
-
-        public void SendMessage(string methodName) { m_GameObject.SendMessage(methodName); }
-        public void SendMessage(string methodName, object value) { m_GameObject.SendMessage(methodName, value); }
-        public void SendMessage(string methodName, SendMessageOptions options) { m_GameObject.SendMessage(methodName, options); }
-        public void SendMessage(string methodName, object value, SendMessageOptions options) { m_GameObject.SendMessage(methodName, value, options); }
-        public void BroadcastMessage(string methodName) { m_GameObject.BroadcastMessage(methodName); }
-        public void BroadcastMessage(string methodName, object parameter) { m_GameObject.BroadcastMessage(methodName, parameter); }
         public void BroadcastMessage(string methodName, SendMessageOptions options) { m_GameObject.BroadcastMessage(methodName, options); }
-        public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) { m_GameObject.BroadcastMessage(methodName, parameter, options); }
-        public void SendMessageUpwards(string methodName, object value, SendMessageOptions options) { m_GameObject.SendMessageUpwards(methodName, value, options); }
     }
 
     public class Behaviour : Component
@@ -93,8 +71,6 @@ namespace UnityEngine
 
     public class MonoBehaviour : Behaviour
     {
-        public bool useGUILayout = true;
-
         public Coroutine StartCoroutine(IEnumerator routine) { return Player.StartCoroutine(this, routine, null); }
 
         public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
@@ -114,15 +90,8 @@ namespace UnityEngine
         public void StopCoroutine(IEnumerator routine) { Player.StopCoroutines(this, c => c.m_Root == routine); }
         public void StopCoroutine(Coroutine routine) { Player.StopCoroutines(this, c => c == routine); }
         public void StopCoroutine(string methodName) { Player.StopCoroutines(this, c => c.m_MethodName == methodName); }
-        public void StopAllCoroutines() { Player.StopCoroutines(this, c => true); }
 
         public void Invoke(string methodName, float time) { Player.AddInvoke(this, methodName, time, -1f); }
-        public void InvokeRepeating(string methodName, float time, float repeatRate) { Player.AddInvoke(this, methodName, time, repeatRate); }
         public void CancelInvoke() { Player.CancelInvokes(this, null); }
-        public void CancelInvoke(string methodName) { Player.CancelInvokes(this, methodName); }
-        public bool IsInvoking() { return Player.IsInvoking(this, null); }
-        public bool IsInvoking(string methodName) { return Player.IsInvoking(this, methodName); }
-
-        public static void print(object message) { Debug.Log(message); }
     }
 }

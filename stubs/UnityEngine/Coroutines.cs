@@ -1,5 +1,4 @@
 // Stand-in for Unity's coroutine types (Coroutine, YieldInstruction, WaitForSeconds …, CustomYieldInstruction, AsyncOperation): what Player's coroutine runner waits on.
-using System;
 using System.Collections;
 using System.Collections.Generic;
 
@@ -79,57 +78,17 @@ namespace UnityEngine
         }
     }
 
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> m_Predicate;
-
-        public WaitUntil(Func<bool> predicate)
-        {
-            m_Predicate = predicate;
-        }
-
-        public override bool keepWaiting { get { return !m_Predicate(); } }
-    }
-
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> m_Predicate;
-
-        public WaitWhile(Func<bool> predicate)
-        {
-            m_Predicate = predicate;
-        }
-
-        public override bool keepWaiting { get { return m_Predicate(); } }
-    }
-
     public class AsyncOperation : YieldInstruction
     {
         internal bool m_IsDone;
-        internal float m_Progress;
-        internal Action<AsyncOperation> m_Completed;
 
         public bool allowSceneActivation = true;
-        public int priority;
 
         public bool isDone { get { return m_IsDone; } }
-        public float progress { get { return m_Progress; } }
-
-        public event Action<AsyncOperation> completed
-        {
-            add
-            {
-                if (m_IsDone) value(this);
-                else m_Completed += value;
-            }
-            remove { m_Completed -= value; }
-        }
 
         internal void Finish()
         {
-            m_Progress = 1f;
             m_IsDone = true;
-            if (m_Completed != null) m_Completed(this);
         }
     }
 }

@@ -1,7 +1,6 @@
 // Stand-in for Unity's UnityEngine.GameObject: components, tag, active state (OnEnable/OnDisable through the hierarchy), messages.
 using System;
 using System.Collections.Generic;
-using UnityEngine.SceneManagement;
 
 namespace UnityEngine
 {
@@ -53,8 +52,6 @@ namespace UnityEngine
             }
         }
 
-        public Scene scene { get { return new Scene(m_SceneHandle); } }
-
         public void SetActive(bool value)
         {
             if (m_ActiveSelf == value) return;
@@ -62,8 +59,6 @@ namespace UnityEngine
             m_ActiveSelf = value;
             Player.ActiveChanged(this, was);
         }
-
-        public bool CompareTag(string tag) { return this.tag == tag; }
 
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 
@@ -83,21 +78,6 @@ namespace UnityEngine
             return AddComponent(type);
         }
 
-        public Component GetComponent(string type)
-        {
-            foreach (Component c in m_Components)
-            {
-                if (IsAlive(c) && (c.GetType().Name == type || c.GetType().FullName == type)) return c;
-            }
-            return null;
-        }
-
-        public bool TryGetComponent<T>(out T component)
-        {
-            component = (T)(object)FindComponent(typeof(T));
-            return component != null;
-        }
-
         internal Component FindComponent(Type type)
         {
             foreach (Component c in m_Components)
@@ -112,22 +92,6 @@ namespace UnityEngine
             List<T> result = new List<T>();
             CollectComponents(result);
             return result.ToArray();
-        }
-
-        public Component[] GetComponents(Type type)
-        {
-            List<Component> result = new List<Component>();
-            foreach (Component c in m_Components)
-            {
-                if (IsAlive(c) && type.IsInstanceOfType(c)) result.Add(c);
-            }
-            return result.ToArray();
-        }
-
-        public void GetComponents<T>(List<T> results)
-        {
-            results.Clear();
-            CollectComponents(results);
         }
 
         internal void CollectComponents<T>(List<T> into)
@@ -155,12 +119,6 @@ namespace UnityEngine
             return result.ToArray();
         }
 
-        public void GetComponentsInChildren<T>(bool includeInactive, List<T> result)
-        {
-            result.Clear();
-            CollectInChildren(result, includeInactive);
-        }
-
         void CollectInChildren<T>(List<T> result, bool includeInactive)
         {
             if (!includeInactive && !activeInHierarchy) return;
@@ -170,28 +128,7 @@ namespace UnityEngine
                 child.gameObject.CollectInChildren(result, includeInactive);
             }
         }
-
-        public T GetComponentInParent<T>()
-        {
-            T[] all = GetComponentsInParent<T>(false);
-            return all.Length > 0 ? all[0] : default(T);
-        }
-
-        public T[] GetComponentsInParent<T>() { return GetComponentsInParent<T>(false); }
-
-        public T[] GetComponentsInParent<T>(bool includeInactive)
-        {
-            List<T> result = new List<T>();
-            for (Transform t = m_Transform; t != null; t = t.m_Parent)
-            {
-                if (includeInactive || t.gameObject.activeInHierarchy) t.gameObject.CollectComponents(result);
-            }
-            return result.ToArray();
-        }
-
-        public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
         public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-        public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
 
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
@@ -201,9 +138,6 @@ namespace UnityEngine
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
             }
         }
-
-        public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-        public void BroadcastMessage(string methodName, object parameter) { BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver); }
         public void BroadcastMessage(string methodName, SendMessageOptions options) { BroadcastMessage(methodName, null, options); }
 
         public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
@@ -226,19 +160,6 @@ namespace UnityEngine
             return received;
         }
 
-        public void SendMessageUpwards(string methodName, object value, SendMessageOptions options)
-        {
-            bool received = false;
-            for (Transform t = m_Transform; t != null; t = t.m_Parent)
-            {
-                received |= Player.SendToObject(t.gameObject, methodName, value);
-            }
-            if (!received && options == SendMessageOptions.RequireReceiver)
-            {
-                Debug.LogError("SendMessageUpwards " + methodName + " has no receiver!");
-            }
-        }
-
         public static GameObject Find(string name)
         {
             foreach (GameObject go in Player.LiveObjects())
@@ -250,27 +171,6 @@ namespace UnityEngine
                 if (go.activeInHierarchy && go.name == name) return go;
             }
             return null;
-        }
-
-        public static GameObject FindWithTag(string tag)
-        {
-            foreach (GameObject go in Player.LiveObjects())
-            {
-                if (go.activeInHierarchy && go.tag == tag) return go;
-            }
-            return null;
-        }
-
-        public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
-
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            List<GameObject> result = new List<GameObject>();
-            foreach (GameObject go in Player.LiveObjects())
-            {
-                if (go.activeInHierarchy && go.tag == tag) result.Add(go);
-            }
-            return result.ToArray();
         }
     }
 }

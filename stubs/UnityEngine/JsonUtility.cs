@@ -44,15 +44,6 @@ namespace UnityEngine
             return obj;
         }
 
-        public static void FromJsonOverwrite(string json, object objectToOverwrite)
-        {
-            if (string.IsNullOrEmpty(json)) return;
-            using (JsonDocument doc = JsonDocument.Parse(json))
-            {
-                ReadObject(doc.RootElement, objectToOverwrite);
-            }
-        }
-
         static IEnumerable<FieldInfo> Fields(Type type)
         {
             List<Type> chain = new List<Type>();

@@ -12,8 +12,6 @@ namespace UnityEngine
         readonly int m_InstanceId;
         internal bool m_Destroyed;
 
-        public HideFlags hideFlags;
-
         public Object()
         {
             m_InstanceId = ++nextInstanceId;
@@ -59,9 +57,7 @@ namespace UnityEngine
         public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
         public static void Destroy(Object obj) { Player.Destroy(obj, 0f); }
-        public static void Destroy(Object obj, float t) { Player.Destroy(obj, t); }
         public static void DestroyImmediate(Object obj) { Player.DestroyNow(obj); }
-        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) { Player.DestroyNow(obj); }
 
         public static void DontDestroyOnLoad(Object target)
         {
@@ -72,14 +68,8 @@ namespace UnityEngine
 
         public static Object Instantiate(Object original) { return Player.Clone(original, null, false, null, Quaternion.identity); }
         public static Object Instantiate(Object original, Transform parent) { return Player.Clone(original, parent, false, null, Quaternion.identity); }
-        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) { return Player.Clone(original, parent, instantiateInWorldSpace, null, Quaternion.identity); }
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Player.Clone(original, null, true, position, rotation); }
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) { return Player.Clone(original, parent, true, position, rotation); }
         public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
         public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Instantiate((Object)original, parent); }
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object { return (T)Instantiate((Object)original, parent, worldPositionStays); }
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Instantiate((Object)original, position, rotation); }
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object { return (T)Instantiate((Object)original, position, rotation, parent); }
 
         public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
 

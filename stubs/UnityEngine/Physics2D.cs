@@ -36,12 +36,6 @@ namespace UnityEngine
             set { gravity = value; }
         }
 
-        public float mass
-        {
-            get { return bodyMass; }
-            set { bodyMass = value; }
-        }
-
         public bool simulated
         {
             get { return isSimulated; }
@@ -132,8 +126,6 @@ namespace UnityEngine
         public bool isTrigger { get; set; }
         public Vector2 offset { get; set; }
 
-        public Rigidbody2D attachedRigidbody { get { return Body(); } }
-
         internal Rigidbody2D stepBody;
 
         // The body on this object or the nearest parent, as Unity attaches colliders to bodies.
@@ -215,7 +207,6 @@ namespace UnityEngine
         public Rigidbody2D rigidbody { get; private set; }
         public Rigidbody2D otherRigidbody { get; private set; }
         public GameObject gameObject { get { return collider.gameObject; } }
-        public Transform transform { get { return rigidbody != null ? rigidbody.transform : collider.transform; } }
     }
 
     public class Physics2D

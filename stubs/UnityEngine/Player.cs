@@ -16,8 +16,6 @@ namespace UnityEngine
         public static Exception LastException;
         // true: Debug.Log/LogWarning stay silent (errors still print)
         public static bool Quiet;
-        public static bool Focused = true;
-        public static bool Paused;
         public static bool HasQuit;
         public static readonly List<string> OpenedUrls = new List<string>();
 
@@ -65,16 +63,8 @@ namespace UnityEngine
 
         public static void Pause(bool paused)
         {
-            Paused = paused;
             SendToAll("OnApplicationPause", paused);
-            Focused = !paused;
             SendToAll("OnApplicationFocus", !paused);
-        }
-
-        public static void Focus(bool focus)
-        {
-            Focused = focus;
-            SendToAll("OnApplicationFocus", focus);
         }
 
         public static void Quit()
@@ -107,12 +97,12 @@ namespace UnityEngine
             s_InFrame = false;
             s_QuitRequested = false;
             s_DeferDepth = 0;
-            Time.s_Time = Time.s_UnscaledTime = Time.s_DeltaTime = Time.s_UnscaledDeltaTime = Time.s_FixedTime = Time.s_LevelLoadTime = 0;
+            Time.s_Time = Time.s_UnscaledTime = Time.s_DeltaTime = Time.s_UnscaledDeltaTime = Time.s_FixedTime = 0;
             Time.s_FrameCount = 0;
             Time.s_InFixedStep = false;
             Time.timeScale = 1f;
             Time.fixedDeltaTime = 0.02f;
-            Input.s_Down = Input.s_Held = Input.s_Up = false;
+            Input.s_Down = false;
             Screen.s_Width = 1080;
             Screen.s_Height = 1920;
             Event.s_Current = null;
@@ -120,8 +110,6 @@ namespace UnityEngine
             Resources.Forget();
             Random.Reseed(1);
             OpenedUrls.Clear();
-            Focused = true;
-            Paused = false;
             HasQuit = false;
             ErrorCount = 0;
             LastException = null;
@@ -131,7 +119,6 @@ namespace UnityEngine
         public static void MouseDown(Vector2 pos)
         {
             Input.s_Down = true;
-            Input.s_Held = true;
             Input.s_Position = pos;
             GUI.s_PressedAt = ToGui(pos);
             PointerFrame(EventType.MouseDown, pos);
@@ -139,15 +126,12 @@ namespace UnityEngine
 
         public static void MouseDrag(Vector2 pos)
         {
-            Input.s_Held = true;
             Input.s_Position = pos;
             PointerFrame(EventType.MouseDrag, pos);
         }
 
         public static void MouseUp(Vector2 pos)
         {
-            Input.s_Held = false;
-            Input.s_Up = true;
             Input.s_Position = pos;
             PointerFrame(EventType.MouseUp, pos);
         }
@@ -163,7 +147,6 @@ namespace UnityEngine
             s_Events.Add(e);
             Frame();
             Input.s_Down = false;
-            Input.s_Up = false;
         }
 
         static void Frame()

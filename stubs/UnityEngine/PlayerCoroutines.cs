@@ -149,11 +149,6 @@ namespace UnityEngine
             s_Invokes.RemoveAll(e => e.owner == (object)owner && (name == null || e.name == name));
         }
 
-        internal static bool IsInvoking(MonoBehaviour owner, string name)
-        {
-            return s_Invokes.Exists(e => e.owner == (object)owner && (name == null || e.name == name));
-        }
-
         static void RunInvokes()
         {
             foreach (InvokeEntry e in s_Invokes.ToArray())

@@ -55,17 +55,6 @@ namespace UnityEngine
             return frame;
         }
 
-        internal static int RootIndex(Transform t)
-        {
-            int i = 0;
-            foreach (GameObject go in LiveObjects())
-            {
-                if (go.m_Transform == t) return i;
-                if (go.m_Transform.m_Parent == null) i++;
-            }
-            return -1;
-        }
-
         internal static Object BlankAsset(Type type, string name)
         {
             Object asset = (Object)Activator.CreateInstance(type, true);

@@ -1,5 +1,4 @@
 // Stand-in for Unity's UnityEngine.PlayerPrefs: typed key/values kept in a JSON file in Application.persistentDataPath, written on every change.
-using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Text.Json;
@@ -93,24 +92,6 @@ namespace UnityEngine
         {
             string v;
             return Prefs.strings.TryGetValue(key, out v) ? v : defaultValue;
-        }
-
-        public static bool HasKey(string key)
-        {
-            return Prefs.ints.ContainsKey(key) || Prefs.floats.ContainsKey(key) || Prefs.strings.ContainsKey(key);
-        }
-
-        public static void DeleteKey(string key)
-        {
-            Remove(key);
-            Save();
-        }
-
-        public static void DeleteAll()
-        {
-            s_Store = new Store();
-            s_LoadedFrom = FilePath;
-            Save();
         }
     }
 }

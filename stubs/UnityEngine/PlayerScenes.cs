@@ -39,13 +39,6 @@ namespace UnityEngine
             return s_HandleNames.TryGetValue(handle, out name) ? name : "";
         }
 
-        internal static int SceneBuildIndex(int handle) { return s_SceneNames.IndexOf(SceneName(handle)); }
-
-        internal static string SceneNameAt(int buildIndex)
-        {
-            return buildIndex >= 0 && buildIndex < s_SceneNames.Count ? s_SceneNames[buildIndex] : "#" + buildIndex;
-        }
-
         // inside a frame the load happens at the frame's end, as Unity's does
         internal static void LoadScene(string name)
         {
@@ -67,7 +60,6 @@ namespace UnityEngine
         {
             foreach (AsyncLoad load in s_AsyncLoads.ToArray())
             {
-                load.op.m_Progress = 0.9f;
                 if (load.frames++ < 1 || !load.op.allowSceneActivation) continue;
                 s_AsyncLoads.Remove(load);
                 LoadNow(load.name);
@@ -89,7 +81,6 @@ namespace UnityEngine
             }
             s_SceneHandle = ++s_LastHandle;
             s_HandleNames[s_SceneHandle] = name;
-            Time.s_LevelLoadTime = Time.s_Time;
 
             s_Loading = true;
             s_DeferDepth++;

@@ -38,37 +38,6 @@ namespace UnityEngine
 
         public static Quaternion Inverse(Quaternion q) { return new Quaternion(-q.x, -q.y, -q.z, q.w); }
 
-        public Vector3 eulerAngles
-        {
-            get
-            {
-                // inverse of Euler(): q = Ry * Rx * Rz
-                float sinX = 2f * (w * x - y * z);
-                float ex, ey, ez;
-                if (Math.Abs(sinX) >= 0.9999f)
-                {
-                    ex = (float)(Math.Sign(sinX) * Math.PI / 2);
-                    ez = 0f;
-                    ey = (float)Math.Atan2(-2f * (x * z - w * y), 1f - 2f * (y * y + z * z));
-                }
-                else
-                {
-                    ex = (float)Math.Asin(sinX);
-                    ey = (float)Math.Atan2(2f * (x * z + w * y), 1f - 2f * (x * x + y * y));
-                    ez = (float)Math.Atan2(2f * (x * y + w * z), 1f - 2f * (x * x + z * z));
-                }
-                return new Vector3(Wrap(ex * Mathf.Rad2Deg), Wrap(ey * Mathf.Rad2Deg), Wrap(ez * Mathf.Rad2Deg));
-            }
-            set { this = Euler(value); }
-        }
-
-        static float Wrap(float degrees)
-        {
-            degrees %= 360f;
-            if (degrees < 0f) degrees += 360f;
-            return degrees;
-        }
-
         public static Quaternion operator *(Quaternion a, Quaternion b)
         {
             return new Quaternion(
@@ -84,9 +53,6 @@ namespace UnityEngine
             Vector3 t = 2f * Vector3.Cross(u, v);
             return v + q.w * t + Vector3.Cross(u, t);
         }
-
-        public static bool operator ==(Quaternion a, Quaternion b) { return Math.Abs(a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w) > 0.999999f; }
-        public static bool operator !=(Quaternion a, Quaternion b) { return !(a == b); }
 
         public bool Equals(Quaternion other) { return x == other.x && y == other.y && z == other.z && w == other.w; }
         public override bool Equals(object obj) { return obj is Quaternion && Equals((Quaternion)obj); }

@@ -17,16 +17,6 @@ namespace UnityEngine
 
     public class SpriteRenderer : Renderer
     {
-        Color tint = Color.white;
-
         public Sprite sprite { get; set; }
-
-        public Color color
-        {
-            get { return tint; }
-            set { tint = value; }
-        }
-
-        public bool flipX { get; set; }
     }
 }

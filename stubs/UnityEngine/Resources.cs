@@ -10,13 +10,8 @@ namespace UnityEngine
     {
         readonly byte[] m_Bytes;
 
-        public TextAsset() : this("")
+        public TextAsset() : this(new byte[0])
         {
-        }
-
-        public TextAsset(string text)
-        {
-            m_Bytes = Encoding.UTF8.GetBytes(text);
         }
 
         internal TextAsset(byte[] bytes)
@@ -33,8 +28,6 @@ namespace UnityEngine
             }
         }
 
-        public byte[] bytes { get { return m_Bytes; } }
-
         public override string ToString() { return text; }
     }
 
@@ -47,8 +40,6 @@ namespace UnityEngine
         internal static void Forget() { s_Blank.Clear(); }
 
         public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
-
-        public static Object Load(string path) { return Load(path, typeof(Object)); }
 
         public static Object Load(string path, Type systemTypeInstance)
         {
@@ -70,8 +61,6 @@ namespace UnityEngine
             return result;
         }
 
-        public static Object[] LoadAll(string path) { return LoadAll(path, typeof(Object)); }
-
         // one asset for each placeholder file in the folder
         public static Object[] LoadAll(string path, Type systemTypeInstance)
         {
@@ -87,17 +76,6 @@ namespace UnityEngine
                 else if (IsBlankable(systemTypeInstance)) result.Add(Blank(systemTypeInstance, assetPath));
             }
             return result.ToArray();
-        }
-
-        public static void UnloadAsset(Object assetToUnload)
-        {
-        }
-
-        public static AsyncOperation UnloadUnusedAssets()
-        {
-            AsyncOperation op = new AsyncOperation();
-            op.Finish();
-            return op;
         }
 
         static string FindFile(string path)

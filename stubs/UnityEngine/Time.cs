@@ -8,24 +8,16 @@ namespace UnityEngine
         internal static double s_DeltaTime;
         internal static double s_UnscaledDeltaTime;
         internal static double s_FixedTime;
-        internal static double s_LevelLoadTime;
         internal static bool s_InFixedStep;
         internal static int s_FrameCount;
 
         public static float timeScale = 1f;
         public static float fixedDeltaTime = 0.02f;
-        public static float maximumDeltaTime = 0.3333333f;
 
         public static float time { get { return (float)(s_InFixedStep ? s_FixedTime : s_Time); } }
         public static float deltaTime { get { return s_InFixedStep ? fixedDeltaTime : (float)s_DeltaTime; } }
-        public static float unscaledTime { get { return (float)s_UnscaledTime; } }
         public static float unscaledDeltaTime { get { return (float)s_UnscaledDeltaTime; } }
-        public static float fixedTime { get { return (float)s_FixedTime; } }
-        public static float fixedUnscaledDeltaTime { get { return fixedDeltaTime; } }
         public static float realtimeSinceStartup { get { return (float)s_UnscaledTime; } }
-        public static float timeSinceLevelLoad { get { return (float)(s_Time - s_LevelLoadTime); } }
-        public static float smoothDeltaTime { get { return (float)s_DeltaTime; } }
         public static int frameCount { get { return s_FrameCount; } }
-        public static bool inFixedTimeStep { get { return s_InFixedStep; } }
     }
 }

@@ -19,22 +19,11 @@ namespace UnityEngine
         internal Quaternion m_LocalRotation = Quaternion.identity;
         internal Vector3 m_LocalScale = Vector3.one;
 
-        public bool hasChanged = true;
 
         public Transform parent
         {
             get { return m_Parent; }
             set { SetParent(value, true); }
-        }
-
-        public Transform root
-        {
-            get
-            {
-                Transform t = this;
-                while (t.m_Parent != null) t = t.m_Parent;
-                return t;
-            }
         }
 
         public int childCount { get { return m_Children.Count; } }
@@ -67,28 +56,10 @@ namespace UnityEngine
                 Vector3 ps = p != null ? p.lossyScale : Vector3.one;
                 m_LocalScale = new Vector3(Div(worldScale.x, ps.x), Div(worldScale.y, ps.y), Div(worldScale.z, ps.z));
             }
-            hasChanged = true;
             Player.ActiveChanged(m_GameObject, was);
         }
 
         static float Div(float a, float b) { return b == 0f ? a : a / b; }
-
-        public bool IsChildOf(Transform p)
-        {
-            for (Transform t = this; t != null; t = t.m_Parent)
-            {
-                if (t == p) return true;
-            }
-            return false;
-        }
-
-        public void DetachChildren()
-        {
-            foreach (Transform child in m_Children.ToArray())
-            {
-                child.SetParent(null, true);
-            }
-        }
 
         // placeholder rule: the missing children on the path are made blank
         public Transform Find(string n)
@@ -117,10 +88,6 @@ namespace UnityEngine
             return t;
         }
 
-        public Transform FindChild(string n) { return Find(n); }
-
-        public int GetSiblingIndex() { return m_Parent != null ? m_Parent.m_Children.IndexOf(this) : Player.RootIndex(this); }
-
         public void SetSiblingIndex(int index)
         {
             if (m_Parent == null) return;
@@ -135,25 +102,19 @@ namespace UnityEngine
         public Vector3 localPosition
         {
             get { return m_LocalPosition; }
-            set { m_LocalPosition = value; hasChanged = true; }
+            set { m_LocalPosition = value; }
         }
 
         public Quaternion localRotation
         {
             get { return m_LocalRotation; }
-            set { m_LocalRotation = value; hasChanged = true; }
+            set { m_LocalRotation = value; }
         }
 
         public Vector3 localScale
         {
             get { return m_LocalScale; }
-            set { m_LocalScale = value; hasChanged = true; }
-        }
-
-        public Vector3 localEulerAngles
-        {
-            get { return m_LocalRotation.eulerAngles; }
-            set { localRotation = Quaternion.Euler(value); }
+            set { m_LocalScale = value; }
         }
 
         public Vector3 position
@@ -168,12 +129,6 @@ namespace UnityEngine
             set { localRotation = m_Parent != null ? Quaternion.Inverse(m_Parent.rotation) * value : value; }
         }
 
-        public Vector3 eulerAngles
-        {
-            get { return rotation.eulerAngles; }
-            set { rotation = Quaternion.Euler(value); }
-        }
-
         public Vector3 lossyScale
         {
             get { return m_Parent != null ? Vector3.Scale(m_Parent.lossyScale, m_LocalScale) : m_LocalScale; }
@@ -182,16 +137,6 @@ namespace UnityEngine
         public Vector3 right
         {
             get { return rotation * Vector3.right; }
-        }
-
-        public Vector3 up
-        {
-            get { return rotation * Vector3.up; }
-        }
-
-        public Vector3 forward
-        {
-            get { return rotation * Vector3.forward; }
         }
 
         public Vector3 TransformPoint(Vector3 p) { return position + rotation * Vector3.Scale(lossyScale, p); }
@@ -214,9 +159,6 @@ namespace UnityEngine
             else position += TransformDirection(translation);
         }
 
-        public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z), Space.Self); }
-        public void Translate(float x, float y, float z, Space relativeTo) { Translate(new Vector3(x, y, z), relativeTo); }
-
         public void Rotate(Vector3 eulers) { Rotate(eulers, Space.Self); }
 
         public void Rotate(Vector3 eulers, Space relativeTo)
@@ -225,34 +167,13 @@ namespace UnityEngine
             if (relativeTo == Space.Self) localRotation = m_LocalRotation * q;
             else rotation = q * rotation;
         }
-
-        public void Rotate(float xAngle, float yAngle, float zAngle) { Rotate(new Vector3(xAngle, yAngle, zAngle), Space.Self); }
-        public void Rotate(float xAngle, float yAngle, float zAngle, Space relativeTo) { Rotate(new Vector3(xAngle, yAngle, zAngle), relativeTo); }
         public void Rotate(Vector3 axis, float angle) { localRotation = m_LocalRotation * Quaternion.AngleAxis(angle, axis); }
-
-        public void LookAt(Vector3 worldPosition)
-        {
-        }
 
         public IEnumerator GetEnumerator() { return m_Children.ToArray().GetEnumerator(); }
     }
 
     public class RectTransform : Transform
     {
-        public enum Axis
-        {
-            Horizontal = 0,
-            Vertical = 1
-        }
-
-        public enum Edge
-        {
-            Left = 0,
-            Right = 1,
-            Top = 2,
-            Bottom = 3
-        }
-
         internal Vector2 m_AnchorMin = new Vector2(0.5f, 0.5f);
         internal Vector2 m_AnchorMax = new Vector2(0.5f, 0.5f);
         internal Vector2 m_Pivot = new Vector2(0.5f, 0.5f);
@@ -328,36 +249,6 @@ namespace UnityEngine
             }
         }
 
-        public Vector2 offsetMin
-        {
-            get { return anchoredPosition - Vector2.Scale(m_SizeDelta, m_Pivot); }
-            set
-            {
-                Vector2 offset = value - offsetMin;
-                m_SizeDelta -= offset;
-                anchoredPosition += Vector2.Scale(offset, Vector2.one - m_Pivot);
-            }
-        }
-
-        public Vector2 offsetMax
-        {
-            get { return anchoredPosition + Vector2.Scale(m_SizeDelta, Vector2.one - m_Pivot); }
-            set
-            {
-                Vector2 offset = value - offsetMax;
-                m_SizeDelta += offset;
-                anchoredPosition += Vector2.Scale(offset, m_Pivot);
-            }
-        }
-
-        public void SetSizeWithCurrentAnchors(Axis axis, float size)
-        {
-            int i = (int)axis;
-            Vector2 sd = m_SizeDelta;
-            sd[i] = size - ParentSize[i] * (m_AnchorMax[i] - m_AnchorMin[i]);
-            m_SizeDelta = sd;
-        }
-
         public void GetWorldCorners(Vector3[] fourCornersArray)
         {
             Rect r = rect;
@@ -366,23 +257,10 @@ namespace UnityEngine
             fourCornersArray[2] = TransformPoint(new Vector3(r.xMax, r.yMax, 0f));
             fourCornersArray[3] = TransformPoint(new Vector3(r.xMax, r.yMin, 0f));
         }
-
-        public void GetLocalCorners(Vector3[] fourCornersArray)
-        {
-            Rect r = rect;
-            fourCornersArray[0] = new Vector3(r.xMin, r.yMin, 0f);
-            fourCornersArray[1] = new Vector3(r.xMin, r.yMax, 0f);
-            fourCornersArray[2] = new Vector3(r.xMax, r.yMax, 0f);
-            fourCornersArray[3] = new Vector3(r.xMax, r.yMin, 0f);
-        }
     }
 
     public class UnityException : Exception
     {
-        public UnityException()
-        {
-        }
-
         public UnityException(string message) : base(message)
         {
         }

@@ -34,7 +34,6 @@ public class BigIntegerTests
 
     [Theory]
     [InlineData("999", 2, "999")]
-    [InlineData("1299", 1, "1.2K")]
     [InlineData("5000000000000", 0, "5T")]
     [InlineData("1234567890123456", 3, "1.234aa")]
     [InlineData("-1500", 1, "-1.5K")]

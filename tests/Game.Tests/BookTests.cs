@@ -6,6 +6,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.Purchasing;
 using UnityEngine.UI;
 using Xunit;
+using static GameSession;
 using Object = UnityEngine.Object;
 
 // The hamster book and its admin tab, the settings (sound, vibration, language, the legacy panel and
@@ -19,11 +20,6 @@ public class BookTests : IDisposable
     {
         session.Dispose();
         BillingService.Clear();
-    }
-
-    static PointerEventData Tap()
-    {
-        return new PointerEventData(EventSystem.current);
     }
 
     // a click as the event system delivers it: to every click handler of the object
@@ -43,18 +39,6 @@ public class BookTests : IDisposable
     static Button LeftButton(string name)
     {
         return Canvas("Canvas_Main/LeftFunctionEntrance/" + name).GetComponent<Button>();
-    }
-
-    static ProductLine Line(int index)
-    {
-        return Array.Find(Object.FindObjectsOfType<ProductLine>(), l => l.index == index);
-    }
-
-    static void Press(Button button)
-    {
-        ProductLineUpgradeButton press = button.GetComponent<ProductLineUpgradeButton>();
-        press.OnPointerDown(Tap());
-        press.OnPointerUp(Tap());
     }
 
     static int CallCount(string prefix)

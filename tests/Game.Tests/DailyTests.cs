@@ -1,10 +1,9 @@
 using System;
-using System.Threading;
 using TimeServer;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
+using static GameSession;
 using Object = UnityEngine.Object;
 
 // The server day (issue 12): the web time from the time server stand-in, the diamond envelopes, the
@@ -30,13 +29,7 @@ public class DailyTests : IDisposable
     // Frames go on while the game's request to the time server runs off the main thread.
     static void WaitWebTime()
     {
-        DateTime end = DateTime.UtcNow.AddSeconds(10);
-        while (Config.webTicks <= 0 && DateTime.UtcNow < end)
-        {
-            Player.Step();
-            Thread.Sleep(1);
-        }
-        Assert.True(Config.webTicks > 0, "no web time");
+        RunUntilAnswered(() => Config.webTicks > 0);
     }
 
     // The player leaves the game and comes back later: it asks the time server again.
@@ -129,12 +122,7 @@ public class DailyTests : IDisposable
         session.TimeServer.Stop();
         Player.Pause(true);
         Player.Pause(false);
-        DateTime end = DateTime.UtcNow.AddSeconds(10);
-        while (ADS.Instance._webRequestMonitor.takeTurnsAddress < 2 && DateTime.UtcNow < end)
-        {
-            Player.Step();
-            Thread.Sleep(1);
-        }
+        RunUntilAnswered(() => ADS.Instance._webRequestMonitor.takeTurnsAddress >= 2);
         Assert.Equal(0, Config.webTicks);
         Assert.False(diamondRedPoint.activeSelf || signInRedPoint.activeSelf);
         int diamonds = GameController.GetDiamond();
@@ -214,7 +202,7 @@ public class DailyTests : IDisposable
         int total = GameController.GetDiamond();
         Button(Diamond, "PanelInfoL/AdsButton").onClick.Invoke();
         Assert.Equal(total, GameController.GetDiamond());
-        Assert.Equal(total.ToString(), Canvas.Find("Topbar_BG/Diamond/Count").GetComponent<Text>().text);
+        Assert.Equal(total.ToString(), Label(Canvas, "Topbar_BG/Diamond/Count"));
 
         // the next server day: five again, once the panel shows it
         Away(TimeSpan.FromDays(1));
@@ -251,7 +239,7 @@ public class DailyTests : IDisposable
         Player.RunSeconds(1.1f);
         Assert.False(Button(wheel, "AdsButton").interactable);
         Assert.True(Shown(wheel, "CdBg"));
-        Assert.StartsWith("0:2:5", wheel.Find("CdBg/TimeText").GetComponent<Text>().text);
+        Assert.StartsWith("0:2:5", Label(wheel, "CdBg/TimeText"));
         Away(TimeSpan.FromMinutes(3.1));
         Assert.False(Shown(wheel, "AdsButton/ButtonState/freeText"));
 
@@ -259,7 +247,7 @@ public class DailyTests : IDisposable
         UnityEngine.Random.InitState(1);
         Press(wheel, "AdsButton");
         Player.RunSeconds(3.7f);
-        Assert.Equal("50", wheel.Find("GetRewardObj/rewardTxt").GetComponent<Text>().text);
+        Assert.Equal("50", Label(wheel, "GetRewardObj/rewardTxt"));
         BigInteger money = GameController.GetMoney();
         Press(wheel, "GetRewardObj/AdsButton");
         Assert.Equal(money + 100, GameController.GetMoney());
@@ -275,7 +263,7 @@ public class DailyTests : IDisposable
         Assert.Equal("今日剩余次数0", left.text);
         Player.RunSeconds(1.1f);
         Assert.False(Button(wheel, "AdsButton").interactable);
-        Assert.Equal(ADS.Instance.turnableBeijingTimeStr, wheel.Find("CdBg/TimeText").GetComponent<Text>().text);
+        Assert.Equal(ADS.Instance.turnableBeijingTimeStr, Label(wheel, "CdBg/TimeText"));
         Assert.StartsWith("13:", ADS.Instance.turnableBeijingTimeStr);
 
         Away(TimeSpan.FromDays(1));
@@ -366,11 +354,11 @@ public class DailyTests : IDisposable
         Player.RunSeconds(1.5f);
         Press(Canvas, "LeftFunctionEntrance/SignIn_Task_Achievement");
         Toggle tab = SignIn.Find("PanelInfo/ToggleInfo/TaskToggle").GetComponent<Toggle>();
-        tab.OnPointerClick(new PointerEventData(EventSystem.current));
+        tab.OnPointerClick(Tap());
         ClickWheel wheel = Object.FindObjectOfType<ClickWheel>();
         for (int i = 0; i < 10; i++)
         {
-            wheel.OnPointerClick(new PointerEventData(EventSystem.current));
+            wheel.OnPointerClick(Tap());
         }
         // online time: one for every 60 frames
         Player.RunSeconds(73f);
@@ -391,7 +379,7 @@ public class DailyTests : IDisposable
         // the last stage done, the row shows its end; a claimable row shown in that cell can be claimed again
         for (int i = 0; i < 90; i++)
         {
-            wheel.OnPointerClick(new PointerEventData(EventSystem.current));
+            wheel.OnPointerClick(Tap());
         }
         Player.RunSeconds(1.1f);
         Press(cells[0].transform, "BG/Button");
@@ -407,7 +395,7 @@ public class DailyTests : IDisposable
         Close(SignIn, "PanelInfo/CloseButton");
         Away(TimeSpan.FromDays(1));
         Press(Canvas, "LeftFunctionEntrance/SignIn_Task_Achievement");
-        tab.OnPointerClick(new PointerEventData(EventSystem.current));
+        tab.OnPointerClick(Tap());
         Assert.Equal("在线60秒 0/60", Row(cells[0]));
         Assert.Equal("点击加速10次 0/10", Row(cells[5]));
         Assert.Equal(0, Player.ErrorCount);
@@ -415,6 +403,6 @@ public class DailyTests : IDisposable
 
     static string Row(TaskViewCell cell)
     {
-        return cell.transform.Find("BG/Text").GetComponent<Text>().text + " " + cell.transform.Find("BG/Slider/Text").GetComponent<Text>().text;
+        return Label(cell.transform, "BG/Text") + " " + Label(cell.transform, "BG/Slider/Text");
     }
 }

@@ -4,9 +4,9 @@ using System.Threading;
 using DalmeRex;
 using SimpleJson;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
+using static GameSession;
 using Object = UnityEngine.Object;
 
 // The Halloween event (issue 15): the creatures HallowRandomEvent sends while the event runs, the
@@ -41,11 +41,6 @@ public class HallowTests : IDisposable
     static void Click(Transform t, string path)
     {
         t.Find(path).GetComponent<Button>().onClick.Invoke();
-    }
-
-    static string Label(Transform t, string path)
-    {
-        return t.Find(path).GetComponent<Text>().text;
     }
 
     static HallowMission Mission(int type)
@@ -176,11 +171,7 @@ public class HallowTests : IDisposable
         // the first line's level 2 costs 26, less its 10%, 2
         GameSession.RunUntil(() => GameController.GetMoney() >= 26, 5f);
         BigInteger before = GameController.GetMoney();
-        ProductLine line = Array.Find(Object.FindObjectsOfType<ProductLine>(), l => l.index == 0);
-        line.GetComponentInChildren<ProductLineUIEvent>().OnPointerClick(new PointerEventData(EventSystem.current));
-        ProductLineUpgradeButton x1 = ADS.Instance.lineUpgradePanel.btn_levelup.GetComponent<ProductLineUpgradeButton>();
-        x1.OnPointerDown(new PointerEventData(EventSystem.current));
-        x1.OnPointerUp(new PointerEventData(EventSystem.current));
+        Press(OpenUpgrade(0).btn_levelup);
         Assert.Equal(2, GameController.GetProductLineLevel(0));
         Assert.Equal(before - 24, GameController.GetMoney());
         Assert.Equal(0, Player.ErrorCount);

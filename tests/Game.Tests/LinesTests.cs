@@ -1,8 +1,8 @@
 using System;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
+using static GameSession;
 using Object = UnityEngine.Object;
 
 // Product lines (issue 10): upgrading one and five levels, buying wheels or opening them by level,
@@ -26,45 +26,16 @@ public class LinesTests : IDisposable
         Scenes.ConfigIndex = 0;
     }
 
-    static PointerEventData Tap()
-    {
-        return new PointerEventData(EventSystem.current);
-    }
-
-    static ProductLine Line(int index)
-    {
-        return Array.Find(Object.FindObjectsOfType<ProductLine>(), l => l.index == index);
-    }
-
-    static void Press(Button button)
-    {
-        ProductLineUpgradeButton press = button.GetComponent<ProductLineUpgradeButton>();
-        press.OnPointerDown(Tap());
-        press.OnPointerUp(Tap());
-    }
-
     static void SetMoney(long money)
     {
         GameController.GainUserData().MONEY = new BigInteger(money);
     }
 
-    static ProductLineUpgrade OpenUpgrade(int line)
-    {
-        Line(line).GetComponentInChildren<ProductLineUIEvent>().OnPointerClick(Tap());
-        return ADS.Instance.lineUpgradePanel;
-    }
-
     // the player drags the lines up until the given one is at the top; its button reads the state
     // on the next money update (once a second)
-    static void ScrollTo(int line)
+    static void ScrollToLine(int line)
     {
-        ScrollRect scroll = Singleton.GetInstance<PowerStationManager>().scr;
-        PointerEventData drag = Tap();
-        drag.position = new Vector2(500f, 500f);
-        scroll.OnBeginDrag(drag);
-        drag.position = new Vector2(500f, 500f + line * Scenes.LineHeight - scroll.content.anchoredPosition.y);
-        scroll.OnDrag(drag);
-        scroll.OnEndDrag(drag);
+        ScrollTo(line * Scenes.LineHeight);
         Player.RunSeconds(1.1f);
     }
 
@@ -95,7 +66,7 @@ public class LinesTests : IDisposable
         Assert.Equal(new BigInteger(100000 - 21 - 145), GameController.GetMoney());
 
         // scrolled away, the line still saves its level; held down, the button repeats every 0.1 s
-        ScrollTo(5);
+        ScrollToLine(5);
         Assert.False(Line(0)._inView);
         ProductLineUpgradeButton hold = panel.btn_levelup.GetComponent<ProductLineUpgradeButton>();
         hold.OnPointerDown(Tap());
@@ -183,7 +154,7 @@ public class LinesTests : IDisposable
 
         // line 1 costs 1000: it opens with its first wheel, its book entry and the new hamster
         SetMoney(1000);
-        ScrollTo(1);
+        ScrollToLine(1);
         Line(1).GetComponentInChildren<ProductLineUIEvent>().OnPointerClick(Tap());
         unlock.btn.OnPointerClick(Tap());
         Assert.Equal(new BigInteger(0), GameController.GetMoney());
@@ -199,7 +170,7 @@ public class LinesTests : IDisposable
         for (int i = 2; i <= 5; i++)
         {
             SetMoney(long.Parse(GameAlgorithm.ProductLineUnlockCost(i).ToString()));
-            ScrollTo(i);
+            ScrollToLine(i);
             Line(i).GetComponentInChildren<ProductLineUIEvent>().OnPointerClick(Tap());
             unlock.btn.OnPointerClick(Tap());
             Player.RunSeconds(0.5f);
@@ -209,7 +180,7 @@ public class LinesTests : IDisposable
         // with six lines open the costs are x1.5 (MutilPowerDataList): line 6 costs 1.5e8; short
         // presses charge nothing, and the price does not grow with them
         SetMoney(100000000);
-        ScrollTo(6);
+        ScrollToLine(6);
         Line(6).GetComponentInChildren<ProductLineUIEvent>().OnPointerClick(Tap());
         unlock.btn.OnPointerClick(Tap());
         unlock.btn.OnPointerClick(Tap());
@@ -236,7 +207,7 @@ public class LinesTests : IDisposable
         // the line upgrade's label and charge carry the x1.5 too, and the 10% off of the book's
         // opened entries 2 and 5: 26 less 2, times 1.5
         SetMoney(36);
-        ScrollTo(0);
+        ScrollToLine(0);
         ProductLineUpgrade panel = OpenUpgrade(0);
         Assert.Equal("$36", panel.cost.text);
         Press(panel.btn_levelup);

@@ -5,6 +5,7 @@ using CommonWorkFlow;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static GameSession;
 using Object = UnityEngine.Object;
 
 // The PK race (issue 14): the lobby, the race on the tap bar, the result's diamonds, the daily
@@ -22,13 +23,9 @@ public class PkTests : IDisposable
     // the PK save, written by the game's own save.
     void StartWithPk(Action pk = null)
     {
-        session.Restart(() =>
+        session.RestartPastTheTutorial(save =>
         {
-            UserData save = GameController.GainUserData();
-            save.guide = (int)GuideType.FlowGuideComplete;
-            save.guideStep = 4;
             save.line_level[0] = save.line_level[1] = 1;
-            FileUtility.Save(save, "userData");
             if (pk == null) return;
             pk();
             GameAlgorithm.SaveNewUserData();
@@ -44,11 +41,6 @@ public class PkTests : IDisposable
     static Button Button(Component root, string path)
     {
         return root.transform.Find(path).GetComponent<Button>();
-    }
-
-    static string Label(Component root, string path)
-    {
-        return root.transform.Find(path).GetComponent<Text>().text;
     }
 
     // a player can only press a button that is not greyed

@@ -1,9 +1,9 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
+using static GameSession;
 using Object = UnityEngine.Object;
 
 // The production chain (issue 9): hamsters turn the wheels, batteries fill the storage, carriers
@@ -15,31 +15,6 @@ public class ProductionTests : IDisposable
     public void Dispose()
     {
         session.Dispose();
-    }
-
-    static PointerEventData Tap()
-    {
-        return new PointerEventData(EventSystem.current);
-    }
-
-    static ProductLine Line(int index)
-    {
-        return Array.Find(Object.FindObjectsOfType<ProductLine>(), l => l.index == index);
-    }
-
-    // a drag in screen coordinates, pressed on the given area (or on none)
-    static void Swipe(Component area, Vector2 from, Vector2 to)
-    {
-        if (area != null) ((IPointerDownHandler)area).OnPointerDown(Tap());
-        Player.MouseDown(from);
-        Player.MouseDrag(to);
-        Player.MouseUp(to);
-        if (area != null) ((IPointerUpHandler)area).OnPointerUp(Tap());
-    }
-
-    static int Task(ETaskType type)
-    {
-        return GameAlgorithm.TaskPlayerDataIndex[type.ToString()].CurrtntInt_taskGoal;
     }
 
     [Fact]
@@ -159,13 +134,13 @@ public class ProductionTests : IDisposable
         view.AddOptimizeList(5, spy);
 
         // the view starts on the last open line; the player scrolls to the top, then to the fourth
-        ScrollTo(psm.scr, 0f);
+        ScrollTo(0f);
         Assert.Equal(new[] { 0, 1, 2, 3 }, InView(psm));
-        ScrollTo(psm.scr, 3 * 620f + 10f);
+        ScrollTo(3 * 620f + 10f);
         Assert.Equal(3, view.TopIndex);
         Assert.Equal(new[] { 3, 4, 5, 6 }, InView(psm));
         // one line back up: 2 comes in view, 6 leaves, 3 to 5 stay untouched
-        ScrollTo(psm.scr, 2 * 620f + 10f);
+        ScrollTo(2 * 620f + 10f);
         Assert.Equal(2, view.TopIndex);
         Assert.Equal(new[] { 2, 3, 4, 5 }, InView(psm));
         Assert.Equal(new[] { "out", "in" }, spy.calls);
@@ -200,17 +175,6 @@ public class ProductionTests : IDisposable
     static int[] InView(PowerStationManager psm)
     {
         return psm.productLineList.FindAll(l => l._inView).ConvertAll(l => l.index).ToArray();
-    }
-
-    static void ScrollTo(ScrollRect scroll, float y)
-    {
-        PointerEventData drag = Tap();
-        drag.position = new Vector2(500f, 500f);
-        scroll.OnBeginDrag(drag);
-        drag.position = new Vector2(500f, 500f + y - scroll.content.anchoredPosition.y);
-        scroll.OnDrag(drag);
-        scroll.OnEndDrag(drag);
-        Player.Step();
     }
 
     [Fact]

@@ -1,9 +1,9 @@
 using System;
 using DalmeRex;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
+using static GameSession;
 using Object = UnityEngine.Object;
 
 // The rewards and buffs (issue 11): the level-up reward, the offline earnings' payouts, the double
@@ -15,29 +15,6 @@ public class RewardsTests : IDisposable
     public void Dispose()
     {
         session.Dispose();
-    }
-
-    static PointerEventData Tap()
-    {
-        return new PointerEventData(EventSystem.current);
-    }
-
-    static int Task(ETaskType type)
-    {
-        return GameAlgorithm.TaskPlayerDataIndex[type.ToString()].CurrtntInt_taskGoal;
-    }
-
-    // A player past the tutorial, whose save holds what edit writes, starts the game again.
-    void StartPastTheTutorial(Action<UserData> edit)
-    {
-        session.Restart(() =>
-        {
-            UserData save = GameController.GainUserData();
-            save.guide = (int)GuideType.FlowGuideComplete;
-            save.guideStep = 4;
-            edit(save);
-            FileUtility.Save(save, "userData");
-        });
     }
 
     [Fact]
@@ -111,7 +88,7 @@ public class RewardsTests : IDisposable
     {
         // Five hours away, capped at the configured 2 hours plus the first admin tier's 1800 s; six
         // lines open, so line 6 is the first locked one and its multiplier is 1.5.
-        StartPastTheTutorial(save =>
+        session.RestartPastTheTutorial(save =>
         {
             save.lastTime = TimeUtility.GetCurrentTimeStamp() - 5 * 3600;
             save.AdminPlayerIndex = 1;
@@ -140,7 +117,7 @@ public class RewardsTests : IDisposable
     public void DoubleBoostButtonDoublesTheBatteriesPayoutAndCountsDown()
     {
         // level 2 (the button shows from the configured level 1), one battery's worth in stock
-        StartPastTheTutorial(save =>
+        session.RestartPastTheTutorial(save =>
         {
             save.level = 1;
             save.STORAGESTOCK = new BigInteger(100);
@@ -167,7 +144,7 @@ public class RewardsTests : IDisposable
     public void TimeAwayCountsDoubleWhileTheBoostLastsAndSpendsIt()
     {
         // an hour away with half an hour of boost left: 90 minutes of earnings, and the boost ends
-        StartPastTheTutorial(save =>
+        session.RestartPastTheTutorial(save =>
         {
             save.lastTime = TimeUtility.GetCurrentTimeStamp() - 3600;
             save.doubleDuration = 1800;
@@ -209,18 +186,10 @@ public class RewardsTests : IDisposable
         Assert.Equal(0, Player.ErrorCount);
     }
 
-    static ProductLine Line(int index)
-    {
-        return Array.Find(Object.FindObjectsOfType<ProductLine>(), l => l.index == index);
-    }
-
     // the player raises line 0 by one level through its upgrade panel's x1 button and closes it
     static void UpgradeLine0()
     {
-        Line(0).GetComponentInChildren<ProductLineUIEvent>().OnPointerClick(Tap());
-        ProductLineUpgradeButton x1 = ADS.Instance.lineUpgradePanel.btn_levelup.GetComponent<ProductLineUpgradeButton>();
-        x1.OnPointerDown(Tap());
-        x1.OnPointerUp(Tap());
+        Press(OpenUpgrade(0).btn_levelup);
         ADS.Instance.lineUpgradePanel.closeButton.OnPointerClick(Tap());
     }
 
@@ -249,7 +218,7 @@ public class RewardsTests : IDisposable
     [Fact]
     public void ShortageWarningGivesAMinuteOfBatteriesThatDoNotUseTheStockAndSurvivesARestart()
     {
-        StartPastTheTutorial(save =>
+        session.RestartPastTheTutorial(save =>
         {
             save.level = 3;
             save.line_level[0] = 14;
@@ -295,7 +264,7 @@ public class RewardsTests : IDisposable
     [Fact]
     public void SurplusWarningDoublesTheStoragePayoutForOneMinute()
     {
-        StartPastTheTutorial(save =>
+        session.RestartPastTheTutorial(save =>
         {
             save.level = 3;
             save.line_level[0] = 26;
@@ -349,7 +318,7 @@ public class RewardsTests : IDisposable
     [Fact]
     public void ValueBuffMultipliesTheBatteriesPayout()
     {
-        StartPastTheTutorial(save =>
+        session.RestartPastTheTutorial(save =>
         {
             save.randomBuffCount = 1;
             save.STORAGESTOCK = new BigInteger(100);

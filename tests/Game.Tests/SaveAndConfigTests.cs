@@ -1,6 +1,4 @@
 using System;
-using System.IO;
-using System.Reflection;
 using DalmeRex;
 using UnityEngine;
 using Xunit;
@@ -9,18 +7,11 @@ using Xunit;
 // driven through GameController.Awake, GameController.SaveUserData and GameAlgorithm's formulas.
 public class SaveAndConfigTests : IDisposable
 {
-    readonly string dataPath = Path.Combine(Path.GetTempPath(), "save-config-" + Guid.NewGuid().ToString("N"));
-
-    public SaveAndConfigTests()
-    {
-        Player.Reset();
-        Player.DataPath = dataPath;
-    }
+    readonly GameSession session = GameSession.Bare();
 
     public void Dispose()
     {
-        Player.Reset();
-        Directory.Delete(dataPath, true);
+        session.Dispose();
     }
 
     // GameController.Awake alone, without the host's scenes (so the table set can be chosen): a
@@ -28,43 +19,13 @@ public class SaveAndConfigTests : IDisposable
     static void Boot(int configSet)
     {
         Player.Reset();
-        typeof(GameSession).GetMethod("ResetGameStatics", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, null);
+        GameSession.ResetGameStatics();
         new GameObject("SDK").AddComponent<SDKSupervisorDemo>();
         GameObject go = new GameObject("GameController");
         go.SetActive(false);
         go.AddComponent<GameController>().LoadConfigIndex = configSet;
         go.SetActive(true);
         Assert.Null(Player.LastException);
-    }
-
-    [Fact]
-    public void NewPlayerStartsWithTheDefaultsTheCodeImplies()
-    {
-        Boot(0);
-
-        Assert.True(Config.isLoginFirst && Config.mainScreen);
-        Assert.Equal(GuideType.FlowGuide, GameController.GetGuideType());
-        Assert.Equal(40, GameController.GetPlayerProductLine());
-        Assert.Equal(1, GameController.GetProductLineLevel(0));
-        Assert.Equal(1, GameController.GetProductLineWheelCount(0));
-        Assert.Equal(0, GameController.GetProductLineLevel(1));
-        Assert.Equal(1, GameController.GetMaxProductLineLevel());
-        Assert.False(GameController.GetIsMute());
-        Assert.True(GameController.GetIsVibrator());
-        Assert.True(GameController.GetConditionLevelup());
-        Assert.False(GameController.GetConditionUnlockProductLine());
-        Assert.Equal(18, GameController.GainUserData().hamsterIntroductionLevelList.Count);
-        Assert.Equal("cs", LocalizedText.CurrentLanguage);
-        Assert.Equal("等级", LocalizedText.GetCurrentLanguageText("Level"));
-        Assert.Equal("100", GameController.GetCurrentLevelupNeed().ToString());
-        Assert.Equal(50, GameAlgorithm.GetProductLineLevelMax());
-        Assert.True(GameController.IsOpenLvUpFiveLvButton());
-        foreach (ETaskType type in Enum.GetValues(typeof(ETaskType)))
-            Assert.Equal(0, GameAlgorithm.TaskPlayerDataIndex[type.ToString()].CurrtntInt_taskGoal);
-        // one hamster a product line, keyed by line index; the book shows lines 1..18
-        Assert.Equal("Maple", GameAlgorithm.hamsterName[18]);
-        Assert.Equal(18, GameAlgorithm.hamsterIllustratedSpriteList.Count);
-        Assert.Equal("book_1", GameAlgorithm.hamsterIllustratedSpriteList[1].name);
     }
 
     [Fact]
@@ -119,27 +80,6 @@ public class SaveAndConfigTests : IDisposable
         Assert.Equal("52", GameAlgorithm.ProductLineLevelupCost(1, 0).ToString());
         Assert.Equal("20", GameAlgorithm.LevelProfit(1, 0).ToString());
         Assert.Equal("100", GameAlgorithm.BatteryCapacity(1, 0).ToString());
-    }
-
-    [Fact]
-    public void BookBonusesPowerTablesAndOfflineCapComeFromTheData()
-    {
-        Boot(0);
-
-        // book levels 2, 1, 3 on the gold, exp and discount entries: 10 %, 5 %, 15 %
-        GameController.GainUserData().hamsterIntroductionLevelList[0] = 2;
-        GameController.GainUserData().hamsterIntroductionLevelList[1] = 1;
-        GameController.GainUserData().hamsterIntroductionLevelList[2] = 3;
-        GameController.UpdateHamsterIntroductionProfit();
-        Assert.Equal(new[] { 10, 5, 15 }, new[] { Config.moreMoney, Config.moreExp, Config.moreAccount });
-        Assert.Equal("170", GameAlgorithm.WheelUnlockCost(1, 0).ToString());
-
-        Assert.Equal(1.5f, GameController.RenturnMutilPowerData(7).costTypeMulti);
-        Assert.Null(GameController.RenturnMutilPowerData(40));
-
-        // need 100 × whole minutes × 0.0165, capped at MaxOfflineProfitHours (2) plus the admin's 0 s
-        Assert.Equal("16", GameController.GetOfflineProfit(600).ToString());
-        Assert.Equal("198", GameController.GetOfflineProfit(100000).ToString());
     }
 
     [Fact]

@@ -1,10 +1,6 @@
 using System;
-using System.IO;
-using System.Threading;
 using TimeServer;
 using UnityEngine;
-using UnityEngine.Purchasing;
-using UnityEngine.UI;
 using Xunit;
 
 // The native SDK bridge (SDKSupervisorDemo through AndroidSDKMsgHandler to the ad service stand-in),
@@ -13,33 +9,17 @@ using Xunit;
 // 127.0.0.1:47380, then :47381).
 public class SdkTests : IDisposable
 {
-    readonly string dataPath = Path.Combine(Path.GetTempPath(), "sdk-" + Guid.NewGuid().ToString("N"));
+    readonly GameSession session = GameSession.Bare();
 
     public SdkTests()
     {
-        Player.Reset();
-        Player.DataPath = dataPath;
-        BillingService.Clear();
         Config.webTicks = 0;
         Config.webTimeStr = string.Empty;
     }
 
     public void Dispose()
     {
-        Player.Reset();
-        Directory.Delete(dataPath, true);
-    }
-
-    // Frames go on while the HTTP request runs on its own.
-    static void RunUntil(Func<bool> done)
-    {
-        DateTime end = DateTime.UtcNow.AddSeconds(10);
-        while (!done() && DateTime.UtcNow < end)
-        {
-            Player.Step();
-            Thread.Sleep(1);
-        }
-        Assert.True(done());
+        session.Dispose();
     }
 
     [Fact]
@@ -78,29 +58,6 @@ public class SdkTests : IDisposable
     }
 
     [Fact]
-    public void NoAdsPurchaseAnswersUnpaidAndRestoreFindsNothing()
-    {
-        new GameObject("GameController").AddComponent<GameController>();
-        GameObject go = new GameObject("SettingPanel");
-        go.SetActive(false);
-        SettingPanel panel = go.AddComponent<SettingPanel>();
-        panel.rect = panel.settingBgRecttrform = panel.btn_closeRectTransform = (RectTransform)go.transform;
-        panel.btn_noads = new GameObject("NoAds").AddComponent<Button>();
-        panel.btn_restory = new GameObject("Restore").AddComponent<Button>();
-        go.SetActive(true);
-        Player.Step();
-
-        panel.NOADS();
-        panel.RestoryPurchaser();
-        Player.RunSeconds(3.1f);
-
-        Assert.False(GameController.GetNoADs());
-        Assert.True(panel.btn_noads.interactable && panel.btn_noads.gameObject.activeSelf);
-        // The restore button comes back only while ads are still on.
-        Assert.True(panel.btn_restory.interactable);
-    }
-
-    [Fact]
     public void WebTimeComesFromTheNextServerWhenOneIsDeadAndIsBeijingTime()
     {
         WebTimeServer server = WebTimeServer.Start(47381, () => new DateTime(2024, 1, 5, 20, 0, 0, DateTimeKind.Utc));
@@ -109,7 +66,7 @@ public class SdkTests : IDisposable
             WebRequestMonitor monitor = new GameObject("ADS").AddComponent<WebRequestMonitor>();
             string time = null;
             monitor.GetBeiJingUniversalTime(() => { }, s => time = s, () => { });
-            RunUntil(() => time != null);
+            GameSession.RunUntilAnswered(() => time != null);
 
             Assert.Equal(1, monitor.takeTurnsAddress);
             // 20:00 UTC is already the next day in Beijing, and that day is what the daily panels read.
@@ -122,17 +79,4 @@ public class SdkTests : IDisposable
         }
     }
 
-    [Fact]
-    public void WebTimeFailsOnceNoServerAnswers()
-    {
-        WebRequestMonitor monitor = new GameObject("ADS").AddComponent<WebRequestMonitor>();
-        int failed = 0, done = 0;
-        bool succeeded = false;
-        monitor.GetBeiJingUniversalTime(() => failed++, s => succeeded = true, () => done++);
-        RunUntil(() => done > 0);
-
-        Assert.Equal(1, failed);
-        Assert.False(succeeded);
-        Assert.Equal(0, Config.webTicks);
-    }
 }

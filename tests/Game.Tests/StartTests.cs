@@ -1,7 +1,7 @@
 using System;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using Xunit;
+using static GameSession;
 using Object = UnityEngine.Object;
 
 // The start (issue 8): a new player's boot through the host's scenes, the save on quit and what the
@@ -13,16 +13,6 @@ public class StartTests : IDisposable
     public void Dispose()
     {
         session.Dispose();
-    }
-
-    static PointerEventData Tap()
-    {
-        return new PointerEventData(EventSystem.current);
-    }
-
-    static ProductLine Line(int index)
-    {
-        return Array.Find(Object.FindObjectsOfType<ProductLine>(), l => l.index == index);
     }
 
     [Fact]
@@ -47,10 +37,7 @@ public class StartTests : IDisposable
         // a second wheel (200), a line level (26) and the first player level (100 experience)
         GameSession.RunUntil(() => GameController.GetMoney() >= 226, 180f);
         Line(0).transform.Find("ProductItem_1/UnlockWheelButton").GetComponent<UnlockWheelButton>().OnPointerClick(Tap());
-        Line(0).GetComponentInChildren<ProductLineUIEvent>().OnPointerClick(Tap());
-        ProductLineUpgradeButton x1 = ADS.Instance.lineUpgradePanel.btn_levelup.GetComponent<ProductLineUpgradeButton>();
-        x1.OnPointerDown(Tap());
-        x1.OnPointerUp(Tap());
+        Press(OpenUpgrade(0).btn_levelup);
         Object.FindObjectOfType<Experience>().btn_levelup.OnPointerClick(Tap());
         ADS.Instance.levelupPanel.btn_Close.OnPointerClick(Tap());
         BigInteger money = GameController.GetMoney();

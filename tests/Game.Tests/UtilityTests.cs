@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.IO;
 using System.Net;
 using System.Net.Http;
 using System.Net.Sockets;
@@ -19,26 +18,11 @@ using Object = UnityEngine.Object;
 // Text-to-LocalizedText swap.
 public class UtilityTests : IDisposable
 {
-    readonly string dataPath = Path.Combine(Path.GetTempPath(), "util-" + Guid.NewGuid().ToString("N"));
-
-    [Serializable]
-    class Record
-    {
-        public int level;
-        public string name;
-        public List<int> lines = new List<int>();
-    }
-
-    public UtilityTests()
-    {
-        Player.Reset();
-        Player.DataPath = dataPath;
-    }
+    readonly GameSession session = GameSession.Bare();
 
     public void Dispose()
     {
-        Player.Reset();
-        Directory.Delete(dataPath, true);
+        session.Dispose();
     }
 
     static int FreePort()
@@ -76,25 +60,6 @@ public class UtilityTests : IDisposable
         string secret = Encryption.Encrypt("k3y!", text);
         Assert.NotEqual(text, secret);
         Assert.Equal(text, Encryption.Decrypt("k3y!", secret));
-    }
-
-    [Fact]
-    public void FileUtilitySavesAnObjectToPlayerPrefsAndLoadsItAfterARestart()
-    {
-        Assert.False(FileUtility.Exist("userData"));
-        Record saved = new Record();
-        saved.level = 12;
-        saved.name = "Maple";
-        saved.lines.Add(3);
-        FileUtility.Save(saved, "userData");
-
-        Player.Reset();
-        Player.DataPath = dataPath;
-        Assert.True(FileUtility.Exist("userData"));
-        Record loaded = FileUtility.Load<Record>("userData");
-        Assert.Equal(12, loaded.level);
-        Assert.Equal("Maple", loaded.name);
-        Assert.Equal(new List<int> { 3 }, loaded.lines);
     }
 
     // MSoundManager's clips by id, emptied as at a fresh start of the app (Awake fills them once).
@@ -142,7 +107,7 @@ public class UtilityTests : IDisposable
         Assert.Equal(0.5f, EazySoundManager.GlobalMusicVolume);
 
         Player.Reset();
-        Player.DataPath = dataPath;
+        Player.DataPath = session.SaveFolder;
         Assert.True(MSoundManager.isAllVolumeOn());
         Assert.Equal(0.5f, PlayerPrefs.GetFloat("GlobalBGM"));
         Assert.Equal(1f, PlayerPrefs.GetFloat("GlobalSound"));

@@ -1,6 +1,5 @@
 // Stand-in for Unity's UnityEngine.EventSystems (EventSystem, BaseEventData, PointerEventData): the data a pointer handler is called with; no input module or raycasting.
 using System.Collections.Generic;
-using UnityEngine;
 
 namespace UnityEngine.EventSystems
 {
@@ -41,9 +40,7 @@ namespace UnityEngine.EventSystems
     {
         public enum InputButton
         {
-            Left = 0,
-            Right = 1,
-            Middle = 2
+            Left = 0
         }
 
         public PointerEventData(EventSystem eventSystem) : base(eventSystem)
@@ -52,8 +49,6 @@ namespace UnityEngine.EventSystems
 
         public InputButton button { get; set; }
         public Vector2 position { get; set; }
-        public Vector2 delta { get; set; }
-        public Vector2 pressPosition { get; set; }
     }
 
     public interface IEventSystemHandler

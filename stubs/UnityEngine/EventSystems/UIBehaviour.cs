@@ -1,5 +1,4 @@
 // Stand-in for Unity's UnityEngine.EventSystems.UIBehaviour: the base of the UI components, with Unity's protected virtual messages.
-using UnityEngine;
 
 namespace UnityEngine.EventSystems
 {

@@ -53,16 +53,6 @@ namespace UnityEngine.Events
             calls.Add(call);
         }
 
-        public void RemoveListener(UnityAction call)
-        {
-            calls.RemoveAll(c => c == call);
-        }
-
-        public void RemoveAllListeners()
-        {
-            calls.Clear();
-        }
-
         // Runs the listeners present when Invoke starts; those added meanwhile wait for the next Invoke.
         public void Invoke()
         {
@@ -84,16 +74,6 @@ namespace UnityEngine.Events
         public void AddListener(UnityAction<T0> call)
         {
             calls.Add(call);
-        }
-
-        public void RemoveListener(UnityAction<T0> call)
-        {
-            calls.RemoveAll(c => c == call);
-        }
-
-        public void RemoveAllListeners()
-        {
-            calls.Clear();
         }
 
         public void Invoke(T0 arg0)

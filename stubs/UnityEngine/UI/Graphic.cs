@@ -1,6 +1,5 @@
 // Stand-in for Unity's UnityEngine.UI.Graphic and MaskableGraphic (no renderer): colour and material kept as state.
 using System;
-using UnityEngine;
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI

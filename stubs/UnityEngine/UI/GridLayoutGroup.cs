@@ -1,5 +1,4 @@
 // Stand-in for Unity's UnityEngine.UI.GridLayoutGroup (no layout pass): the cell size and spacing kept as state.
-using UnityEngine;
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI

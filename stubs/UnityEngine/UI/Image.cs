@@ -1,5 +1,4 @@
 // Stand-in for Unity's UnityEngine.UI.Image and RawImage (no renderer): sprite, texture and fill kept as state.
-using UnityEngine;
 
 namespace UnityEngine.UI
 {

@@ -1,5 +1,4 @@
 // Stand-in for Unity's UnityEngine.UI.InputField (no keyboard): the typed text kept as state.
-using UnityEngine;
 
 namespace UnityEngine.UI
 {

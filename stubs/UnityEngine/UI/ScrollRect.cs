@@ -1,5 +1,4 @@
 // Stand-in for Unity's UnityEngine.UI.ScrollRect (no renderer): drags move the content inside the view's bounds, and the normalized positions place it.
-using UnityEngine;
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
@@ -27,22 +26,10 @@ namespace UnityEngine.UI
             set { m_Viewport = value; }
         }
 
-        public bool horizontal
-        {
-            get { return m_Horizontal; }
-            set { m_Horizontal = value; }
-        }
-
         public bool vertical
         {
             get { return m_Vertical; }
             set { m_Vertical = value; }
-        }
-
-        public float horizontalNormalizedPosition
-        {
-            get { return GetNormalizedPosition(0); }
-            set { SetNormalizedPosition(value, 0); }
         }
 
         public float verticalNormalizedPosition

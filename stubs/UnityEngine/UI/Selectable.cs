@@ -1,5 +1,4 @@
 // Stand-in for Unity's UnityEngine.UI.Selectable and Button (no renderer): interactable state and click handling as Unity's event system delivers it.
-using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 

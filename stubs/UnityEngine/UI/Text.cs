@@ -1,27 +1,15 @@
 // Stand-in for Unity's UnityEngine.UI.Text (no renderer) and the UnityEngine.FontStyle and TextAnchor enums: the label's content and look kept as state.
-using UnityEngine;
 
 namespace UnityEngine
 {
     public enum FontStyle
     {
-        Normal = 0,
-        Bold = 1,
-        Italic = 2,
-        BoldAndItalic = 3
+        Normal = 0
     }
 
     public enum TextAnchor
     {
-        UpperLeft = 0,
-        UpperCenter = 1,
-        UpperRight = 2,
-        MiddleLeft = 3,
-        MiddleCenter = 4,
-        MiddleRight = 5,
-        LowerLeft = 6,
-        LowerCenter = 7,
-        LowerRight = 8
+        UpperLeft = 0
     }
 }
 

@@ -1,6 +1,5 @@
 // Stand-in for Unity's UnityEngine.UI.Toggle and ToggleGroup (no renderer): on/off state, its change event and the group that keeps one toggle on.
 using System.Collections.Generic;
-using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 
