@@ -62,11 +62,6 @@ public class BigInteger
         return new BigInteger(num);
     }
 
-    public static implicit operator BigInteger(long num)
-    {
-        return new BigInteger(num);
-    }
-
     public static BigInteger operator +(BigInteger a, BigInteger b)
     {
         return new BigInteger(a.Number + b.Number);

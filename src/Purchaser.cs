@@ -17,18 +17,6 @@ public class Purchaser : MonoBehaviour, IStoreListener
 
     void Start()
     {
-        if (m_StoreController == null)
-        {
-            InitializePurchasing();
-        }
-    }
-
-    public void InitializePurchasing()
-    {
-        if (IsInitialized())
-        {
-            return;
-        }
         ConfigurationBuilder builder = ConfigurationBuilder.Instance(StandardPurchasingModule.Instance());
         for (int i = 0; i < productIds.Length; i++)
         {
@@ -53,14 +41,8 @@ public class Purchaser : MonoBehaviour, IStoreListener
             callback(0);
             return;
         }
-        Product product = m_StoreController.products.WithID(productIds[productIndex]);
-        if (product == null || !product.availableToPurchase)
-        {
-            callback(0);
-            return;
-        }
         purchaseCallback = callback;
-        m_StoreController.InitiatePurchase(product);
+        m_StoreController.InitiatePurchase(m_StoreController.products.WithID(productIds[productIndex]));
     }
 
     /// <summary>

@@ -70,7 +70,6 @@ namespace UnityEngine.Purchasing
     public class Product
     {
         public ProductDefinition definition { get; private set; }
-        public bool availableToPurchase { get { return true; } }
         public bool hasReceipt { get; internal set; }
 
         internal Product(ProductDefinition definition)

@@ -40,10 +40,7 @@ namespace CommonWorkFlow.SDKManager
 
         public void InvokeSDKFunc(string Funcname, params object[] args)
         {
-            if (_sdkLogic != null)
-            {
-                _sdkLogic.Call(Funcname, args);
-            }
+            _sdkLogic.Call(Funcname, args);
         }
 
         public void ReceiveMessage(string json)
