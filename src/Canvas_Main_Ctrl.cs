@@ -742,11 +742,9 @@ public class Canvas_Main_Ctrl : MonoBehaviour
 
                 if (batteryConsume > hamsterOutputCount)
                 {
-                    // The ratio is scaled by 10 before the whole-number division, so a ratio of 1.3
-                    // or more passes the "> 12" test. Consumption 13 against output 10 gives 13,
-                    // and the warning shows.
-                    BigInteger factor = batteryConsume * (BigInteger)10 / hamsterOutputCount;
-                    if (factor > (BigInteger)12)
+                    // Both sides are scaled instead of divided, so any ratio above 1.2 warns.
+                    // Consumption 121 against output 100 shows the warning.
+                    if (batteryConsume * (BigInteger)10 > hamsterOutputCount * (BigInteger)12)
                     {
                         GameController._instance.OpenCloseGameObject(capacityWarningButton.gameObject, true);
                         warningState = "产能不足";
@@ -758,10 +756,9 @@ public class Canvas_Main_Ctrl : MonoBehaviour
                 }
                 else if (batteryConsume < hamsterOutputCount)
                 {
-                    // This mirrors the shortage branch. Output 13 against consumption 10 gives
-                    // 13, which is above 12, so the surplus warning shows.
-                    BigInteger factor = hamsterOutputCount * (BigInteger)10 / batteryConsume;
-                    if (factor > (BigInteger)12)
+                    // This mirrors the shortage branch. Output 121 against consumption 100 is
+                    // above 1.2, so the surplus warning shows.
+                    if (hamsterOutputCount * (BigInteger)10 > batteryConsume * (BigInteger)12)
                     {
                         GameController._instance.OpenCloseGameObject(capacityWarningButton.gameObject, true);
                         warningState = "产能过剩";

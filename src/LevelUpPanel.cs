@@ -173,7 +173,7 @@ public class LevelUpPanel : NormalPanel
 
         GameController.Levelup();
 
-        if(GameController.GainUserData().level == 2)
+        if(GameController.GainUserData().level == 3)
         {
             ADS.Instance._canvas_Main_Ctrl.ShowOrHideCapaticyWarningButton();
         }

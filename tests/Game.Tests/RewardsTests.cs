@@ -216,21 +216,23 @@ public class RewardsTests : IDisposable
     }
 
     [Fact]
-    public void ShortageWarningGivesAMinuteOfBatteriesThatDoNotUseTheStockAndSurvivesARestart()
+    public void ShortageWarningShowsAtTheLevelUpToThreeAndGivesAMinuteOfBatteriesThatDoNotUseTheStockAndSurvivesARestart()
     {
+        // line 0 at level 19 puts out 70 against the storage's 90: a ratio of 1.29
         session.RestartPastTheTutorial(save =>
         {
-            save.level = 3;
-            save.line_level[0] = 14;
-            save.MONEY = new BigInteger(1000000);
+            save.level = 2;
+            save.line_level[0] = 19;
         });
         Transform canvas = Object.FindObjectOfType<Canvas_Main_Ctrl>().transform;
         Storage storage = Object.FindObjectOfType<Storage>();
         Text storageBuffLabel = storage.transform.Find("RoundBG/Text_StockWithBuff").GetComponent<Text>();
+        Player.RunSeconds(1.1f);
         Assert.False(CapacityWarningButton().activeSelf);
 
-        // line 0 at level 15 puts out 51 against the storage's 90: a ratio of 1.76
-        UpgradeLine0();
+        // the check runs from level 3, and the level-up that reaches it runs it at once
+        LevelUp(ADS.Instance.levelupPanel.btn_Close);
+        Assert.Equal(3, GameController.GetLevel());
         Assert.True(CapacityWarningButton().activeSelf);
         TakeCapacityBuff();
         Assert.Equal(60f, Buff(BaseBuffType.LowCapacity).Duration);
@@ -267,10 +269,10 @@ public class RewardsTests : IDisposable
         session.RestartPastTheTutorial(save =>
         {
             save.level = 3;
-            save.line_level[0] = 26;
+            save.line_level[0] = 25;
             save.MONEY = new BigInteger(100000000);
         });
-        // line 0 at level 27 puts out 119 against the storage's 90: a ratio of 1.32
+        // line 0 at level 26 puts out 112 against the storage's 90: a ratio of 1.24
         UpgradeLine0();
         Assert.True(CapacityWarningButton().activeSelf);
         TakeCapacityBuff();
