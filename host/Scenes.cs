@@ -140,14 +140,16 @@ public static class Scenes
         GameObject hamster = HamsterPrefab(prefabs);
         GameObject battery = Make("GravityBattery", prefabs, typeof(Rigidbody2D), typeof(GravityBattery));
         // each line's conveyor up to the top: swiped to speed it up (GestureConveyor), it holds the
-        // scroll view still while pressed (Conveyor)
-        GameObject conveyor = Make("Conveyor", prefabs, typeof(Image), typeof(Conveyor), typeof(GestureConveyor), typeof(ConveyorUpAnimation));
+        // scroll view still while pressed (Conveyor); its belt texture scrolls (UVScroll)
+        GameObject conveyor = Make("Conveyor", prefabs, typeof(Image), typeof(Conveyor), typeof(GestureConveyor), typeof(ConveyorUpAnimation), typeof(UVScroll));
         conveyor.GetComponent<Conveyor>().scroll = scroll;
         GameObject rod = Make("Rod", prefabs);
         GameObject wheelEffect = Make("WheelEffect", prefabs, typeof(WheelEffct));
         for (int i = 0; i < LineCount; i++)
         {
-            ProductLine line = Make("ProductLine_" + i, content, typeof(ProductLine)).GetComponent<ProductLine>();
+            // the line holds its ClickWheel, which turns the wheels in view or not; a tap on the
+            // shade, the child ProductLine hides out of view, reaches it
+            ProductLine line = Make("ProductLine_" + i, content, typeof(ProductLine), typeof(ClickWheel)).GetComponent<ProductLine>();
             line.index = i;
             psm.productLineList.Add(line);
             line.transform.localPosition = new Vector3(0f, -LineHeight * i, 0f);
@@ -160,7 +162,8 @@ public static class Scenes
             Make("ProductLineFrame", line.workFrame.transform);
             line.txt_dps = Make("Text_DPS", Make("DPS", line.transform).transform, typeof(Text)).GetComponent<Text>();
 
-            ClickWheel click = Make("ClickWheelShade", line.transform, typeof(ClickWheel)).GetComponent<ClickWheel>();
+            Make("ClickWheelShade", line.transform);
+            ClickWheel click = line.GetComponent<ClickWheel>();
             click.line = line;
             for (int w = 0; w < WheelsPerLine; w++)
             {
@@ -349,7 +352,10 @@ public static class Scenes
         Make("AdminToggle", bookTabs.transform, typeof(Toggle)).GetComponent<Toggle>().group = bookTabs;
         Make("IllustratedToggle", bookTabs.transform, typeof(Toggle)).GetComponent<Toggle>().group = bookTabs;
         introduction.hamsterItemPrefab = Make("HamsterIntroductionItem", prefabs, typeof(HamsterIntroductionItem)).GetComponent<HamsterIntroductionItem>();
-        Make("Button", introduction.hamsterItemPrefab.transform, typeof(Image), typeof(Button), typeof(ButtonClickEffect));
+        ButtonClickEffect clickEffect = Make("Button", introduction.hamsterItemPrefab.transform, typeof(Image), typeof(Button), typeof(ButtonClickEffect)).GetComponent<ButtonClickEffect>();
+        // its particle hidden until a click shows it
+        clickEffect.particle = Make("Particle", clickEffect.transform);
+        clickEffect.particle.SetActive(false);
         Make("LockInfo", introduction.hamsterItemPrefab.transform).SetActive(false);
         HallowMissionShopPanel hallow = Parked<HallowMissionShopPanel>(canvas);
         hallow.ShopItemPrefabs = Make("HallowShopItem", prefabs, typeof(HallowShopItem)).GetComponent<HallowShopItem>();

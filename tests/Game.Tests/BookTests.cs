@@ -82,6 +82,8 @@ public class BookTests : IDisposable
         Assert.Same(book.itemButtonGreySprite, upgrade.image.sprite);
         Assert.Equal("190", cage.text);
 
+        Assert.False(upgrade.GetComponent<ButtonClickEffect>().particle.activeSelf);
+
         // 5 diamonds for a 10-diamond level: the tip, and nothing bought
         Click(upgrade);
         Assert.True(book.transform.Find("NoEnoughDiamondTip").gameObject.activeSelf);

@@ -40,6 +40,18 @@ public class ProductionTests : IDisposable
         Assert.True(produced - paid < underway, produced - paid + " underway");
         Player.RunSeconds(0.2f);
         Assert.Equal(GameController.GetMoney().ToUnitDecimal(1), Object.FindObjectOfType<TextMoney>().GetComponent<Text>().text);
+
+        // with line 1 open the game starts on it, out of line 0's view: line 0 turns all the same
+        session.RestartPastTheTutorial(save =>
+        {
+            save.line_level[1] = 1;
+            save.line_wheelCount[1] = 1;
+        });
+        Assert.False(Line(0)._inView);
+        turns = 0;
+        Line(0).transform.Find("ProductItem_0").GetComponent<ProductItem>().onFinishOnce += () => turns++;
+        Player.RunSeconds(60f);
+        Assert.InRange(turns, 20, (int)(60f / GameAlgorithm.WheelSpeed(1)));
         Assert.Equal(0, Player.ErrorCount);
     }
 
@@ -66,8 +78,20 @@ public class ProductionTests : IDisposable
     {
         session.PlayGuide();
         int left = GameController.GetLeftConveyorSlideCount(), top = GameController.GetTopConveyorSlideCount();
+        // the conveyor's belt texture: 1.5 a second at storage level 0, 0.03 a frame. The offset is
+        // time × speed, so it jumps in the frame the speed changes; the rate is measured a frame later.
+        Material belt = Line(0).GetComponentInChildren<UVScroll>().GetComponent<Image>().materialForRendering;
+        Func<float> scrolled = () =>
+        {
+            float before = belt.GetTextureOffset("_MainTex").y;
+            Player.Step();
+            return Mathf.Repeat(before - belt.GetTextureOffset("_MainTex").y, 1f);
+        };
+        Assert.Equal(0.03f, scrolled(), 4);
         Swipe(Line(0).GetComponentInChildren<GestureConveyor>(), new Vector2(500f, 1000f), new Vector2(400f, 1000f));
         Assert.Equal(left + 1, GameController.GetLeftConveyorSlideCount());
+        Player.Step();
+        Assert.Equal(0.06f, scrolled(), 4);
 
         // a carrier that has landed on the belt rides it at the belt's speed
         Rigidbody2D carrier = null;
@@ -86,6 +110,10 @@ public class ProductionTests : IDisposable
         Assert.Equal(top + 1, GameController.GetTopConveyorSlideCount());
         Player.RunSeconds(GameAlgorithm.GetDeliverySpeedupDuration() + GameAlgorithm.GetDeliverSpeedupAttenuation() + 0.1f);
         Assert.False(ConveyorAnimation.speedUp);
+        // five seconds after its speed-up the belt is back to its own speed
+        Player.RunSeconds(5f);
+        Player.Step();
+        Assert.Equal(0.03f, scrolled(), 4);
         Assert.Equal(0, Player.ErrorCount);
     }
 

@@ -14,8 +14,8 @@ using Xunit;
 using Object = UnityEngine.Object;
 
 // The utilities the code offers its callers: the HTTP listener, DES text encryption, the
-// PlayerPrefs save, the sound manager, the cheats, FPS, the screen fit, the belt scroll and the
-// Text-to-LocalizedText swap.
+// PlayerPrefs save, the sound manager, the cheats, FPS, the screen fit and the Text-to-LocalizedText
+// swap.
 public class UtilityTests : IDisposable
 {
     readonly GameSession session = GameSession.Bare();
@@ -188,33 +188,6 @@ public class UtilityTests : IDisposable
             Assert.Equal(money + new BigInteger("1000000000000000000000000"), GameController.GetMoney());
             Assert.Equal(level, GameController.GetLevel());
             Assert.Equal(diamonds, GameController.GainUserData_DiamondCount());
-        }
-    }
-
-    [Fact]
-    public void BeltScrollsWithTimeAndTwiceAsFastForFiveSecondsAfterASpeedup()
-    {
-        using (GameSession.Start())
-        {
-            UVScroll belt = new GameObject("Belt", typeof(Image), typeof(UVScroll)).GetComponent<UVScroll>();
-            Material material = belt.GetComponent<Image>().materialForRendering;
-            Player.Step();
-            Func<float> scrolled = () =>
-            {
-                float before = material.GetTextureOffset("_MainTex").y;
-                Player.Step();
-                return Mathf.Repeat(before - material.GetTextureOffset("_MainTex").y, 1f);
-            };
-
-            // 1.5 a second at storage level 0: 0.03 a frame. The offset is time × speed, so it
-            // jumps in the frame the speed changes; the rate is measured a frame later.
-            Assert.Equal(0.03f, scrolled(), 4);
-            Observer.Send(null, UniEventType.ConveyorSpeedup);
-            Player.Step();
-            Assert.Equal(0.06f, scrolled(), 4);
-            Player.RunSeconds(5f);
-            Player.Step();
-            Assert.Equal(0.03f, scrolled(), 4);
         }
     }
 }
