@@ -32,17 +32,17 @@ namespace Hellmade.Sound
                     audio.Stop();
                 }
             }
-            return Play(Audio.AudioType.Music, clip, volume, true);
+            return Play(Audio.AudioType.Music, clip, true);
         }
 
         public static int PlaySound(AudioClip clip, float volume)
         {
-            return Play(Audio.AudioType.Sound, clip, volume, false);
+            return Play(Audio.AudioType.Sound, clip, false);
         }
 
         public static int PlayUISound(AudioClip clip, float volume)
         {
-            return Play(Audio.AudioType.UISound, clip, volume, false);
+            return Play(Audio.AudioType.UISound, clip, false);
         }
 
         public static Audio GetAudio(int audioID)
@@ -51,9 +51,9 @@ namespace Hellmade.Sound
             return audios.TryGetValue(audioID, out audio) ? audio : null;
         }
 
-        private static int Play(Audio.AudioType type, AudioClip clip, float volume, bool loop)
+        private static int Play(Audio.AudioType type, AudioClip clip, bool loop)
         {
-            Audio audio = new Audio(nextId++, type, clip, volume, loop);
+            Audio audio = new Audio(nextId++, type, clip, loop);
             audios.Add(audio.AudioID, audio);
             return audio.AudioID;
         }
@@ -93,17 +93,15 @@ namespace Hellmade.Sound
         public int AudioID { get; private set; }
         public AudioType Type { get; private set; }
         public AudioClip Clip { get; private set; }
-        public float Volume { get; private set; }
         public bool Loop { get; set; }
         public float Pitch { get; set; }
         public bool IsPlaying { get; private set; }
 
-        internal Audio(int audioID, AudioType type, AudioClip clip, float volume, bool loop)
+        internal Audio(int audioID, AudioType type, AudioClip clip, bool loop)
         {
             AudioID = audioID;
             Type = type;
             Clip = clip;
-            Volume = volume;
             Loop = loop;
             Pitch = 1;
             IsPlaying = true;

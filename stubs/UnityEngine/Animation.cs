@@ -24,12 +24,11 @@ namespace UnityEngine
         }
 
         public string stringParameter { get; set; }
-        public float floatParameter { get; set; }
-        public int intParameter { get; set; }
-        public Object objectReferenceParameter { get; set; }
+        public float floatParameter { get; }
+        public int intParameter { get; }
+        public Object objectReferenceParameter { get; }
         public string functionName { get; set; }
         public float time { get; set; }
-        public AnimationState animationState { get; internal set; }
     }
 
     public class AnimationClip : Object
@@ -277,15 +276,14 @@ namespace UnityEngine
                 // A handler that stops or replays this state, or disables the object, ends the rest of this pass.
                 if (this == null || !isActiveAndEnabled || s.generation != generation)
                     return;
-                Fire(s, d.Value);
+                Fire(d.Value);
             }
             if (ends && s.generation == generation)
                 StopState(s);
         }
 
-        void Fire(AnimationState s, AnimationEvent e)
+        void Fire(AnimationEvent e)
         {
-            e.animationState = s;
             object arg = null;
             MethodInfo m = Receiver(e.functionName);
             if (m != null)

@@ -35,11 +35,8 @@ namespace UnityEngine
 
         public Material(Shader shader)
         {
-            this.shader = shader;
             name = shader != null ? shader.name : string.Empty;
         }
-
-        public Shader shader { get; set; }
 
         public void SetTextureOffset(string name, Vector2 value)
         {

@@ -22,7 +22,6 @@ namespace UnityEngine
         const float AngularDrag = 0.05f;
         float bodyMass = 1f;
         float gravity = 1f;
-        bool isSimulated = true;
         internal Vector2 force;
         internal float torque;
 
@@ -34,12 +33,6 @@ namespace UnityEngine
         {
             get { return gravity; }
             set { gravity = value; }
-        }
-
-        public bool simulated
-        {
-            get { return isSimulated; }
-            set { isSimulated = value; }
         }
 
         public bool isKinematic
@@ -86,7 +79,7 @@ namespace UnityEngine
 
         internal bool Simulates()
         {
-            return this != null && isSimulated && gameObject.activeInHierarchy;
+            return this != null && gameObject.activeInHierarchy;
         }
 
         internal void Integrate(float dt)
@@ -140,13 +133,9 @@ namespace UnityEngine
             return null;
         }
 
-        // A collider on a body that is not simulated takes no part.
         internal bool Live()
         {
-            if (this == null || !enabled || !gameObject.activeInHierarchy)
-                return false;
-            Rigidbody2D b = Body();
-            return b == null || b.simulated;
+            return this != null && enabled && gameObject.activeInHierarchy;
         }
 
         internal virtual Vector2 WorldSize()
@@ -194,18 +183,12 @@ namespace UnityEngine
 
     public class Collision2D
     {
-        internal Collision2D(Collider2D self, Collider2D other)
+        internal Collision2D(Collider2D other)
         {
-            otherCollider = self;
             collider = other;
-            otherRigidbody = self.Body();
-            rigidbody = other.Body();
         }
 
         public Collider2D collider { get; private set; }
-        public Collider2D otherCollider { get; private set; }
-        public Rigidbody2D rigidbody { get; private set; }
-        public Rigidbody2D otherRigidbody { get; private set; }
         public GameObject gameObject { get { return collider.gameObject; } }
     }
 
@@ -213,7 +196,7 @@ namespace UnityEngine
     {
         // Touching boxes keep their contact within this gap (Unity's default contact offset).
         const float ContactOffset = 0.01f;
-        static Vector2 gravityValue = new Vector2(0f, -9.81f);
+        static readonly Vector2 gravityValue = new Vector2(0f, -9.81f);
         static bool hooked;
         internal static readonly List<Rigidbody2D> bodies = new List<Rigidbody2D>();
         internal static readonly List<Collider2D> colliders = new List<Collider2D>();
@@ -223,7 +206,6 @@ namespace UnityEngine
         public static Vector2 gravity
         {
             get { return gravityValue; }
-            set { gravityValue = value; }
         }
 
         class Contact
@@ -334,7 +316,7 @@ namespace UnityEngine
         {
             if (self == null || self.gameObject == null)
                 return;
-            object arg = trigger ? (object)other : new Collision2D(self, other);
+            object arg = trigger ? (object)other : new Collision2D(other);
             GameObject go = self.gameObject;
             go.SendMessage(message, arg, SendMessageOptions.DontRequireReceiver);
             Rigidbody2D body = self.Body();

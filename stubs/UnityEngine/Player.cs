@@ -169,18 +169,16 @@ namespace UnityEngine
                 Time.s_InFixedStep = true;
                 SendToStarted(frame, Message.FixedUpdate);
                 Raise(FixedStep);
-                RunCoroutines(Phase.Fixed);
                 Time.s_InFixedStep = false;
             }
 
             SendToStarted(frame, Message.Update);
             RunInvokes();
             RunDelayedDestroys();
-            RunCoroutines(Phase.Update);
+            RunCoroutines();
             Raise(FrameUpdate);
             SendToStarted(frame, Message.LateUpdate);
             RunGUI(frame);
-            RunCoroutines(Phase.EndOfFrame);
             RunPendingDestroys();
             s_Events.Clear();
             s_InFrame = false;

@@ -1,4 +1,4 @@
-// Stand-in for the Unity player's coroutine and Invoke scheduler (part of Player): yield null/numbers, WaitForSeconds (scaled), WaitForEndOfFrame, WaitForFixedUpdate, nested enumerators, Coroutine, AsyncOperation.
+// Stand-in for the Unity player's coroutine and Invoke scheduler (part of Player): yield null/numbers, WaitForSeconds (scaled), nested enumerators, Coroutine, AsyncOperation.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -7,13 +7,6 @@ namespace UnityEngine
 {
     public static partial class Player
     {
-        enum Phase
-        {
-            Fixed,
-            Update,
-            EndOfFrame
-        }
-
         class InvokeEntry
         {
             public MonoBehaviour owner;
@@ -105,12 +98,9 @@ namespace UnityEngine
             }
         }
 
-        static bool Ready(Coroutine c, Phase phase)
+        static bool Ready(Coroutine c)
         {
             object w = c.m_Waiting;
-            if (w is WaitForEndOfFrame) return phase == Phase.EndOfFrame;
-            if (w is WaitForFixedUpdate) return phase == Phase.Fixed;
-            if (phase != Phase.Update) return false;
             Coroutine other = w as Coroutine;
             if (other != null) return other.m_Done;
             AsyncOperation op = w as AsyncOperation;
@@ -120,7 +110,7 @@ namespace UnityEngine
             return true;
         }
 
-        static void RunCoroutines(Phase phase)
+        static void RunCoroutines()
         {
             foreach (Coroutine c in s_Coroutines.ToArray())
             {
@@ -130,7 +120,7 @@ namespace UnityEngine
                     Finish(c);
                     continue;
                 }
-                if (Ready(c, phase)) Advance(c);
+                if (Ready(c)) Advance(c);
             }
         }
 

@@ -19,8 +19,8 @@ namespace UnityEngine
             this.height = height;
         }
 
-        public Vector2 position { get { return new Vector2(x, y); } set { x = value.x; y = value.y; } }
-        public Vector2 size { get { return new Vector2(width, height); } set { width = value.x; height = value.y; } }
+        public Vector2 position { get { return new Vector2(x, y); } }
+        public Vector2 size { get { return new Vector2(width, height); } }
         public float xMin { get { return Math.Min(x, x + width); } }
         public float yMin { get { return Math.Min(y, y + height); } }
         public float xMax { get { return Math.Max(x, x + width); } }

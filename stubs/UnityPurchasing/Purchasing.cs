@@ -58,12 +58,10 @@ namespace UnityEngine.Purchasing
     public class ProductDefinition
     {
         public string id { get; private set; }
-        public ProductType type { get; private set; }
 
-        internal ProductDefinition(string id, ProductType type)
+        internal ProductDefinition(string id)
         {
             this.id = id;
-            this.type = type;
         }
     }
 
@@ -90,11 +88,8 @@ namespace UnityEngine.Purchasing
 
     public class PurchaseEventArgs
     {
-        public Product purchasedProduct { get; private set; }
-
-        internal PurchaseEventArgs(Product product)
+        internal PurchaseEventArgs()
         {
-            purchasedProduct = product;
         }
     }
 
@@ -117,7 +112,7 @@ namespace UnityEngine.Purchasing
 
         public ConfigurationBuilder AddProduct(string id, ProductType type)
         {
-            products.Add(new ProductDefinition(id, type));
+            products.Add(new ProductDefinition(id));
             return this;
         }
     }
@@ -176,7 +171,7 @@ namespace UnityEngine.Purchasing
                 return;
             }
             product.hasReceipt = true;
-            listener.ProcessPurchase(new PurchaseEventArgs(product));
+            listener.ProcessPurchase(new PurchaseEventArgs());
         }
 
         public T GetExtension<T>() where T : IStoreExtension
@@ -192,7 +187,7 @@ namespace UnityEngine.Purchasing
                 if (IsPaid(product.definition.id))
                 {
                     product.hasReceipt = true;
-                    listener.ProcessPurchase(new PurchaseEventArgs(product));
+                    listener.ProcessPurchase(new PurchaseEventArgs());
                 }
             }
             callback(true);

@@ -30,7 +30,6 @@ namespace UnityEngine.UI
                 }
                 return m_TargetGraphic;
             }
-            set { m_TargetGraphic = value; }
         }
 
         public Image image

@@ -84,7 +84,7 @@ namespace UnityEngine.UI
     {
         readonly List<Toggle> m_Toggles = new List<Toggle>();
 
-        public bool allowSwitchOff { get; set; }
+        public bool allowSwitchOff { get; }
 
         public void RegisterToggle(Toggle toggle)
         {
