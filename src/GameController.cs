@@ -127,9 +127,6 @@ public class GameController : KLBehavior
         CompatibleWithSaveListProgress(userData.resetLevel);
         CompatibleWithSaveListProgress(userData.line_level);
         CompatibleWithSaveListProgress(userData.line_wheelCount);
-        // This call runs before the null check below, so a null line_adWatchedCount from an old
-        // save reaches list.Count first.
-        CompatibleWithSaveListProgress(userData.line_adWatchedCount);       //看广告解锁生产线兼容（新增）
         if (userData.line_adWatchedCount == null)                           //看广告解锁生产线兼容（新增）
         {
             userData.line_adWatchedCount = new List<int>();                 //看广告解锁生产线兼容（新增）
@@ -138,6 +135,7 @@ public class GameController : KLBehavior
                 userData.line_adWatchedCount.Add(0);                        //看广告解锁生产线兼容（新增）
             }                                                               //看广告解锁生产线兼容（新增）
         }                                                                   //看广告解锁生产线兼容（新增）
+        CompatibleWithSaveListProgress(userData.line_adWatchedCount);       //看广告解锁生产线兼容（新增）
 
         if (string.IsNullOrEmpty(userData.language))
         {
@@ -149,6 +147,7 @@ public class GameController : KLBehavior
         // rebuilt here. Players at level 2 or above get every flag set.
         if (IsNullOrEmpty(userData.condition))
         {
+            userData.condition = new List<bool>();
             if (userData.level < 2) 
             {
                 userData.condition.Add(true);

@@ -1,4 +1,5 @@
 using System;
+using System.Text.Json.Nodes;
 using DalmeRex;
 using UnityEngine;
 using Xunit;
@@ -56,6 +57,26 @@ public class SaveAndConfigTests : IDisposable
         Assert.Equal(40, GameController.GetPlayerProductLine());
         Assert.True(GameController.GetSaveDataInterval() < 60);
         Assert.Equal(3, GameAlgorithm.TaskPlayerDataIndex["levelupNum"].CurrtntInt_taskGoal);
+    }
+
+    [Fact]
+    public void ASaveFromBeforeTheAdCountsAndTheConditionsStarts()
+    {
+        Boot(0);
+        GameController.SetGuideType(GuideType.FlowGuideComplete);
+        Player.Quit();
+        JsonObject save = JsonNode.Parse(PlayerPrefs.GetString("userData")).AsObject();
+        save.Remove("line_adWatchedCount");
+        save.Remove("condition");
+        PlayerPrefs.SetString("userData", save.ToJsonString());
+
+        Boot(0);
+
+        // the lists are built as for a new player: an ad count for each of the 40 lines, and the
+        // six conditions of a player below level 2
+        Assert.Equal(0, GameController.GetUnlockLineWatchCount(39));
+        Assert.True(GameController.GetConditionLevelup());
+        Assert.False(GameController.GetConditionUnlockProductLine());
     }
 
     [Fact]
