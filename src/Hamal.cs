@@ -34,7 +34,8 @@ public class Hamal : KLBehavior {
     Storage storage;
 
 
-    float speedUPTime = 0;
+    static float speedUPTime = 0;
+    static int decayFrame;
 
     /// <summary>
     /// Static, so one speedup and its decay apply to all carriers at once, and a carrier spawned
@@ -129,7 +130,9 @@ public class Hamal : KLBehavior {
             // Full speed holds for the boost duration, then falls linearly back toward 1 at one
             // unit per attenuation-length of seconds.
             float offset = Time.time - speedUPTime;
-            if(offset > GameAlgorithm.GetDeliverySpeedupDuration()){
+            // One carrier a frame decays the shared scale.
+            if(offset > GameAlgorithm.GetDeliverySpeedupDuration() && decayFrame != Time.frameCount){
+                decayFrame = Time.frameCount;
                 speedScale -= Time.deltaTime/GameAlgorithm.GetDeliverSpeedupAttenuation();
             }
             sp.timeScale = speedScale;
