@@ -191,9 +191,8 @@ public class Battery : KLBehavior
             float interval = Time.time - speedUPTime;
             if(interval > GameAlgorithm.GetConveyorSpeedSlideDuration())
             {
-                // Slowly returns to normal speed; one frame may take it a bit below 1, and then
-                // the fade stops.
-                speedScale -= (Time.deltaTime / GameAlgorithm.GetConveyorSpeedSlideAttenuation());
+                // Slowly returns to normal speed.
+                speedScale = Mathf.Max(1f, speedScale - (Time.deltaTime / GameAlgorithm.GetConveyorSpeedSlideAttenuation()));
             }
         }
     }

@@ -56,8 +56,8 @@ public class ConveyorUpAnimation : KLBehavior {
         if (speedScale > 1) {
             float time = Time.time - speedUPTime;
             if (time > GameAlgorithm.GetConveyorSpeedSlideDuration()) {
-                // Decays linearly after the hold period; may finish a little below 1.
-                speedScale -= Time.deltaTime / GameAlgorithm.GetConveyorSpeedSlideAttenuation();
+                // Decays linearly after the hold period, down to 1.
+                speedScale = Mathf.Max(1f, speedScale - Time.deltaTime / GameAlgorithm.GetConveyorSpeedSlideAttenuation());
             }
         }
         // Applied every frame, so storage-level changes take effect without an event.

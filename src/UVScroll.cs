@@ -7,6 +7,7 @@ public class UVScroll : KLBehavior {
     Image img;
     float scrollSpeed = 1.5f;
     private float speedScale = 1f;
+    float offset;
     // Use this for initialization
     void Start() {
         img = GetComponent<Image>( );
@@ -14,7 +15,7 @@ public class UVScroll : KLBehavior {
 
     // Update is called once per frame
     void Update() {
-        float offset = Time.time * scrollSpeed * GameAlgorithm.GetMoveSpeedScaleWithStorageLevel(GameController.GetStorageLevel()) * speedScale;
+        offset += Time.deltaTime * scrollSpeed * GameAlgorithm.GetMoveSpeedScaleWithStorageLevel(GameController.GetStorageLevel()) * speedScale;
         img.materialForRendering.SetTextureOffset("_MainTex",new Vector2(0,-offset%1));
     }
 
@@ -23,6 +24,7 @@ public class UVScroll : KLBehavior {
         switch(arg.eventType) {
             case UniEventType.ConveyorSpeedup:
                 speedScale = GameAlgorithm.GetConveyorSpeedSlideScale();
+                CancelInvoke();
                 Invoke("SpeedScaleReset",5f);
                 break;
             default:

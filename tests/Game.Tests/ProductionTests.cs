@@ -78,8 +78,7 @@ public class ProductionTests : IDisposable
     {
         session.PlayGuide();
         int left = GameController.GetLeftConveyorSlideCount(), top = GameController.GetTopConveyorSlideCount();
-        // the conveyor's belt texture: 1.5 a second at storage level 0, 0.03 a frame. The offset is
-        // time × speed, so it jumps in the frame the speed changes; the rate is measured a frame later.
+        // the conveyor's belt texture: 1.5 a second at storage level 0, 0.03 a frame
         Material belt = Line(0).GetComponentInChildren<UVScroll>().GetComponent<Image>().materialForRendering;
         Func<float> scrolled = () =>
         {
