@@ -225,7 +225,7 @@ public class ProductLineUIEvent : KLBehavior, IPointerClickHandler
         if (!isPlay && btnAnimation.isPlaying )
         {
             btnAnimation.Stop();
-            btnAnimation.transform.localScale = Vector2.one;
+            btnAnimation.transform.localScale = Vector3.one;
         }
     }
     /// <summary>

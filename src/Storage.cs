@@ -59,6 +59,13 @@ public class Storage : KLBehavior
         InitBasebuffText(GameAlgorithm.BaseBuffDic["LowCapacity"].Duration > 0);
     }
 
+    public override void OnDestroy()
+    {
+        base.OnDestroy();
+        CommonWorkFlow.CommonFlowEventMonitor._ins.RemoveDBEventListener("CapacityRemoveBaseBuff", CapacityRemoveBaseBuff);
+        CommonWorkFlow.CommonFlowEventMonitor._ins.RemoveDBEventListener("CapacityAddBaseBuff", CapacityAddBaseBuff);
+    }
+
     private void CapacityRemoveBaseBuff(string keyName, CommonWorkFlow.CEventObj CEventObj)
     {
         InitBasebuffText(false);

@@ -73,8 +73,7 @@ public class StorageUpgrade : NormalPanel
 
     public void Levelup()
     {
-        // The check here uses the discounted and multiplied cost, but StorageUpgradeUIEvent
-        // enables the button on the raw cost.
+        // The discounted and multiplied cost; StorageUpgradeUIEvent enables the button on the same.
         BigInteger upgradeCost = GameAlgorithm.GetStorageLevelCost(storage.level);
         if (Config.moreAccount > 0)
             upgradeCost -= GameAlgorithm.MultiplyBigInteger(upgradeCost, (int)(Config.moreAccount / 100f * 1000));

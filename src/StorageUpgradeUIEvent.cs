@@ -59,9 +59,14 @@ public class StorageUpgradeUIEvent : KLBehavior, IPointerClickHandler
 
     bool CheckLevelupCost()
     {
-        // Affordability is tested on the raw level cost, without the discount or multiplier used
-        // in Levelup.
-        if (GameController.GetMoney() >= GameAlgorithm.GetStorageLevelCost(st_upgrade.storage.level))
+        // Affordability is tested on the cost that Levelup charges: the discount, then the multiplier.
+        BigInteger upgradeCost = GameAlgorithm.GetStorageLevelCost(st_upgrade.storage.level);
+        if (Config.moreAccount > 0)
+            upgradeCost -= GameAlgorithm.MultiplyBigInteger(upgradeCost, (int)(Config.moreAccount / 100f * 1000));
+        var powerlevelAndCostMulti = GameController.RenturnMutilPowerData(GameController.GetMaxProductLineLevel());
+        if (powerlevelAndCostMulti != null)
+            upgradeCost = upgradeCost * (int)(powerlevelAndCostMulti.costTypeMulti * 1000) / 1000;
+        if (GameController.GetMoney() >= upgradeCost)
         {
             UIUtility.SetButtonInteraction(true, btn_grade, new Text[] { txt, txt_fixed });
             UIUtility.SetButtonInteraction(true, btn_levelup, new Text[] { txt_panelContent });
@@ -98,7 +103,7 @@ public class StorageUpgradeUIEvent : KLBehavior, IPointerClickHandler
             {
                 btnAnimation.Stop();
                 // Stopping leaves the last animated scale in place, so it is reset to one here.
-                btnAnimation.transform.localScale = Vector2.one;
+                btnAnimation.transform.localScale = Vector3.one;
             }
         }
 
