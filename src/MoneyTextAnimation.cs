@@ -33,9 +33,9 @@ public class MoneyTextAnimation : MonoBehaviour
 
     private void Start()
     {
-        // Runs once at first spawn and captures x/y before StartAnimation has set them.
-        textMoveDoTween = DOTween.To(() => text.rectTransform.anchoredPosition, v => text.rectTransform.anchoredPosition = v, new Vector2(x, y + random_height), 0.5f);
-        textColorDoTween = DOTween.ToAlpha(() => text.color, c => text.color = c, 0, 0.5f);
+        // Runs once at first spawn; paused, so they leave the rise and fade to StartAnimation's sequence.
+        textMoveDoTween = DOTween.To(() => text.rectTransform.anchoredPosition, v => text.rectTransform.anchoredPosition = v, new Vector2(x, y + random_height), 0.5f).Pause();
+        textColorDoTween = DOTween.ToAlpha(() => text.color, c => text.color = c, 0, 0.5f).Pause();
     }
     
     public void StartAnimation(string money,int resetCount = 0)
