@@ -53,6 +53,7 @@ public class LuckyTurnablePanel : MonoBehaviour
     float angle;                           // 转盘旋转的角度
     bool isCanPrizeDraw;                   // 抽奖按钮是否可以点击
     bool isStartPrizeDraw;                 // 抽奖动画是否已经开始播放
+    bool isRewardTaken;                    // 奖品是否已领取
     bool isLoadingWebRequest;              // 正正在加载web审核结果
 
 
@@ -128,7 +129,7 @@ public class LuckyTurnablePanel : MonoBehaviour
         // 给领取奖励按钮添加响应事件
         RewardAdsButton.onClick.AddListener(() =>
         {
-            if (isStartPrizeDraw) return;
+            if (isStartPrizeDraw || isRewardTaken) return;
             MSoundManager.PlaySound("se", 1f);
             DoubleReward();
            
@@ -136,7 +137,7 @@ public class LuckyTurnablePanel : MonoBehaviour
 
         CloseRewardObjButton.onClick.AddListener(() =>
         {
-            if (isStartPrizeDraw) return;
+            if (isStartPrizeDraw || isRewardTaken) return;
             MSoundManager.PlaySound("se", 1f);
             SimpleReward();
             
@@ -525,6 +526,7 @@ public class LuckyTurnablePanel : MonoBehaviour
             SDKSupervisorDemo._ins.log2TT("gt_ad_button_show", new string[] { "lev", "ad_type", "ad_position_type", "ad_position" }, new string[] { GameController.GetUiLevel().ToString(), "video", "多倍奖励", "diamond_draw_double" });
 
             isStartPrizeDraw = false;
+            isRewardTaken = false;
             diamPanel.CheckToggleStage();
         });
 
@@ -535,6 +537,7 @@ public class LuckyTurnablePanel : MonoBehaviour
     // 关闭奖励物体对象
     void CloseRewardItem()
     {
+        isRewardTaken = true;
         Tweener tweener = GetRewardObj.transform.DOScale(0, .2f);
         tweener.SetEase(Ease.Linear);
         tweener.OnComplete(() =>
@@ -615,8 +618,8 @@ public class LuckyTurnablePanel : MonoBehaviour
                 GameController.GetUiLevel().ToString(),
                 "金币",
                 "diamond_draw",
-                GameController.SplitStr(rewardProfit.ToString()),
-                GameController.ReturnStrLength(rewardProfit.ToString()),
+                GameController.SplitStr((rewardProfit * (BigInteger)2).ToString()),
+                GameController.ReturnStrLength((rewardProfit * (BigInteger)2).ToString()),
                 GameController.SplitStr(GameController.GetMoney().ToString()),
                 GameController.ReturnStrLength(GameController.GetMoney().ToString())
                 });
@@ -632,7 +635,7 @@ public class LuckyTurnablePanel : MonoBehaviour
                 GameController.GetUiLevel().ToString(),
                 "钻石",
                 "diamond_draw",
-                rewardDiamondNum.ToString(),
+                (rewardDiamondNum * 2).ToString(),
                 "0",
                 GameController.GetDiamond().ToString(),
                 "0"

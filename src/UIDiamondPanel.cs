@@ -116,7 +116,6 @@ public class UIDiamondPanel : NormalPanel
     public void OnShow()
     {
 
-        GameController.WindowsCount(1);
         SDKSupervisorDemo.NewDesignEvent("diamondBonus_btn_click");
         SDKSupervisorDemo.NewDesignEvent("diamondBonus_window_appear");
 
@@ -244,15 +243,15 @@ public class UIDiamondPanel : NormalPanel
 
         SDKSupervisorDemo.NewDesignEvent("diamondBonus_ads_end:2");
         SDKSupervisorDemo.NewDesignEvent("diamondBonus_diamond_get:2");
-        // The suffix is derived from the remaining count. For example, 2 chances left gives
+        // The suffix is derived from the remaining count. For example, 4 chances left gives
         // diamondBonus_open_1.
-        SDKSupervisorDemo.NewDesignEvent("diamondBonus_open_" + (3 - ADS.Instance._userData.diamondGainCount));
+        SDKSupervisorDemo.NewDesignEvent("diamondBonus_open_" + (5 - ADS.Instance._userData.diamondGainCount));
 
-        if (awardCount > 0 && awardCount <= 7000000)
+        if (awardCount > 0 && awardCount <= 30)
         {
             SDKSupervisorDemo.NewDesignEvent("diamondBonus_num_" + awardCount);
         }
-        if (awardCount > 30 && awardCount <= 7000000)
+        if (awardCount > 30 && awardCount <= 70)
         {
             SDKSupervisorDemo.NewDesignEvent("diamondBonus_num_" + awardCount);
         }
@@ -431,6 +430,7 @@ public class UIDiamondPanel : NormalPanel
     /// </summary>
     public void Open()
     {
+        GameController.WindowsCount(1);
         transform.localPosition = Vector2.zero;
         PlayPanelAnimation(null);
         CheckLuckDiamondRedPointTipStage();
@@ -461,8 +461,8 @@ public class UIDiamondPanel : NormalPanel
                     GameController._instance.OpenCloseGameObject(BGToggleR, true);
                     GameController._instance.OpenCloseGameObject(GrafLuck, true);
                     GameController._instance.OpenCloseGameObject(GrafDianomd, false);
-                    // OnShow runs on every switch to this tab, so the window-count and analytics
-                    // calls in it repeat each time.
+                    // OnShow runs on every switch to this tab, so the analytics calls in it repeat
+                    // each time.
                     OnShow();
                 }
                 break;
@@ -516,7 +516,7 @@ public class UIDiamondPanel : NormalPanel
         MSoundManager.PlaySound("se", 1);
 
         ClosePanelAnimation(() => {
-            // The window count is lowered in the callback, which balances the increase in OnShow.
+            // The window count is lowered in the callback, which balances the increase in Open.
             GameController.WindowsCount(-1);
             ADS.Instance._canvas_Main_Ctrl.HideCrossExtension_View();
             if (_currentTagName.Equals("Luck"))
@@ -562,8 +562,7 @@ public class UIDiamondPanel : NormalPanel
     /// </summary>
     public void CheckLuckDiamondRedPointTipStage()
     {
-        if (GameController.GainUserData().diamondADSCD > 0 ||
-            GameController.GainUserData().diamondGainCount <= 0)
+        if (GameController.GainUserData().diamondADSCD > 0)
         {
             isCanOpenDiamond = false;
         }
@@ -571,8 +570,7 @@ public class UIDiamondPanel : NormalPanel
         {
             isCanOpenDiamond = true;
         }
-        if (GameAlgorithm.LuckyTurnableUseData.CdTime > 0 ||
-           GameAlgorithm.LuckyTurnableUseData.currentDayCount <= 0)
+        if (GameAlgorithm.LuckyTurnableUseData.CdTime > 0)
         {
             isCanOpenLuck = false;
         }
@@ -591,8 +589,8 @@ public class UIDiamondPanel : NormalPanel
         }
         else
         {
-            // The first pass only checks cooldown and count. These calls further require server
-            // time and an available video ad.
+            // The first pass only checks the cooldown. These calls further require server time,
+            // a count left or a new server day, and an available video ad.
             diamondPanelRedPoint();
             LuckPanelRedPoint();
             GameController._instance.OpenCloseGameObject(RedPointDiamondObj, isCanOpenDiamond);
@@ -732,7 +730,7 @@ public class UIDiamondPanel : NormalPanel
 
         SDKSupervisorDemo.NewDesignEvent("diamondBonus_ads_end:2");
         SDKSupervisorDemo.NewDesignEvent("diamondBonus_diamond_get:2");
-        SDKSupervisorDemo.NewDesignEvent("diamondBonus_open_" + (3 - ADS.Instance._userData.diamondGainCount));
+        SDKSupervisorDemo.NewDesignEvent("diamondBonus_open_" + (5 - ADS.Instance._userData.diamondGainCount));
 
         if (awardCount > 0 && awardCount <= 30)
         {

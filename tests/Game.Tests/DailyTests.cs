@@ -276,6 +276,40 @@ public class DailyTests : IDisposable
     }
 
     [Fact]
+    public void TheDiamondPanelCountsAsOneWindowOnEitherTabAndTheWheelsCardPaysOnce()
+    {
+        // an envelope drawn: its cooldown leaves the wheel the only tab to open on
+        Press(Canvas, "LeftFunctionEntrance/DiamondEnvelopes");
+        Player.RunSeconds(1.1f);
+        Press(Diamond, "PanelInfoL/AdsButton");
+        Close(Diamond, "Panel/CloseButton");
+        Assert.Equal(0, Config.windowsCount);
+        Press(Canvas, "LeftFunctionEntrance/DiamondEnvelopes");
+        Transform wheel = Diamond.Find("PanelInfoR");
+        Assert.True(wheel.gameObject.activeSelf);
+        Assert.Equal(1, Config.windowsCount);
+
+        // the free spin's 20 diamonds: the doubled claim, then taps on the card as it shrinks away
+        Player.RunSeconds(1.1f);
+        int diamonds = GameController.GetDiamond();
+        Press(wheel, "AdsButton");
+        Player.RunSeconds(3.7f);
+        Button(wheel, "GetRewardObj/AdsButton").OnPointerClick(Tap());
+        Button(wheel, "GetRewardObj/CloseButton").OnPointerClick(Tap());
+        Button(wheel, "GetRewardObj/AdsButton").OnPointerClick(Tap());
+        Player.RunSeconds(0.3f);
+        Assert.Equal(diamonds + 40, GameController.GetDiamond());
+
+        Press(Diamond, "Panel/ToggleInfo/LuckyR");
+        Press(Diamond, "Panel/ToggleInfo/DianondL");
+        Press(Diamond, "Panel/ToggleInfo/LuckyR");
+        Assert.Equal(1, Config.windowsCount);
+        Close(Diamond, "Panel/CloseButton");
+        Assert.Equal(0, Config.windowsCount);
+        Assert.Equal(0, Player.ErrorCount);
+    }
+
+    [Fact]
     public void TheAddDiamondButtonsTipOpensTheEnvelopesAndTheSignIn()
     {
         UINoEnoughDiamondTipPanel tip = ADS.Instance._uiNoEnoughDiamondTipPanel;
