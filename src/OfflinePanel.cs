@@ -173,9 +173,8 @@ public class OfflinePanel : NormalPanel
                     SDKSupervisorDemo._ins.DelayScends(new string[] { GameController.GetUiLevel().ToString(), "video", "多倍奖励", "offline", "0", "0" });
                     SDKSupervisorDemo._ins.log2TT("gt_ad_show_end", new string[] { "lev", "ad_type", "ad_position_type", "ad_position", "ad_reason" }, new string[] { GameController.GetUiLevel().ToString(), "video", "多倍奖励", "offline", "0" });
                     Debug.LogError("offline callback execute");
-                    // The large scale passes straight through CollectAction, since only 2 is
-                    // turned into 3, so this path pays profit times this value.
-                    CollectAction(999999);
+                    // Scale 2 is the ad reward, which CollectAction turns into three times the profit.
+                    CollectAction(2);
                 }
                 // Reaching zero stops the wait without paying anything. If a video became ready on
                 // the same tick, it has already been collected above.

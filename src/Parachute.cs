@@ -69,4 +69,9 @@ public class Parachute : MonoBehaviour, IPointerClickHandler
     {
         Destroy(gameObject);
     }
+
+    private void OnDestroy()
+    {
+        CommonWorkFlow.CommonFlowEventMonitor._ins.RemoveDBEventListener("SetParachuteAnimSpeed", SetParachuteAnimSpeed);
+    }
 }

@@ -97,9 +97,8 @@ public class PlayEffectAnimation : MonoBehaviour {
                 callback();
             mineTransform.position = Vector2.one * 5000;
 
-            // Compares against Length - 1 because the index has already advanced past the sprite
-            // whose tween just finished.
-            if (playAniamtionIndex >= childsTransform.Length -1)
+            // The sprites fly for the same time in launch order, so the last one launched lands last.
+            if (mineTransform == childsTransform[childsTransform.Length - 1])
             {
                 isPlaying = false;
                 if (finish != null)

@@ -25,4 +25,9 @@ public class RandomBuffAnimation : MonoBehaviour
     {
         tw.Pause();
     }
+
+    private void OnDestroy()
+    {
+        tw.Kill();
+    }
 }

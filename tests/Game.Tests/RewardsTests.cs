@@ -63,6 +63,23 @@ public class RewardsTests : IDisposable
     }
 
     [Fact]
+    public void TheNotesFlyingToTheTopBarFinishTheirFlightOnlyWhenTheLastLands()
+    {
+        // the triple level-up reward sends the five notes off 0.1 s apart, each flies 0.3 s: at 0.6 s
+        // the first have landed and the last is on its way
+        PlayEffectAnimation notes = ADS.Instance._playEffectAnimation_Mutilple;
+        Transform last = notes.transform.GetChild(4);
+        LevelUp(ADS.Instance.levelupPanel.btn_x2);
+        Player.RunSeconds(0.1f);
+        Assert.NotEqual(new Vector3(5000f, 5000f, 0f), last.position);
+        Assert.True(notes.isPlaying);
+        Player.RunSeconds(0.4f);
+        Assert.Equal(new Vector3(5000f, 5000f, 0f), last.position);
+        Assert.False(notes.isPlaying);
+        Assert.Equal(0, Player.ErrorCount);
+    }
+
+    [Fact]
     public void PlainLevelUpShowsTheInterstitialFromLevelNineButNotAgainWithinItsCooldown()
     {
         // a player at level 8: the plain button's level-up to 9 shows it (above 8, divisible by 3),
