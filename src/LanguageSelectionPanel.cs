@@ -9,12 +9,8 @@ public class LanguageSelectionPanel : NormalPanel
     {
         base.OnEnable();
 
-        // The button group is static and filled once from the first panel enabled, then reused by
-        // later panels.
-        if( SelectionButton.group == null )
-        {
-            SelectionButton.group = transform.GetComponentsInChildren<SelectionButton>();
-        }
+        // The button group is static: each enabled panel fills it with its own buttons.
+        SelectionButton.group = transform.GetComponentsInChildren<SelectionButton>();
 
         foreach( SelectionButton btn in SelectionButton.group )
         {            

@@ -27,7 +27,7 @@ public class SelectionButton : MonoBehaviour,IPointerClickHandler {
     }
 
     public void OnSelect() {
-        foreach(SelectionButton button in group) {
+        foreach(SelectionButton button in this.transform.parent.GetComponentsInChildren<SelectionButton>()) {
             if(button != this) {
                 button.SetState(false);
             }

@@ -169,6 +169,37 @@ public class UtilityTests : IDisposable
         Assert.Single(go.GetComponents<Component>(), c => c is AutoReplaceLocalized || c is Text);
     }
 
+    // a row of selection buttons under one parent; the first starts selected
+    static SelectionButton[] SelectionRow(string name)
+    {
+        Transform row = new GameObject(name).transform;
+        SelectionButton[] buttons = new SelectionButton[2];
+        for (int i = 0; i < buttons.Length; i++)
+        {
+            GameObject go = new GameObject(name + i, typeof(Image), typeof(SelectionButton));
+            go.transform.SetParent(row);
+            buttons[i] = go.GetComponent<SelectionButton>();
+            buttons[i].btn = go.GetComponent<Image>();
+            buttons[i].txt = new GameObject("Text", typeof(Text)).GetComponent<Text>();
+            buttons[i].selected = i == 0;
+        }
+        return buttons;
+    }
+
+    [Fact]
+    public void AClickOnASelectionButtonSelectsItWithinItsOwnRowOnly()
+    {
+        SelectionButton.group = null;
+        SelectionButton[] first = SelectionRow("First");
+        SelectionButton[] second = SelectionRow("Second");
+        Player.Step();
+
+        second[1].OnPointerClick(GameSession.Tap());
+        Assert.True(second[1].selected);
+        Assert.False(second[0].selected);
+        Assert.True(first[0].selected);
+    }
+
     [Fact]
     public void CheatAddsItsMoneyAndTheTestModeCheatsStayOff()
     {
