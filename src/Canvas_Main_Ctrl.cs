@@ -54,6 +54,7 @@ public class Canvas_Main_Ctrl : MonoBehaviour
     private bool isCanOpenLuck;
 
     private bool isShowCrossExtension;
+    Coroutine cor_downTimeView;
     CrossExtenstionPosition _crossExtenstionPosition;
 
     BaseBuff buffLow;
@@ -593,7 +594,7 @@ public class Canvas_Main_Ctrl : MonoBehaviour
                 // The x and y arguments are not used. The view is placed at a fixed offset from
                 // the screen centre and top.
                 SDKSupervisorDemo._ins.ShowFloatView(Screen.width / 2 - 150, Screen.height - 550, false, crossPosition);
-                StartCoroutine(Close_DownTime_View());
+                cor_downTimeView = StartCoroutine(Close_DownTime_View());
             }
         }
     }
@@ -603,7 +604,7 @@ public class Canvas_Main_Ctrl : MonoBehaviour
         if (!isShowCrossExtension)
             return;
         isShowCrossExtension = false;
-        StopCoroutine(Close_DownTime_View());
+        StopCoroutine(cor_downTimeView);
         // The countdown goes back to 8 so the next showing lasts the full time again.
         downTime = 8;
         SDKSupervisorDemo._ins.HideFloatView(_crossExtenstionPosition);
