@@ -35,9 +35,9 @@ namespace CommonWorkFlow.SoundManager
                 SoundDemoAudioData audioData;
                 audioData = new SoundDemoAudioData();
                 audioData.audioclip = clips[i];
-                // Dictionary.Add throws ArgumentException on a repeated key, so two clips with the
-                // same name, or a second load into this static dictionary, stop the load.
-                soundDemoAudioDatas.Add(clips[i].name, audioData);
+                // Set by key, so a second load into this static dictionary (a second Awake) replaces
+                // the entries instead of throwing on the repeated key.
+                soundDemoAudioDatas[clips[i].name] = audioData;
             }
         }
 
@@ -183,9 +183,9 @@ namespace CommonWorkFlow.SoundManager
         /// </summary>
         public static bool isAllVolumeOn()
         {
-            // Only an exact 1 counts as on; GetFloat returns 0 for a missing key, so sound reads
-            // as off until a volume has been saved.
-            return PlayerPrefs.GetFloat("GlobalVolume") == 1 ? true : false;//全局音量为 1 - 开 。。
+            // Only an exact 1 counts as on; before any volume is saved the sound plays at full
+            // volume, so a missing key reads as 1.
+            return PlayerPrefs.GetFloat("GlobalVolume", 1) == 1 ? true : false;//全局音量为 1 - 开 。。
         }
 
 
