@@ -320,8 +320,8 @@ public class SDKSupervisorDemo : SDKSupervisor
     public void FBDataPurchase(float price, int state)
     {
         // The payload is built by string concatenation, so price and state appear as bare JSON
-        // numbers.
-        _androidSDKMsgHandler.DeployFunc("hh", ("{\"type\":\"purchase\",\"price\":" + price + ",\"status\":" + state + "}"));
+        // numbers; the price is written with a point whatever the device's locale.
+        _androidSDKMsgHandler.DeployFunc("hh", ("{\"type\":\"purchase\",\"price\":" + price.ToString(System.Globalization.CultureInfo.InvariantCulture) + ",\"status\":" + state + "}"));
     }
 
     public void FBDataLevel(int level)
