@@ -77,7 +77,7 @@ public static class HttpListenUtility
         tmp_listen.BeginGetContext(GetContext, tmp_listen);
         HttpListenerRequest request = context.Request;
         HttpListenerResponse response = context.Response;
-        response.ContentType = "html";
+        response.ContentType = "text/html";
         response.ContentEncoding = Encoding.UTF8;
         try
         {
@@ -87,9 +87,9 @@ public static class HttpListenUtility
                  int getStartIndex = request.RawUrl.IndexOf('?');
                  (getStartIndex > -1).IsTrueTodo(() =>//判断是否存在? 的index
                  {
-                     // "?a=1&b=2" gives {a:"1", b:"2"}. A piece without exactly one '=', such as
-                     // "a" or "a=b=c", is skipped. A repeated key makes Add throw, and that
-                     // message is sent back instead of "OK".
+                     // "?a=1&b=2" gives {a:"1", b:"2"}, each key and value URL-decoded. A piece
+                     // without exactly one '=', such as "a" or "a=b=c", is skipped. A repeated key
+                     // makes Add throw, and that message is sent back instead of "OK".
                      string rawUrlEntity = request.RawUrl.Substring(getStartIndex + 1, request.RawUrl.Length - getStartIndex - 1);
                      string[] rawEntity = rawUrlEntity.Split('&');
                      Dictionary<string, string> dic_GetData = new Dictionary<string, string>();
@@ -98,15 +98,16 @@ public static class HttpListenUtility
                          string[] rawStr = rawEntity[i].Split('=');
                          (rawStr.Length == 2).IsTrueTodo(() =>
                          {
-                             dic_GetData.Add(rawStr[0], rawStr[1]);
+                             dic_GetData.Add(WebUtility.UrlDecode(rawStr[0]), WebUtility.UrlDecode(rawStr[1]));
                          }, null);
 
                      });
                      // This runs on the thread that completed the receive, which need not be
-                     // Unity's main thread.
-                     OnReceiveGetContent.IsNullTodo(null, () =>
+                     // Unity's main thread, so the callback is read once: StopListen may clear it.
+                     Action<Dictionary<string, string>> onReceive = OnReceiveGetContent;
+                     onReceive.IsNullTodo(null, () =>
                      {
-                         OnReceiveGetContent(dic_GetData);
+                         onReceive(dic_GetData);
                      });
 
                  }, null);
