@@ -93,40 +93,35 @@ public class OperationalEvent : MonoBehaviour
                 //左滑
                 if (y + SlidingDistance < x && y > -x + SlidingDistance)
                 {
-                    // The event fires on every sample. A repeated direction returns before the
-                    // timer and start point are reset, so later drags keep measuring from the same
-                    // start.
-                    Execute(OnLeftward);
-
+                    // A repeated direction returns before the event, so a drag fires each
+                    // direction once until the direction changes or the press ends.
                     if (currentVector == GestureVector.left)
                         return;
+                    Execute(OnLeftward);
                     currentVector = GestureVector.left;
                 }
                 //右滑
                 else if (y > x + SlidingDistance && y < -x - SlidingDistance)
                 {
-                    Execute(OnRightward);
-
                     if (currentVector == GestureVector.right)
                         return;
+                    Execute(OnRightward);
                     currentVector = GestureVector.right;
                 }
                 //上滑
                 else if (y > x + SlidingDistance && y - SlidingDistance > -x)
                 {
-                    Execute(OnUpward);
-
                     if (currentVector == GestureVector.up)
                         return;
+                    Execute(OnUpward);
                     currentVector = GestureVector.up;
                 }
                 //下滑
                 else if (y + SlidingDistance < x && y < -x - SlidingDistance)
                 {
-                    Execute(OnDownward);
-
                     if (currentVector == GestureVector.down)
                         return;
+                    Execute(OnDownward);
                     currentVector = GestureVector.down;
                 }
 

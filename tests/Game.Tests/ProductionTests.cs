@@ -117,7 +117,7 @@ public class ProductionTests : IDisposable
     }
 
     [Fact]
-    public void OnlyADragLedByItsSidewaysPartIsALeftSwipe()
+    public void OnlyADragLedByItsSidewaysPartIsALeftSwipeAndOnlyOnceAPress()
     {
         int left = 0, down = 0;
         OperationalEvent.OnLeftward += () => left++;
@@ -132,6 +132,15 @@ public class ProductionTests : IDisposable
         Assert.Equal(0, down);
         Swipe(null, new Vector2(500f, 1000f), new Vector2(490f, 900f));
         Assert.Equal(1, down);
+
+        // a drag that goes on to the left after its swipe is still one swipe
+        Player.MouseDown(new Vector2(500f, 1000f));
+        for (int i = 1; i <= 3; i++)
+        {
+            Player.MouseDrag(new Vector2(500f - 60f * i, 1000f));
+        }
+        Player.MouseUp(new Vector2(320f, 1000f));
+        Assert.Equal(2, left);
     }
 
     class ViewSpy : IOptimize
