@@ -89,17 +89,15 @@ public class ProductLineUIEvent : KLBehavior, IPointerClickHandler
         if (state == ProductLineState.LOCK)
             return;
         SDKSupervisorDemo._ins.Vibrator();
-        // At max level in RESET state, the upgrade panel opens in reset mode. Execution then falls
-        // through to the else branch below, which calls Initialize again with false.
+        // At max level in RESET state, the upgrade panel opens in reset mode.
         if (line.level == max && state == ProductLineState.RESET)
         {
             upgrade.Initialize(new ProductLineIntro(line.GetCurrentProductLineName(), line.level, line.index, line), true);
             int _resetNum = GameController.GetProdcutlineResetCount(line.index);
         }
-
         // The unlock panel opens only for a level-0 line. Its callback rechecks the state once the
         // unlock has finished.
-        if (line.level == 0 && state == ProductLineState.UNLOCK)
+        else if (line.level == 0 && state == ProductLineState.UNLOCK)
         {
             unlockPanel.Initialize(line,()=> 
             {
@@ -242,7 +240,7 @@ public class ProductLineUIEvent : KLBehavior, IPointerClickHandler
             {
                 state = ProductLineState.UNLOCK;
                 //钱够了
-                if (GameController.GetMoney() > GameAlgorithm.ProductLineUnlockCost(lineIndex) && GameController.GetProductLineLevel(lineIndex - 1) != 0)
+                if (GameController.GetMoney() >= GameAlgorithm.ProductLineUnlockCost(lineIndex) && GameController.GetProductLineLevel(lineIndex - 1) != 0)
                 {                   
                     UIUtility.SetButtonInteraction(true, btn, txts, null);
                 }
@@ -295,7 +293,7 @@ public class ProductLineUIEvent : KLBehavior, IPointerClickHandler
             else
             {
                 state = ProductLineState.UPGRADE;
-                BigInteger nextCost = GameAlgorithm.ProductLineLevelupCost(lineLevel, lineIndex);
+                BigInteger nextCost = ProductLineUpgrade.LevelupCharge(GameAlgorithm.ProductLineLevelupCost(lineLevel, lineIndex));
                 //钱够了
                 if (GameController.GetMoney() >= nextCost)
                 {                    

@@ -122,9 +122,8 @@ public class ProductLineUpgrade : NormalPanel, IObserver
         Show();
 		currentIntro = intro;
 
-        // Runs before state is recomputed, so it sees the state left over from the previous open.
-        LoopResetButtonState();
 		state = ProductLineUIEvent.CheckProductlineState(this.currentIntro.level, this.currentIntro.index,  btn_levelup, new Text[] { txt_fixed, cost },null,false);
+        LoopResetButtonState();
 		
 		UpdateUI();
 		
@@ -163,12 +162,12 @@ public class ProductLineUpgrade : NormalPanel, IObserver
 
         txt_level.text = string.Format ("{0} {1}",DalmeRex.LocalizedText.GetCurrentLanguageText("Level"),currentIntro.level)+"/50";
 
-        cost.text = "$" + LevelupCharge().ToUnitDecimal(1);
+        cost.text = "$" + LevelupCharge(currentIntro.levelupCost).ToUnitDecimal(1);
 
         txt_fixed.text = string.Format("{0} +1", DalmeRex.LocalizedText.GetCurrentLanguageText("Level"));
         if (GameController.IsOpenLvUpFiveLvButton())
         {
-            costWithFive.text = "$" + GameAlgorithm.ProductLineCostWithFiveLevel(currentIntro.level, currentIntro.index).ToUnitDecimal(1);
+            costWithFive.text = "$" + LevelupCharge(cost_five).ToUnitDecimal(1);
             txt_fixedFive.text = DalmeRex.LocalizedText.GetCurrentLanguageText("Level") + " +" + GameAlgorithm.CountProductlineLvUpNum(currentIntro.level);
         }
         else
@@ -236,7 +235,7 @@ public class ProductLineUpgrade : NormalPanel, IObserver
     {
         if (state == ProductLineState.UPGRADE)
         {
-			BigInteger _levelupCost = LevelupCharge();
+			BigInteger _levelupCost = LevelupCharge(currentIntro.levelupCost);
 
             if (GameController.GetMoney() >=  _levelupCost)
 			{
@@ -289,24 +288,25 @@ public class ProductLineUpgrade : NormalPanel, IObserver
         CheckSelfState();
     }
     /// <summary>
-    /// The price of one level, as Levelup charges it and the cost label shows it.
+    /// The price of levels listed at levelupCost, as Levelup and MangLevelup charge it and the
+    /// cost labels and buttons show it.
     /// </summary>
-    BigInteger LevelupCharge()
+    public static BigInteger LevelupCharge(BigInteger levelupCost)
     {
-			BigInteger _levelupCost =currentIntro.levelupCost;
+			BigInteger _levelupCost =levelupCost;
 			
 			if(Config.moreAccount > 0)
 			{
 				// The discount is passed as per-mille: a moreAccount of 15 gives (int)(15 / 100f *
 				// 1000) = 150.
-				_levelupCost = currentIntro.levelupCost -GameAlgorithm.MultiplyBigInteger(currentIntro.levelupCost, (int)(Config.moreAccount / 100f * 1000));
+				_levelupCost = levelupCost -GameAlgorithm.MultiplyBigInteger(levelupCost, (int)(Config.moreAccount / 100f * 1000));
 			}
 
             if (GameAlgorithm.hallowData.HallowMoreDiscount > 0)
             {
                 // The hallow discount replaces the moreAccount price instead of applying on top of
                 // it.
-                _levelupCost = currentIntro.levelupCost - GameAlgorithm.MultiplyBigInteger(currentIntro.levelupCost, (int)(GameAlgorithm.hallowData.HallowMoreDiscount / 100f * 1000));
+                _levelupCost = levelupCost - GameAlgorithm.MultiplyBigInteger(levelupCost, (int)(GameAlgorithm.hallowData.HallowMoreDiscount / 100f * 1000));
             }
 
             MutilPowerData powerData = GameController.RenturnMutilPowerData(GameController.GetMaxProductLineLevel());
@@ -356,8 +356,6 @@ public class ProductLineUpgrade : NormalPanel, IObserver
                 _levelupCost = (_levelupCost * (BigInteger)((int)(powerData.costTypeMulti * 1000))) / 1000;
             }
 
-			// Affordability uses >= here, but CheckUpgradeFive enables the button only on a strict
-			// >, so an exact balance keeps the button greyed.
 			if (GameController.GetMoney() >=  _levelupCost)
 			{
 				isLevelUp = true;
@@ -556,7 +554,12 @@ public class ProductLineUpgrade : NormalPanel, IObserver
         {
             _levelupCost = cost_five - GameAlgorithm.MultiplyBigInteger(cost_five, (int)(GameAlgorithm.hallowData.HallowMoreDiscount / 100f * 1000));
         }
-        if (GameController.GetMoney() > _levelupCost)
+        MutilPowerData powerData = GameController.RenturnMutilPowerData(GameController.GetMaxProductLineLevel());
+        if (powerData != null)
+        {
+            _levelupCost = (_levelupCost * (BigInteger)((int)(powerData.costTypeMulti * 1000))) / 1000;
+        }
+        if (GameController.GetMoney() >= _levelupCost)
         {
             UIUtility.SetButtonInteraction(true, btn_levelUpWithFive, new Text[] { txt_fixedFive, costWithFive });
         }

@@ -50,7 +50,7 @@ public class ProductLineUpgradeButton : MonoBehaviour, IPointerDownHandler, IPoi
     void Update() {
         if (pressing) {
             float pressingTime = Time.time - pressTime;
-            if (pressingTime >= successionTime)//达到了一次连续触发间隔
+            if (pressingTime >= (successionCount == 0 ? successionTriggerTime : successionTime))//达到了一次连续触发间隔
             {
                 if (_buttonlickClickPosition == ButtonLongClickPisition.productlineUpgradeX5) {
                     upgrade.MangLevelup();

@@ -43,6 +43,11 @@ public class UnlockProductLinePanel : NormalPanel, IObserver
         line = _line;
         onUnlocked = _onUnlocked;
         unlockCost = GameAlgorithm.ProductLineUnlockCost(line.index);
+        MutilPowerData MPD = GameController.RenturnMutilPowerData(GameController.GetMaxProductLineLevel());
+        if (MPD != null)
+        {
+            unlockCost = unlockCost * (int)(MPD.costTypeMulti * 1000) / 1000;
+        }
         UpdateUI();
 
         // The name and icon are each set only when the line index is within its list; otherwise

@@ -1,4 +1,5 @@
 using System;
+using NativeSdk;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -48,29 +49,41 @@ public class LinesTests : IDisposable
     public void AnUpgradeChargesThePriceItsLabelShowsAndIsSavedWithTheLineOutOfView()
     {
         Begin();
-        SetMoney(100000);
+        SetMoney(21 + 30);
         Config.moreAccount = 20;                   // the hamster book's discount, 20%
         ProductLineUpgrade panel = OpenUpgrade(0);
 
-        // level 1: 26 less 20% (the label showed the undiscounted 26)
+        // level 1: 26 less 20% (the label showed the undiscounted 26); level 2: 34 less 20%, which
+        // the 30 left pays, and the button is lit for it
         Assert.Equal("$21", panel.cost.text);
         Press(panel.btn_levelup);
         Assert.Equal(2, GameController.GetProductLineLevel(0));
-        Assert.Equal(new BigInteger(100000 - 21), GameController.GetMoney());
+        Assert.Equal(new BigInteger(30), GameController.GetMoney());
         Assert.Equal("$28", panel.cost.text);
+        Assert.True(panel.btn_levelup.interactable);
 
-        // five levels, 2 to 6 (290), with the Halloween discount of 50% in place of the book's
+        // five levels, 2 to 6 (290), with the Halloween discount of 50% in place of the book's;
+        // what is left pays exactly the next five, 7 to 11 (740 less 50%), as their label shows,
+        // and their button is lit
         GameAlgorithm.hallowData.HallowMoreDiscount = 50;
+        SetMoney(145 + 370);
         Press(panel.btn_levelUpWithFive);
         Assert.Equal(7, GameController.GetProductLineLevel(0));
-        Assert.Equal(new BigInteger(100000 - 21 - 145), GameController.GetMoney());
+        Assert.Equal(new BigInteger(370), GameController.GetMoney());
+        Assert.Equal("$370", panel.costWithFive.text);
+        Assert.True(panel.btn_levelUpWithFive.interactable);
 
-        // scrolled away, the line still saves its level; held down, the button repeats every 0.1 s
+        // scrolled away, the line still saves its level; a press held 0.3 s buys one level, held
+        // longer the button repeats from 0.5 s every 0.1 s
         ScrollToLine(5);
         Assert.False(Line(0)._inView);
         ProductLineUpgradeButton hold = panel.btn_levelup.GetComponent<ProductLineUpgradeButton>();
         hold.OnPointerDown(Tap());
-        Player.RunSeconds(0.35f);
+        Player.RunSeconds(0.3f);
+        hold.OnPointerUp(Tap());
+        Assert.Equal(8, GameController.GetProductLineLevel(0));
+        hold.OnPointerDown(Tap());
+        Player.RunSeconds(0.65f);
         hold.OnPointerUp(Tap());
         Assert.Equal(10, GameController.GetProductLineLevel(0));
         Assert.Equal("Hammylv.10", Line(0).txt_intro.text);
@@ -106,8 +119,10 @@ public class LinesTests : IDisposable
         ProductLineUIEvent lineButton = Line(0).GetComponentInChildren<ProductLineUIEvent>();
         Assert.Equal("强化", lineButton.selfText.text);
 
+        // the panel opens once, in reset mode, and logs the reset button's showing once
         lineButton.OnPointerClick(Tap());
         Assert.True(panel.go_reset.activeSelf);
+        Assert.Single(AdSdk.Current.Calls.FindAll(c => c.Contains("gt_ad_button_show") && c.Contains("reset_Coppery")));
         panel.btn_reset.OnPointerClick(Tap());
         Player.RunSeconds(0.5f);
         Assert.Equal(1, GameController.GetProductLineLevel(0));
@@ -177,11 +192,19 @@ public class LinesTests : IDisposable
             showing.OnPointerClick(Tap());
         }
 
-        // with six lines open the costs are x1.5 (MutilPowerDataList): line 6 costs 1.5e8; short
-        // presses charge nothing, and the price does not grow with them
+        // with six lines open the costs are x1.5 (MutilPowerDataList): line 6 costs 1.5e8, as its
+        // label shows, and its button is grey short of it; presses made short of it (the money
+        // spent while the panel is open) charge nothing, and the price does not grow with them
         SetMoney(100000000);
         ScrollToLine(6);
         Line(6).GetComponentInChildren<ProductLineUIEvent>().OnPointerClick(Tap());
+        Assert.Equal("150.0M", unlock.txt_cost.text);
+        Assert.False(unlock.btn.interactable);
+        unlock.closer.GetComponent<Button>().OnPointerClick(Tap());
+        Player.RunSeconds(0.5f);
+        SetMoney(150000000);
+        Line(6).GetComponentInChildren<ProductLineUIEvent>().OnPointerClick(Tap());
+        SetMoney(100000000);
         unlock.btn.OnPointerClick(Tap());
         unlock.btn.OnPointerClick(Tap());
         Assert.Equal(0, GameController.GetProductLineLevel(6));
@@ -205,14 +228,17 @@ public class LinesTests : IDisposable
         Assert.Equal(new BigInteger(0), GameController.GetMoney());
 
         // the line upgrade's label and charge carry the x1.5 too, and the 10% off of the book's
-        // opened entries 2 and 5: 26 less 2, times 1.5
-        SetMoney(36);
+        // opened entries 2 and 5: 26 less 2, times 1.5; so do the next five levels' (290 less 29,
+        // times 1.5), which the 300 left does not pay: their button is grey
         ScrollToLine(0);
+        SetMoney(36 + 300);
         ProductLineUpgrade panel = OpenUpgrade(0);
         Assert.Equal("$36", panel.cost.text);
         Press(panel.btn_levelup);
         Assert.Equal(2, GameController.GetProductLineLevel(0));
-        Assert.Equal(new BigInteger(0), GameController.GetMoney());
+        Assert.Equal(new BigInteger(300), GameController.GetMoney());
+        Assert.Equal("$391", panel.costWithFive.text);
+        Assert.False(panel.btn_levelUpWithFive.interactable);
         Assert.Equal(0, Player.ErrorCount);
     }
 
