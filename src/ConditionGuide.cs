@@ -17,12 +17,11 @@ public class ConditionGuide : MonoBehaviour, IObserver
 
     void OnEnable()
     {
-        // Past level 5 or during the flow guide, the hint removes itself. Destroy waits until the
-        // end of the frame, so the rest of OnEnable still runs, including start analytics and
-        // listener registration.
+        // Past level 5 or during the flow guide, the hint removes itself and starts nothing.
         if (GameController.GetLevel() > 5 || GameController.GetGuideType() == GuideType.FlowGuide)
         {
             Destroy(gameObject);
+            return;
         }
         // The first enable caches the authored position. Later enables restore it before Click
         // builds a tween relative to the current position. A hint placed at (0,0) re-caches on

@@ -301,6 +301,7 @@ public class ProductLine : KLBehavior,IOptimize
         if (currentConveyor)
         {
             LeanPool.Despawn(currentConveyor, 0);
+            currentConveyor = null;
         }
 
         if (currentRod)
@@ -526,6 +527,11 @@ public class ProductLine : KLBehavior,IOptimize
         {
 
             BigInteger cost = GameAlgorithm.WheelUnlockCost(this.unlockCount, index);
+            MutilPowerData mutilpowerdata = GameController.RenturnMutilPowerData(GameController.GetMaxProductLineLevel());
+            if (mutilpowerdata != null)
+            {
+                cost = cost * (BigInteger)(int)(mutilpowerdata.costTypeMulti * 1000) / (BigInteger)1000;
+            }
 
             if (GameController.GetMoney() >= cost)
             {
