@@ -282,9 +282,8 @@ public class PKGamePanel : MonoBehaviour {
     }
 
     void InitHamster(List<PKHamsterMoveData> dataList) {
-        // audienceMultiplexingCount is not reset here, so the audience tile parity can carry over
-        // between races.
         floorMultiplexingCount = 0;
+        audienceMultiplexingCount = 0;
         floorMilePost1 = 0;
         floorMilePost2 = 0;
 
@@ -510,9 +509,9 @@ public class PKGamePanel : MonoBehaviour {
             }
             return false;
         } else if (Screen.width < GameAlgorithm.standardWidth) {
-            // On narrower screens the bound is 1.5 times the width shortfall; at width 900 against
-            // 1080 the band is -270..270.
-            offsetDistance = GameAlgorithm.standardWidth - Screen.width +
+            // On narrower screens the band is widened by half the missing width on each side; at
+            // width 900 against 1080 the band is -540..540.
+            offsetDistance = Screen.width / 2f +
                 (GameAlgorithm.standardWidth - Screen.width) / 2f;
             if (hamsterTransform.localPosition.x <= offsetDistance) {
                 if (hamsterTransform.localPosition.x >= -offsetDistance) {

@@ -30,9 +30,9 @@ public class PK_AudienceMove : MonoBehaviour
         }
         else if (Screen.width < 1080)
         {
-            // Narrower screens add one and a half times the missing width. Example: width 900
-            // gives 180 + 90 = 270.
-            newNum = 1080 - Screen.width + (1080 - Screen.width) / 2f;
+            // Narrower screens add half the missing width to half the screen. Example: width 900
+            // gives 450 + 90 = 540.
+            newNum = Screen.width / 2f + (1080 - Screen.width) / 2f;
             OverPos = new Vector2(rect.rect.width / 2 + newNum, transform.localPosition.y);
         }
         else

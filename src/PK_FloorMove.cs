@@ -40,7 +40,7 @@ public class PK_FloorMove : MonoBehaviour
         }
         else if (Screen.width < 1080)
         {
-            newNum = 1080 - Screen.width + (1080 - Screen.width) / 2f;
+            newNum = Screen.width / 2f + (1080 - Screen.width) / 2f;
             OverPos = new Vector2(rect.rect.width / 2 + newNum, transform.localPosition.y);
         }
         else

@@ -294,4 +294,39 @@ public class PkTests : IDisposable
         Assert.NotEqual(rivals.Select(r => r.hamsterName + r.personalRecordTime), GameAlgorithm.pkRobotHamsterData.Select(r => r.hamsterName + r.personalRecordTime));
         Assert.Equal(0, Player.ErrorCount);
     }
+
+    [Fact]
+    public void OnANarrowerScreenARivalFinishingInViewGlidesOnAndTheAudienceStaysInViewNextRace()
+    {
+        StartWithPk(() => GameAlgorithm.pkUserHamsterData.hamsterName = "Hammy");
+        // a screen 1000 wide; a 3000 track, on which the audience (at half the floor's speed)
+        // wraps once, and 5 s between races; rivals a little faster than the untapped player
+        // finish ahead of the player, in view
+        Screen.SetResolution(1000, 1920, true);
+        Config.pkTotalDistance = 3000f;
+        Config.pkTotalIntervalTime = 5;
+        GameAlgorithm.pkRobotHamsterJsonData = new List<PKRobotHamsterJsonData> { Row(8, 1, 1, 230) };
+        OpenLobby();
+        Click(Button(Lobby, "PanelInfo/ReplaceRobotButton"));
+        PKGamePanel race = Object.FindObjectOfType<PKGamePanel>();
+        PK_HamsterMove[] runners = race.GetComponentsInChildren<PK_HamsterMove>();
+        Transform a0 = race.transform.Find("Audience0"), a1 = race.transform.Find("Audience1");
+        Action audienceInView = () =>
+        {
+            float left = Math.Min(a0.localPosition.x, a1.localPosition.x);
+            Assert.InRange(Math.Max(a0.localPosition.x, a1.localPosition.x) - left, 1079.5f, 1080.5f);
+            Assert.InRange(left, -1080f, 0f);
+        };
+        GameOverRewardPanel result = Race(false, audienceInView);
+        for (int i = 0; i < GameAlgorithm.robotCount; i++)
+        {
+            Assert.Same(race.transform.Find("HamaterRoot"), runners[i].transform.parent);
+        }
+
+        // the next race, once the interval is over
+        Click(Button(result, "CloseButton"));
+        Player.RunSeconds(7f);
+        Race(false, audienceInView);
+        Assert.Equal(0, Player.ErrorCount);
+    }
 }
