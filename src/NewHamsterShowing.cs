@@ -90,7 +90,7 @@ public class NewHamsterShowing : NormalPanel, IPointerClickHandler
 
     void Update()
     {
-        float fps = 1 / Time.deltaTime / Time.time;
+        float fps = 1 / Time.deltaTime;
 
         wheel.transform.Rotate(Vector3.forward, 360f / fps);
     }

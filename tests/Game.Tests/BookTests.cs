@@ -357,6 +357,12 @@ public class BookTests : IDisposable
         UnlockProductLinePanel unlock = Singleton.GetInstance<PowerStationManager>().unlockLinePanel;
         unlock.btn.onClick.Invoke();
         Assert.Equal(1, GameController.GetProductLineLevel(3));
+        // the new hamster's wheel turns once a second: 7.2 degrees in a frame of 0.02 s
+        Transform wheel = unlock.newHamsterShowing.wheel.transform;
+        Quaternion before = wheel.localRotation;
+        Player.Step();
+        Quaternion turn = Quaternion.Inverse(before) * wheel.localRotation;
+        Assert.Equal(360f * Player.FrameTime, 2 * Math.Atan2(turn.z, turn.w) * 180 / Math.PI, 2);
         Click(unlock.newHamsterShowing);
         EvaluatePanel evaluate = GameController._instance.eva;
         Player.RunSeconds(4.9f);
