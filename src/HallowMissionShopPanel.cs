@@ -241,6 +241,7 @@ public class HallowMissionShopPanel : NormalPanel
             MissionList[i].UpdateCell();
         }
     }
+    Tweener adsPanelTween;
     /// <summary>
     /// 打开广告面板
     /// </summary>
@@ -250,7 +251,7 @@ public class HallowMissionShopPanel : NormalPanel
         // Starting at zero scale lets OutElastic grow the popup in. The ad check only begins once
         // that tween finishes.
         HallowMissionAdsPanelTr.transform.localScale = Vector2.zero;
-        HallowMissionAdsPanelTr.DOScale(1, 0.5f).SetEase(Ease.OutElastic).OnComplete(()=> {
+        adsPanelTween = HallowMissionAdsPanelTr.DOScale(1, 0.5f).SetEase(Ease.OutElastic).OnComplete(()=> {
          	CheckMissionAds();
           	SDKSupervisorDemo._ins.log2TT("gt_ad_button_show", new string[] { "lev", "ad_type", "ad_position_type", "ad_position" }, new string[] { GameController.GetUiLevel().ToString(), "video", "多倍奖励","halloween_task" });
         });
@@ -274,7 +275,9 @@ public class HallowMissionShopPanel : NormalPanel
     public void CloseAdsPanel()//关闭广告面板
     {
         // The panel is turned off before the shrink tween runs, so the scale-down is never seen,
-        // but its OnComplete still stops the polling and refreshes the rows.
+        // but its OnComplete still stops the polling and refreshes the rows. A grow tween still
+        // running is killed, or its end would start the polling again.
+        adsPanelTween.Kill();
         HallowMissionAdsPanelTr.gameObject.SetActive(false);
         if (isClosing)
         {

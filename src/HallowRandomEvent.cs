@@ -37,9 +37,10 @@ public class HallowRandomEvent : MonoBehaviour
     private void LoopChestRandomEventBeginTime()
     {
         float time = GameAlgorithm.HallowArguments.IntervalTime;
-        DesideFlyType();
-        // Reschedules under a fixed key so the loop can be cancelled by name.
+        // Reschedules under a fixed key before the draw, so DesideFlyType can cancel the loop by
+        // name.
         GameController._instance.mLogicScheduler.Schedule(LoopChestRandomEventBeginTime, time, "LoopChestRandomEventBeginTime");
+        DesideFlyType();
     }
 
     /// <summary>

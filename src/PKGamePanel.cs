@@ -161,8 +161,9 @@ public class PKGamePanel : MonoBehaviour {
                     floorTrArray[i].floorSpeed = CalculateAcceleration(floorTrArray[i].floorSpeed);
                     if (floorTrArray[i].floorSpeed >= floatEnergy.MaxSpeed) {
                         // Speed lines spawn once per interval while at top speed; the countdown
-                        // resets to totalMaxSpeedLineAppearIntervalTime after each spawn.
-                        maxSpeedLineAppearIntervalTime -= Time.fixedDeltaTime;
+                        // resets to totalMaxSpeedLineAppearIntervalTime after each spawn. The tiles
+                        // share it, so each counts its share of the step.
+                        maxSpeedLineAppearIntervalTime -= Time.fixedDeltaTime / floorTrArray.Length;
                         if (maxSpeedLineAppearIntervalTime <= 0) {
                             DataNode node = PoolManager._instance.DequeueInProducts("PK_Line", lineParent);
                             node.pK_MaxSpeedLine.Init(node, lineParent);

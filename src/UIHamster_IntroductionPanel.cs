@@ -355,7 +355,7 @@ public class UIHamster_IntroductionPanel : NormalPanel
     /// </summary>
     void LocationToEnoughtDiamondHamster()
     {
-        int id = GetEnoughDiamondToUpgradeHamsterItem();
+        int id = GetEnoughDiamondToUpgradeHamsterItem() + 1;
 
         int countLine = GameAlgorithm.hamsterIllustratedSpriteList.Count / 3;
 
