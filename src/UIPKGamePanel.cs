@@ -331,7 +331,7 @@ public class UIPKGamePanel : NormalPanel
             GameController.WindowsCount(-1);
             transform.position = Vector2.one * 5000;
             // hamsterObj carries the move data prepared in GainRobotHamsterSpeed when the panel
-            // was shown.
+            // was shown or the rivals were refreshed.
             CEventMonitor<CEventObj>.DisPatchEvent("OnPKGameSceneShow", hamsterObj);
             SDKSupervisorDemo.NewDesignEvent("pk_startPage_begin_click:" + GameAlgorithm.pkUserHamsterData.dailyHadPKTimes);
             ADS.Instance._canvas_Main_Ctrl.CheckPKGameRedPoint();
