@@ -111,13 +111,13 @@ public class GameController : KLBehavior
 
         // The difference in days since the save was created. Days 3 through 7 send one event per
         // calendar day, keyed by launchTime.
-        int level = TimeUtility.GetDayDifference(TimeUtility.GetCurrentTimeStamp(), userData.createTime);
-        if (level > 2 && level < 8)
+        int days = TimeUtility.GetDayDifference(TimeUtility.GetCurrentTimeStamp(), userData.createTime);
+        if (days > 2 && days < 8)
         {
             DateTime time = DateTime.Now;
             if (time.ToString("yyyyMMdd") != userData.launchTime)
             {
-                SDKSupervisorDemo.NewDesignEvent(string.Format("Day{0}Start_UnlockHamster:{1}", level, GetProductLineMax() + 1));
+                SDKSupervisorDemo.NewDesignEvent(string.Format("Day{0}Start_UnlockHamster:{1}", days, GetProductLineMax() + 1));
                 userData.launchTime = DateTime.Now.ToString("yyyyMMdd");
             }
         }
@@ -776,30 +776,30 @@ public class GameController : KLBehavior
         }
         else if (GetProductLineLevel(productLineIndex) == GameAlgorithm.GetProductLineLevelMax() - 1)
         {
-            int _tempLevel = GetProdcutlineResetCount(productLineIndex);
-            if (_tempLevel == 0)
+            int resetCount = GetProdcutlineResetCount(productLineIndex);
+            if (resetCount == 0)
             {
                 SDKSupervisorDemo.NewDesignEvent(string.Format("Hamster{0}_Max", productLineIndex + 1));//生产线金等级
             }
             else
             {
                 
-                string _str = string.Empty;
+                string tier = string.Empty;
                 // Reset counts above 3 leave the suffix empty.
-                if (_tempLevel == 1)
+                if (resetCount == 1)
                 {
-                    _str = "Coppery";
+                    tier = "Coppery";
                 }
-                else if (_tempLevel == 2)
+                else if (resetCount == 2)
                 {
-                    _str = "Silvery";
+                    tier = "Silvery";
                 }
-                else if (_tempLevel == 3)
+                else if (resetCount == 3)
                 {
-                    _str = "Golden";
+                    tier = "Golden";
                 }
 
-                SDKSupervisorDemo.NewDesignEvent(string.Format("Hamster{0}_{1}_Max", productLineIndex + 1, _str));//生产线金等级
+                SDKSupervisorDemo.NewDesignEvent(string.Format("Hamster{0}_{1}_Max", productLineIndex + 1, tier));//生产线金等级
                 
             }
         }
@@ -852,9 +852,9 @@ public class GameController : KLBehavior
     /// <returns></returns>
     public static int GetUiLevel()
     {
-        int productLine_UserMaxLevel = userData.level;
-        ++productLine_UserMaxLevel;
-        return productLine_UserMaxLevel;
+        int uiLevel = userData.level;
+        ++uiLevel;
+        return uiLevel;
     }
 
     /// <summary>
@@ -914,12 +914,12 @@ public class GameController : KLBehavior
     {
         // There is no floor here. Callers check EnoughHallowCoin first, or the count can go
         // negative.
-        int _temp = (GameAlgorithm.hallowData.currentCandyNum -= targetNum);
+        int candyLeft = (GameAlgorithm.hallowData.currentCandyNum -= targetNum);
 
         SDKSupervisorDemo._ins.log2TT("gt_get_coins", new string[] { "lev", "coin_type", "method", "coin_num", "coin_num_unit", "coin_left", "coin_left_unit" },
-          new string[] { GetUiLevel().ToString(), "糖果", "method：sugar_shop", targetNum.ToString(), "0", _temp.ToString(), "0" });
+          new string[] { GetUiLevel().ToString(), "糖果", "method：sugar_shop", targetNum.ToString(), "0", candyLeft.ToString(), "0" });
 
-        return _temp;
+        return candyLeft;
     }
 
     /// <summary>
@@ -929,12 +929,12 @@ public class GameController : KLBehavior
     /// <returns></returns>
     public static int AddHallowCoin(int targetNum,string AddType)
     {
-        int _temp = (GameAlgorithm.hallowData.currentCandyNum += targetNum);
+        int candyLeft = (GameAlgorithm.hallowData.currentCandyNum += targetNum);
 
         SDKSupervisorDemo._ins.log2TT("gt_get_coins", new string[] { "lev", "coin_type", "method", "coin_num", "coin_num_unit", "coin_left", "coin_left_unit" },
-         new string[] { GetUiLevel().ToString(), "糖果", AddType, targetNum.ToString(), "0", _temp.ToString(), "0" });
+         new string[] { GetUiLevel().ToString(), "糖果", AddType, targetNum.ToString(), "0", candyLeft.ToString(), "0" });
 
-        return _temp;
+        return candyLeft;
     }
 
 
@@ -1025,16 +1025,16 @@ public class GameController : KLBehavior
     {
         for (int i = 0; i < userData.line_level.Count; i++)
         {
-           int conditionCount = GameAlgorithm.ProductLineUnlockWheelInterval();
+           int wheelInterval = GameAlgorithm.ProductLineUnlockWheelInterval();
 
             // A line earns one wheel per interval of levels. A stored count is only ever raised to
             // match, never lowered.
-            int _temp = userData.line_level[i] / conditionCount;
-            int item = userData.line_wheelCount[i];
-            if (item < _temp)
+            int earnedWheels = userData.line_level[i] / wheelInterval;
+            int wheelCount = userData.line_wheelCount[i];
+            if (wheelCount < earnedWheels)
             {
-                userData.line_wheelCount[i] = _temp;
-                Debug.LogError(i + " 的生产线笼子换算成:  " + _temp);
+                userData.line_wheelCount[i] = earnedWheels;
+                Debug.LogError(i + " 的生产线笼子换算成:  " + earnedWheels);
             }
             else
             {
@@ -1114,25 +1114,25 @@ public class GameController : KLBehavior
         }
         // Seconds away since the last save; the interval check above guarantees at least 1 here.
         // The cast to int truncates the long difference.
-        int re = (int)(TimeUtility.GetCurrentTimeStamp() - userData.lastTime);
-        offlineSecond = re;
+        int awaySeconds = (int)(TimeUtility.GetCurrentTimeStamp() - userData.lastTime);
+        offlineSecond = awaySeconds;
 
         int buffTime = GetDoubleBuffDuration();
         int targetTime = 0;
         // Seconds still covered by the double boost count twice. Example: away 100 s with 30 s of
         // boost left gives 100 + 30 = 130 s. When the boost outlasts the absence, every second
         // doubles, so 20 s away with 30 s left gives 40 s.
-        if (re > buffTime)
+        if (awaySeconds > buffTime)
         {
-            targetTime = re + buffTime;
+            targetTime = awaySeconds + buffTime;
         }
         else
         {
-            targetTime = re * 2;
+            targetTime = awaySeconds * 2;
         }
         // The boost is spent by the whole absence, so it can go negative here. The negative case
         // is cleared a few lines below.
-        AddDoubleBuffDuration(-re);
+        AddDoubleBuffDuration(-awaySeconds);
         ADS.Instance._canvas_Main_Ctrl.CapacityBuffReduceOfflineTime(offlineSecond);
 
         // A boost that ran out while away leaves a negative duration. Both the duration and the
@@ -1143,13 +1143,13 @@ public class GameController : KLBehavior
             DoubleDurationReset();
         }
 
-        BigInteger _temp = GetOfflineProfit(targetTime);
+        BigInteger profit = GetOfflineProfit(targetTime);
         // The panel is shown and a save is made only when something was earned. The save moves
         // lastTime forward, so the same absence cannot be paid twice.
-        if (_temp != 0)
+        if (profit != 0)
         {
             offline.Show();
-            offline.Initialize(_temp);
+            offline.Initialize(profit);
             SaveUserData();
         }
     }
@@ -1201,35 +1201,35 @@ public class GameController : KLBehavior
     /// <returns></returns>
     public static BigInteger GetOfflineProfit(int seconds)
     {
-        int _getAdminOfflineTime = 0;
+        int adminOfflineTime = 0;
 
         // An admin index past the end of the table falls back to the last row, so the lookup never
         // goes out of range.
         if (GainUserData().AdminPlayerIndex > GameAlgorithm.WorldAdminConfigs.Count - 1)
         {
-            AdminConfigs _tempAdminConfig = GameAlgorithm.WorldAdminConfigs[GameAlgorithm.WorldAdminConfigs.Count - 1];
+            AdminConfigs adminConfig = GameAlgorithm.WorldAdminConfigs[GameAlgorithm.WorldAdminConfigs.Count - 1];
 
-            _getAdminOfflineTime = _tempAdminConfig.offlineTimeMax_true;
+            adminOfflineTime = adminConfig.offlineTimeMax_true;
         }
         else
         {
-            AdminConfigs _tempAdminConfig = GameAlgorithm.WorldAdminConfigs[GainUserData().AdminPlayerIndex];
+            AdminConfigs adminConfig = GameAlgorithm.WorldAdminConfigs[GainUserData().AdminPlayerIndex];
 
-            _getAdminOfflineTime = _tempAdminConfig.offlineTimeMax_true;
+            adminOfflineTime = adminConfig.offlineTimeMax_true;
         }
 
         // The payout is capped at the configured offline hours plus the admin tier's extra
         // seconds. A negative input becomes 0.
-        seconds = Mathf.Clamp(seconds, 0, 3600 * GameAlgorithm.MaxOfflineProfitHours() + _getAdminOfflineTime);
+        seconds = Mathf.Clamp(seconds, 0, 3600 * GameAlgorithm.MaxOfflineProfitHours() + adminOfflineTime);
 
         int offset = 1000;
         // The integer division seconds / 60 drops partial minutes, so anything under 60 s pays
         // nothing. The offset of 1000 keeps three decimal places through the int cast before the
         // BigInteger multiply. Example: 600 s gives 10 * 0.0165 * 1000 = 165, and the result is
         // need * 165 / 1000.
-        float irritation = seconds / 60 * 0.0165f * offset; //离线收益值
-        BigInteger temp = GetCurrentLevelupNeed() * (int)irritation;
-        return temp / offset;
+        float profitRate = seconds / 60 * 0.0165f * offset; //离线收益值
+        BigInteger scaledProfit = GetCurrentLevelupNeed() * (int)profitRate;
+        return scaledProfit / offset;
     }
     /// <summary>
     /// 事件响应
