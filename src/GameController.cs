@@ -210,12 +210,10 @@ public class GameController : KLBehavior
 
     public static void UpdateHamsterIntroductionProfit()
     {
-        int _count = 0;
-
         // All three totals restart at 0 so repeated calls do not pile up.
-        Config.moreAccount = _count;
-        Config.moreExp = _count;
-        Config.moreMoney = _count;
+        Config.moreAccount = 0;
+        Config.moreExp = 0;
+        Config.moreMoney = 0;
         // Bonuses cycle by position: i % 3 picks money, exp, then account. A stored level L reads
         // table row L-1, so levels start at 1 and 0 means no bonus.
         for (int i = 0; i < userData.hamsterIntroductionLevelList.Count; i++)
@@ -827,7 +825,7 @@ public class GameController : KLBehavior
 
     public static BigInteger GetUserVersion()
     {
-        return (BigInteger)userData.VersionNum;
+        return userData.VersionNum;
     }
 
     /// <summary>
@@ -1439,8 +1437,7 @@ public class GameController : KLBehavior
     /// <returns></returns>
     public string ReturnPKPersonalRecordStr(float timer)
     {
-        float _temp = timer;
-        TimeSpan _ts = TimeSpan.FromSeconds(_temp);
+        TimeSpan _ts = TimeSpan.FromSeconds(timer);
 
         string _mStr;
         string sStr;
