@@ -296,14 +296,14 @@ public static class GameAlgorithm
     }
     private static void LoadPkRandomName()
     {
-        JsonArray array = DeserializeObjectJsonArray("Config/PkName");
+        JsonArray nameArray = DeserializeObjectJsonArray("Config/PkName");
         PkRandomNameList = new List<List<string>>();
         List<string> aList = new List<string>();
         List<string> bList = new List<string>();
         List<string> cList = new List<string>();
-        for (int i = 0; i < array.Count; ++i)
+        for (int i = 0; i < nameArray.Count; ++i)
         {
-            JsonObject itemObj = (JsonObject)array[i];
+            JsonObject itemObj = (JsonObject)nameArray[i];
             aList.Add(itemObj.GetString("A"));
             bList.Add(itemObj.GetString("B"));
             cList.Add(itemObj.GetString("C"));
@@ -339,13 +339,13 @@ public static class GameAlgorithm
         {
             // Only the first element of the saved array is read, matching the single object
             // SaveTurnableData writes.
-            JsonObject obj = (JsonObject)turnableData[0];
-            LuckyTurnableUseData.currentDayCount = obj.GetInt("currentDayCount");
-            LuckyTurnableUseData.CurrentDayTimeStr = obj.GetString("CurrentDayTimeStr");
-            LuckyTurnableUseData.MaxDailyLimit = obj.GetInt("MaxDailyLimit");
-            LuckyTurnableUseData.isFirstTimeOpen = obj.GetBoolean("isFirstTimeOpen");
-            LuckyTurnableUseData.CdTime = obj.GetInt("CdTime");
-            LuckyTurnableUseData.TurnableBeijingTime = obj.GetLong("TurnableBeijingTime");
+            JsonObject turnableObj = (JsonObject)turnableData[0];
+            LuckyTurnableUseData.currentDayCount = turnableObj.GetInt("currentDayCount");
+            LuckyTurnableUseData.CurrentDayTimeStr = turnableObj.GetString("CurrentDayTimeStr");
+            LuckyTurnableUseData.MaxDailyLimit = turnableObj.GetInt("MaxDailyLimit");
+            LuckyTurnableUseData.isFirstTimeOpen = turnableObj.GetBoolean("isFirstTimeOpen");
+            LuckyTurnableUseData.CdTime = turnableObj.GetInt("CdTime");
+            LuckyTurnableUseData.TurnableBeijingTime = turnableObj.GetLong("TurnableBeijingTime");
         }
         else
         {
@@ -401,39 +401,39 @@ public static class GameAlgorithm
         {
             // Saved layout is [summary object, total counts, today counts, mission levels, shop
             // flags], matching SaveHallowData.
-            JsonObject item0 = (JsonObject)hallowData[0];
-            GameAlgorithm.hallowData.currentCandyNum = item0.GetInt("currentCandyNum");
-            GameAlgorithm.hallowData.HallowMoreMoney = item0.GetInt("HallowMoreMoney");
-            GameAlgorithm.hallowData.HallowMoreExp = item0.GetInt("HallowMoreExp");
-            GameAlgorithm.hallowData.HallowMoreDiscount = item0.GetInt("HallowMoreDiscount");
-            GameAlgorithm.hallowData.LastDay = item0.GetInt("LastDay");
-            GameAlgorithm.hallowData.StartTimeDate = item0.GetString("StartTimeDate");
+            JsonObject summaryObj = (JsonObject)hallowData[0];
+            GameAlgorithm.hallowData.currentCandyNum = summaryObj.GetInt("currentCandyNum");
+            GameAlgorithm.hallowData.HallowMoreMoney = summaryObj.GetInt("HallowMoreMoney");
+            GameAlgorithm.hallowData.HallowMoreExp = summaryObj.GetInt("HallowMoreExp");
+            GameAlgorithm.hallowData.HallowMoreDiscount = summaryObj.GetInt("HallowMoreDiscount");
+            GameAlgorithm.hallowData.LastDay = summaryObj.GetInt("LastDay");
+            GameAlgorithm.hallowData.StartTimeDate = summaryObj.GetString("StartTimeDate");
 
-            JsonArray item1 = (JsonArray)hallowData[1];
-            JsonArray item2 = (JsonArray)hallowData[2];
-            JsonArray item3 = (JsonArray)hallowData[3];
+            JsonArray totalArray = (JsonArray)hallowData[1];
+            JsonArray todayArray = (JsonArray)hallowData[2];
+            JsonArray missionArray = (JsonArray)hallowData[3];
             // The three monster arrays are read in lockstep by index, so slots 2 and 3 must be at
             // least as long as slot 1.
-            for (int i = 0; i < item1.Count; ++i)
+            for (int i = 0; i < totalArray.Count; ++i)
             {
-                JsonObject item1Obj = (JsonObject)item1[i];
-                JsonObject item2Obj = (JsonObject)item2[i];
-                JsonObject item3Obj = (JsonObject)item3[i];
-                int TotalMonsterNum = item1Obj.GetInt("TotalMonsterNum");
-                int TodayMonsterNum = item2Obj.GetInt("TodayMonsterNum");
-                int MissionItemLevel = item3Obj.GetInt("MissionItemLevel");
+                JsonObject totalObj = (JsonObject)totalArray[i];
+                JsonObject todayObj = (JsonObject)todayArray[i];
+                JsonObject missionObj = (JsonObject)missionArray[i];
+                int TotalMonsterNum = totalObj.GetInt("TotalMonsterNum");
+                int TodayMonsterNum = todayObj.GetInt("TodayMonsterNum");
+                int MissionItemLevel = missionObj.GetInt("MissionItemLevel");
                 GameAlgorithm.hallowData.TotalMonsterNum.Add(TotalMonsterNum);
                 GameAlgorithm.hallowData.TodayMonsterNum.Add(TodayMonsterNum);
 
             }
-            JsonArray item4 = (JsonArray)hallowData[4];
+            JsonArray shopArray = (JsonArray)hallowData[4];
             // Purchase flags are read by the current goods-config count, not by the saved array
             // length. A config with more goods than the save holds throws here.
             // HallowGoodsInfoList must already be loaded.
             for (int i = 0; i < HallowGoodsInfoList.Count; ++i)
             {
-                JsonObject item4Obj = (JsonObject)item4[i];
-                bool ShopItemIsAlreadyBuy = item4Obj.GetBoolean("ShopItemIsAlreadyBuy");
+                JsonObject shopObj = (JsonObject)shopArray[i];
+                bool ShopItemIsAlreadyBuy = shopObj.GetBoolean("ShopItemIsAlreadyBuy");
                 GameAlgorithm.hallowData.ShopItemIsAlreadyBuy.Add(ShopItemIsAlreadyBuy);
 
             }
@@ -516,8 +516,8 @@ public static class GameAlgorithm
                 BuffDataItem.BuffTargetNum = BuffNodeDataObj.GetInt("BuffTargetNum");
                 BaseBuffDic.Add(BuffDataItem.BuffTypeStr, BuffDataItem);
             }
-            JsonObject item2 = (JsonObject)BuffNodeData[BaseBuffTypeStrArray.Length];
-            CapacityBuffCdTime = item2.GetInt("CapacityBuffCdTime");
+            JsonObject cdObj = (JsonObject)BuffNodeData[BaseBuffTypeStrArray.Length];
+            CapacityBuffCdTime = cdObj.GetInt("CapacityBuffCdTime");
         }
         else
         {
@@ -550,9 +550,9 @@ public static class GameAlgorithm
             jsonObj.Add("BuffTargetNum", buffData.BuffTargetNum);
             BuffArray.Add(jsonObj);
         }
-        JsonObject jsonObj2 = new JsonObject();
-        jsonObj2.Add("CapacityBuffCdTime", CapacityBuffCdTime);
-        BuffArray.Add(jsonObj2);
+        JsonObject cdObj = new JsonObject();
+        cdObj.Add("CapacityBuffCdTime", CapacityBuffCdTime);
+        BuffArray.Add(cdObj);
         PlayerPrefsCustom("SaveBuffNodeData", BuffArray.ToString());
     }
     private static void SaveTurnableData()
@@ -610,40 +610,40 @@ public static class GameAlgorithm
     {
         JsonArray hallowData = new JsonArray();
 
-        JsonObject item0 = new JsonObject();
-        item0.Add("currentCandyNum", GameAlgorithm.hallowData.currentCandyNum);
-        item0.Add("HallowMoreMoney", GameAlgorithm.hallowData.HallowMoreMoney);
-        item0.Add("HallowMoreExp", GameAlgorithm.hallowData.HallowMoreExp);
-        item0.Add("HallowMoreDiscount", GameAlgorithm.hallowData.HallowMoreDiscount);
-        item0.Add("LastDay", GameAlgorithm.hallowData.LastDay);
-        item0.Add("StartTimeDate", GameAlgorithm.hallowData.StartTimeDate);
+        JsonObject summaryObj = new JsonObject();
+        summaryObj.Add("currentCandyNum", GameAlgorithm.hallowData.currentCandyNum);
+        summaryObj.Add("HallowMoreMoney", GameAlgorithm.hallowData.HallowMoreMoney);
+        summaryObj.Add("HallowMoreExp", GameAlgorithm.hallowData.HallowMoreExp);
+        summaryObj.Add("HallowMoreDiscount", GameAlgorithm.hallowData.HallowMoreDiscount);
+        summaryObj.Add("LastDay", GameAlgorithm.hallowData.LastDay);
+        summaryObj.Add("StartTimeDate", GameAlgorithm.hallowData.StartTimeDate);
 
-        JsonArray item1 = new JsonArray();
-        JsonArray item2 = new JsonArray();
-        JsonArray item3 = new JsonArray();
+        JsonArray totalArray = new JsonArray();
+        JsonArray todayArray = new JsonArray();
+        JsonArray missionArray = new JsonArray();
         for (int i = 0; i < GameAlgorithm.hallowData.TotalMonsterNum.Count; ++i)
         {
-            JsonObject item1Obj = new JsonObject();
-            JsonObject item2Obj = new JsonObject();
-            JsonObject item3Obj = new JsonObject();
-            item1Obj.Add("TotalMonsterNum", GameAlgorithm.hallowData.TotalMonsterNum[i]);
-            item2Obj.Add("TodayMonsterNum", GameAlgorithm.hallowData.TodayMonsterNum[i]);
-            item1.Add(item1Obj);
-            item2.Add(item2Obj);
-            item3.Add(item3Obj);
+            JsonObject totalObj = new JsonObject();
+            JsonObject todayObj = new JsonObject();
+            JsonObject missionObj = new JsonObject();
+            totalObj.Add("TotalMonsterNum", GameAlgorithm.hallowData.TotalMonsterNum[i]);
+            todayObj.Add("TodayMonsterNum", GameAlgorithm.hallowData.TodayMonsterNum[i]);
+            totalArray.Add(totalObj);
+            todayArray.Add(todayObj);
+            missionArray.Add(missionObj);
         }
-        JsonArray item4 = new JsonArray();
+        JsonArray shopArray = new JsonArray();
         for (int i = 0; i < GameAlgorithm.hallowData.ShopItemIsAlreadyBuy.Count; ++i)
         {
-            JsonObject item4ObjW = new JsonObject();
-            item4ObjW.Add("ShopItemIsAlreadyBuy", GameAlgorithm.hallowData.ShopItemIsAlreadyBuy[i]);
-            item4.Add(item4ObjW);
+            JsonObject shopObj = new JsonObject();
+            shopObj.Add("ShopItemIsAlreadyBuy", GameAlgorithm.hallowData.ShopItemIsAlreadyBuy[i]);
+            shopArray.Add(shopObj);
         }
-        hallowData.Add(item0);
-        hallowData.Add(item1);
-        hallowData.Add(item2);
-        hallowData.Add(item3);
-        hallowData.Add(item4);
+        hallowData.Add(summaryObj);
+        hallowData.Add(totalArray);
+        hallowData.Add(todayArray);
+        hallowData.Add(missionArray);
+        hallowData.Add(shopArray);
 
         PlayerPrefsCustom("SaveHallowData", hallowData.ToString());
     }
@@ -988,18 +988,18 @@ public static class GameAlgorithm
 
     public static BigInteger GetStorageLevelProfit(int storageLevel) // 收集金币数
     {
-        BigInteger step1 = new BigInteger(storageData.data[storageLevel].profit);
+        BigInteger profit = new BigInteger(storageData.data[storageLevel].profit);
 
         // While the OverCapacity buff has time left, storage profit is multiplied by its
         // BuffTargetNum, which defaults to 2 for a new save. The lookup throws if LoadBuffData has
         // not filled the dictionary.
-        BaseBuff ov = BaseBuffDic[BaseBuffType.OverCapacity.ToString()];
-        if (ov.Duration > 0)
+        BaseBuff overCapacity = BaseBuffDic[BaseBuffType.OverCapacity.ToString()];
+        if (overCapacity.Duration > 0)
         {
-            step1 *= ov.BuffTargetNum;
+            profit *= overCapacity.BuffTargetNum;
         }
 
-        return step1;
+        return profit;
     }
     #endregion
 
@@ -1101,10 +1101,10 @@ public static class GameAlgorithm
     /// </summary>
     public static BigInteger ProductLineCostWithFiveLevel(int productlineLevel, int productlineIndex) // 一次升级五次
     {
-        BigInteger b = 0;
+        BigInteger cost = 0;
         for (int i = 0; i < CountProductlineLvUpNum(productlineLevel); ++i)
-            b += ProductLineLevelupCost(productlineLevel + i, productlineIndex);
-        return b;
+            cost += ProductLineLevelupCost(productlineLevel + i, productlineIndex);
+        return cost;
     }
 
     // 下面这个方法是为了就行升级5次 不足5次后面就不能升级了 同时返回的是点击次数
@@ -1130,8 +1130,8 @@ public static class GameAlgorithm
     {
         int resetCount = GameController.GetProdcutlineResetCount(productlineIndex);
         BigInteger lvlF = 0;
-        BigInteger tempInte = 20;
-        tempInte = tempInte.pow(productlineIndex);
+        BigInteger lineMultiplier = 20;
+        lineMultiplier = lineMultiplier.pow(productlineIndex);
         // Quadratic level-up cost, A*L^2 + B*L + C, scaled by the line's cost rate. For example,
         // A=2, B=3, C=5 at L=10 gives 235 times the rate.
         lvlF = (config.ProductLineLevelupA * (int)Mathf.Pow(productlineLevel, 2) + config.ProductLineLevelupB * productlineLevel + config.ProductLineLevelupC) * productlineCostRate[productlineIndex];
@@ -1151,12 +1151,12 @@ public static class GameAlgorithm
         int resetCount = GameController.GetProdcutlineResetCount(productlineIndex);
 
         BigInteger worth = 0;
-        BigInteger tempInte = 10;
-        tempInte = tempInte.pow(productlineIndex);
+        BigInteger lineMultiplier = 10;
+        lineMultiplier = lineMultiplier.pow(productlineIndex);
         // Worth grows linearly with level and by a factor of 10 per line index. At level 1 it is
         // WorthBase * 10^index. At level 0, as used by the profit cache, it is WorthBase -
         // WorthFactory.
-        worth = (config.WorthBase + config.WorthFactory * (productlineLevel - 1)) * (tempInte);
+        worth = (config.WorthBase + config.WorthFactory * (productlineLevel - 1)) * (lineMultiplier);
         MutilPowerData mutilPowerData = GameController.RenturnMutilPowerData(GameController.GetMaxProductLineLevel());
         if (resetCount == 0)
         {
@@ -1208,11 +1208,11 @@ public static class GameAlgorithm
         int resetCount = GameController.GetProdcutlineResetCount(productlineIndex);
 
         BigInteger capacity = 0;
-        BigInteger tempInte = 10;
-        tempInte = tempInte.pow(productlineIndex);
+        BigInteger lineMultiplier = 10;
+        lineMultiplier = lineMultiplier.pow(productlineIndex);
         // The battery table is indexed by level-1, so level 0 (a locked line) would index -1 and
         // throw.
-        capacity = new BigInteger(batteryCapacity.data[productlineLevel - 1]) * (tempInte);
+        capacity = new BigInteger(batteryCapacity.data[productlineLevel - 1]) * (lineMultiplier);
         if (resetCount == 0)
         {
             return capacity;
@@ -1238,15 +1238,15 @@ public static class GameAlgorithm
     public static BigInteger HamsterOutPutSpeed()
     {
         List<int> lineLevel = GameController.GetProductionLineLevel();
-        BigInteger integer = 0;
+        BigInteger output = 0;
         for (int i = 0; i < lineLevel.Count; i++)
         {
             // Lines at level 0 are locked and add nothing to output.
             if (lineLevel[i] > 0)
-                integer += GameAlgorithm.GetProductLineDPS(lineLevel[i], i, GameController.GetProductLineWheelCount(i));
+                output += GameAlgorithm.GetProductLineDPS(lineLevel[i], i, GameController.GetProductLineWheelCount(i));
         }
 
-        return integer;
+        return output;
     }
 
     #endregion
