@@ -156,11 +156,9 @@ public static class GameAlgorithm
         {
             Debug.LogError("work");
             FileStream fs = File.Create(path);
-            string str = string.Empty;
-            str = json;
             // Encoding.Default depends on the platform, so the same text can produce different
             // bytes on different devices.
-            Byte[] info = Encoding.Default.GetBytes(str);
+            Byte[] info = Encoding.Default.GetBytes(json);
             fs.Write(info, 0, info.Length);
             fs.Dispose();
             fs.Close();
@@ -707,20 +705,15 @@ public static class GameAlgorithm
         storageData = Config.LoadConfig<StorageDataList>();
         batteryCapacity = Config.LoadConfig<BatteryCapacityData>();
 
-        ProductionRateData temp1 = Config.LoadConfig<ProductionRateData>();
-        TransformStringToBiginteger(temp1.data, productionRate);
+        TransformStringToBiginteger(Config.LoadConfig<ProductionRateData>().data, productionRate);
 
-        ProductLineCostRate temp2 = Config.LoadConfig<ProductLineCostRate>();
-        TransformStringToBiginteger(temp2.data, productlineCostRate);
+        TransformStringToBiginteger(Config.LoadConfig<ProductLineCostRate>().data, productlineCostRate);
 
-        WheelCostData temp3 = Config.LoadConfig<WheelCostData>();
-        TransformStringToBiginteger(temp3.data, wheelCost);
+        TransformStringToBiginteger(Config.LoadConfig<WheelCostData>().data, wheelCost);
 
-        ProductLineUnlockData temp4 = Config.LoadConfig<ProductLineUnlockData>();
-        TransformStringToBiginteger(temp4.data, productLineUnlock);
+        TransformStringToBiginteger(Config.LoadConfig<ProductLineUnlockData>().data, productLineUnlock);
 
-        ProductlineUnlockLevelData temp5 = Config.LoadConfig<ProductlineUnlockLevelData>();
-        TransformStringToBiginteger(temp5.data, productLineUnlockLevel);
+        TransformStringToBiginteger(Config.LoadConfig<ProductlineUnlockLevelData>().data, productLineUnlockLevel);
 
         resetRate = Config.LoadConfig<ProductLineResetRate>().data;
 
