@@ -113,7 +113,7 @@ public static class GameAlgorithm
 
 
 
-    private static JsonArray isOldUser(string keyword)
+    private static JsonArray LoadSavedArray(string keyword)
     {
         // PlayerPrefs returns an empty string for a missing key, so a missing key and an empty
         // stored value both count as "no save" and yield null.
@@ -127,7 +127,7 @@ public static class GameAlgorithm
         }
     }
 
-    private static JsonObject isOldUserJobj(string keyword)
+    private static JsonObject LoadSavedObject(string keyword)
     {
         if (PlayerPrefs.GetString(keyword) != null && !PlayerPrefs.GetString(keyword).Equals(string.Empty))
         {
@@ -331,7 +331,7 @@ public static class GameAlgorithm
 
     private static void LoadTurnableData()
     {
-        JsonArray turnableData = isOldUser("SaveTurnableData");
+        JsonArray turnableData = LoadSavedArray("SaveTurnableData");
         LuckyTurnableUseData = new TurnableUseData();
         if (turnableData != null)
         {
@@ -388,7 +388,7 @@ public static class GameAlgorithm
     }
     private static void LoadHallowData()
     {
-        JsonArray hallowData = isOldUser("SaveHallowData");
+        JsonArray hallowData = LoadSavedArray("SaveHallowData");
 
         GameAlgorithm.hallowData = new HallowData();
 
@@ -464,7 +464,7 @@ public static class GameAlgorithm
     private static void LoadHallowMissionDataList()
     {
 
-        JsonArray hallowMissionData = isOldUser("SaveHallowMission");
+        JsonArray hallowMissionData = LoadSavedArray("SaveHallowMission");
         HallowMissionItemDataList = new List<HallowMission>();
         if (hallowMissionData != null)
         {
@@ -497,7 +497,7 @@ public static class GameAlgorithm
 
     private static void LoadBuffData()
     {
-        JsonArray BuffNodeData = isOldUser("SaveBuffNodeData");
+        JsonArray BuffNodeData = LoadSavedArray("SaveBuffNodeData");
         BaseBuffDic = new Dictionary<string, BaseBuff>();
         if (BuffNodeData != null)
         {
@@ -663,7 +663,7 @@ public static class GameAlgorithm
 
     private static void LoadTask()
     {
-        JsonArray taskData = isOldUser("UserTaskDataNew");
+        JsonArray taskData = LoadSavedArray("UserTaskDataNew");
         if (taskData != null)
         {
             for (int i = 0; i < taskData.Count; ++i)
@@ -1248,7 +1248,7 @@ public static class GameAlgorithm
     #region PK游戏的仓鼠数据  老用户的我们需要注意的数据
     private static void LoadPKUserHamsterData()
     {
-        JsonObject dataList = isOldUserJobj("SavePKUserHamsterData");
+        JsonObject dataList = LoadSavedObject("SavePKUserHamsterData");
         pkUserHamsterData = new PKHamsterData();
         if (dataList != null)
         {
@@ -1302,7 +1302,7 @@ public static class GameAlgorithm
     #region PK游戏机器人仓鼠数据
     private static void LoadPKRobotHamsterData()
     {
-        JsonArray dataList = isOldUser("SavePKRobotHamsterData");
+        JsonArray dataList = LoadSavedArray("SavePKRobotHamsterData");
         pkRobotHamsterData = new List<PKHamsterData>();
         PKHamsterData PKHD = new PKHamsterData();
         if (dataList != null)
