@@ -170,8 +170,8 @@ public class ConditionGuide : MonoBehaviour, IObserver
                 if (type == ConditionGuideType.UnlockProductLine)
                 {
                     // Only unlocking line index 1 completes this hint.
-                    int lockLevel = (int)arg.content;  //第几条产品线 0,1,2
-                    if (gameObject.activeSelf && lockLevel == 1)
+                    int lineIndex = (int)arg.content;  //第几条产品线 0,1,2
+                    if (gameObject.activeSelf && lineIndex == 1)
                     {
                         GameController.ConditionUnlockProductLineCompele();
                         

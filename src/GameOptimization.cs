@@ -124,18 +124,18 @@ public class GameOptimization : KLBehavior
 
         for (int i = 0; i < followContent.Length; i++)
         {
-            Vector2 temp = followContent[i].localPosition;
+            Vector2 pos = followContent[i].localPosition;
             // Followers keep their starting offset plus the scroll amount, so they move along with
             // the content.
-            temp.y = followContent_y[i] + content.anchoredPosition.y;
+            pos.y = followContent_y[i] + content.anchoredPosition.y;
             if (i == 1)
             {
                 // Follower 1 also takes the absolute canvas offset, so it stays put however the
                 // canvas is shifted vertically.
-                followContent[i].localPosition = new Vector3(temp.x, temp.y + Mathf.Abs(Canvas_ui.anchoredPosition.y));
+                followContent[i].localPosition = new Vector3(pos.x, pos.y + Mathf.Abs(Canvas_ui.anchoredPosition.y));
             }
             else
-                followContent[i].localPosition = temp;
+                followContent[i].localPosition = pos;
         }
     }
 
