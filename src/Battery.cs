@@ -75,7 +75,7 @@ public class Battery : KLBehavior
             alreadyToSend = true;
         }
 
-        progress.Value = (float)val / 100f;
+        progress.Value = val / 100f;
     }
 
     public void StockInConveyor()

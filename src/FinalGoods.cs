@@ -125,15 +125,15 @@ public class FinalGoods : KLBehavior {
                 if (mutilPowerData != null) {
                     // Fractional multiplier kept to three decimals for BigInteger math: 1.5
                     // becomes ×1500 / 1000.
-                    cost = cost * (BigInteger)(int)(mutilPowerData.profitTypeMulti * 1000) / 1000;
-                    costexp = costexp * (BigInteger)(int)(mutilPowerData.expTypeMulti * 1000) / 1000;
+                    cost = cost * (int)(mutilPowerData.profitTypeMulti * 1000) / 1000;
+                    costexp = costexp * (int)(mutilPowerData.expTypeMulti * 1000) / 1000;
                 }
                 // Money is sent before despawn, since the battery is reused afterwards.
                 Observer.Send(this, UniEventType.CashCollect, cost);
                 Observer.Send(this, UniEventType.OnUpdateExperience, costexp);
                 // An idle label is recorded only once, the first time the bar is full.
                 if (Config.headline_Method == string.Empty) {
-                    if (GameController.GetExpPercent() / (float)100 >= 1f) {
+                    if (GameController.GetExpPercent() / 100f >= 1f) {
                         Config.headline_Method = "idle";
                     }
                 }

@@ -530,7 +530,7 @@ public class ProductLine : KLBehavior,IOptimize
             MutilPowerData mutilpowerdata = GameController.RenturnMutilPowerData(GameController.GetMaxProductLineLevel());
             if (mutilpowerdata != null)
             {
-                cost = cost * (BigInteger)(int)(mutilpowerdata.costTypeMulti * 1000) / (BigInteger)1000;
+                cost = cost * (int)(mutilpowerdata.costTypeMulti * 1000) / 1000;
             }
 
             if (GameController.GetMoney() >= cost)
@@ -599,7 +599,7 @@ public class ProductLine : KLBehavior,IOptimize
                 // The multiplier is scaled to thousandths to stay in integer math. For example,
                 // cost 5000 with costTypeMulti 1.25 gives 5000 * 1250 / 1000 = 6250. Anything
                 // finer than 0.001 is truncated.
-                cost =cost * (BigInteger)(int)(mutilpowerdata.costTypeMulti * 1000) / (BigInteger)1000;
+                cost =cost * (int)(mutilpowerdata.costTypeMulti * 1000) / 1000;
             }
             // The wheel at unlockCount is the next one. Money is checked against the multiplied
             // cost, and that same cost is the amount sent as the money change.

@@ -313,7 +313,7 @@ public class ProductLineUpgrade : NormalPanel, IObserver
             if (powerData != null)
             {
                 // Scales by a per-mille multiplier: costTypeMulti 1.5 gives cost * 1500 / 1000.
-                _levelupCost = (_levelupCost * (BigInteger)((int)(powerData.costTypeMulti * 1000))) / 1000;
+                _levelupCost = (_levelupCost * (int)(powerData.costTypeMulti * 1000)) / 1000;
             }
         return _levelupCost;
     }
@@ -353,7 +353,7 @@ public class ProductLineUpgrade : NormalPanel, IObserver
             MutilPowerData powerData = GameController.RenturnMutilPowerData(GameController.GetMaxProductLineLevel());
             if(powerData != null)
             {
-                _levelupCost = (_levelupCost * (BigInteger)((int)(powerData.costTypeMulti * 1000))) / 1000;
+                _levelupCost = (_levelupCost * (int)(powerData.costTypeMulti * 1000)) / 1000;
             }
 
 			if (GameController.GetMoney() >=  _levelupCost)
@@ -557,7 +557,7 @@ public class ProductLineUpgrade : NormalPanel, IObserver
         MutilPowerData powerData = GameController.RenturnMutilPowerData(GameController.GetMaxProductLineLevel());
         if (powerData != null)
         {
-            _levelupCost = (_levelupCost * (BigInteger)((int)(powerData.costTypeMulti * 1000))) / 1000;
+            _levelupCost = (_levelupCost * (int)(powerData.costTypeMulti * 1000)) / 1000;
         }
         if (GameController.GetMoney() >= _levelupCost)
         {
