@@ -78,11 +78,7 @@ public class Claw : MonoBehaviour
             runing = true;
             // Fly-off time is (1000 + current x) / runawaySpeed / 2. Example: x 0 gives 1000 / 500
             // / 2 = 1 second.
-            float a = 1000;
-            float b = transform.position.x;
-
-            float c = (a + b);
-            float time = c / runawaySpeed / 2f;
+            float time = (1000 + transform.position.x) / runawaySpeed / 2f;
             float y = rect.anchoredPosition.y;
 
             tw = DOTween.To(() => rect.anchoredPosition, x => rect.anchoredPosition = x, new Vector2(-526, y), time).SetEase(Ease.Linear).OnComplete(() =>

@@ -79,8 +79,7 @@ public class Hamal : KLBehavior {
             }
 
 
-            Vector2 p = rect.anchoredPosition;
-            if(p.x< 1090 ){
+            if(rect.anchoredPosition.x< 1090 ){
                 rect.anchoredPosition = new Vector2(rect.anchoredPosition.x+ speedScale*speed*GameAlgorithm.GetMoveSpeedScaleWithStorageLevel(storage.level) *Time.deltaTime,rect.anchoredPosition.y);
                 // The label threshold is rerolled every frame, so the label appears somewhere
                 // between x 830 and 900 rather than at a fixed point.

@@ -260,11 +260,10 @@ public class ProductLine : KLBehavior,IOptimize
 
     public RuntimeAnimatorController GetAnimatorController()
     {
-        int num = index;
         // Falls back to the first animation if the list is shorter than the number of lines.
-        if (num < GameAlgorithm.hamsterAnimationList.Count)
+        if (index < GameAlgorithm.hamsterAnimationList.Count)
         {
-            return GameAlgorithm.hamsterAnimationList[num];
+            return GameAlgorithm.hamsterAnimationList[index];
         }
         else
         {

@@ -36,8 +36,7 @@ public class ProductLineIntro {
 	public string GetSpeedRate(int offset){
         // Truncates rather than rounds: level 3, offset 1 gives 100 + 3 * 3.08 = 109.24, shown as
         // "109%". The invariant culture keeps '.' as the separator being split on.
-        string str = string.Format("{0}%", (((100d + (level - 1+ offset) * 3.08d)).ToString(CultureInfo.InvariantCulture)).Split(new char[] { '.' })[0]);
-        return str;
+        return string.Format("{0}%", (((100d + (level - 1+ offset) * 3.08d)).ToString(CultureInfo.InvariantCulture)).Split(new char[] { '.' })[0]);
 	}
 
 	public float GetSpeedRate(){

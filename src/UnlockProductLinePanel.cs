@@ -170,9 +170,7 @@ public class UnlockProductLinePanel : NormalPanel, IObserver
 
     public void UniEventHandler(UniEventArgs arg)
     {
-        UniEventType type = arg.eventType;
-
-        switch (type)
+        switch (arg.eventType)
         {
             case UniEventType.OnDontLeaveGun:
                 if (gameObject.activeSelf)
