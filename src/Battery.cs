@@ -69,13 +69,13 @@ public class Battery : KLBehavior
 
         // The battery is marked ready at 100 percent; Update moves it once the line trigger is
         // unoccupied.
-        int val = capacity.Percent(currentPow);
-        if (val >= 100)
+        int percent = capacity.Percent(currentPow);
+        if (percent >= 100)
         {
             alreadyToSend = true;
         }
 
-        progress.Value = val / 100f;
+        progress.Value = percent / 100f;
     }
 
     public void StockInConveyor()

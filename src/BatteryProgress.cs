@@ -25,15 +25,15 @@ public class BatteryProgress : MonoBehaviour
 	// Update is called once per frame
 	void Update ()
 	{
-		// value2 runs from 0 to offset as value runs from 0 to 1; e.g. with offset 87 and value
+		// fillHeight runs from 0 to offset as value runs from 0 to 1; e.g. with offset 87 and value
 		// 0.5, it is 43.5.
-		float value2 = (percentUnit * value * 100);
+		float fillHeight = (percentUnit * value * 100);
 
 		// The mask shrinks and rises while the unmask grows, both clamped to [0, offset].
-		mask.sizeDelta = new Vector2(mask.sizeDelta.x, Mathf.Clamp(offset - value2, 0, offset));
-		mask.anchoredPosition = new Vector2(mask.anchoredPosition.x, value2 + maskInitY);
+		mask.sizeDelta = new Vector2(mask.sizeDelta.x, Mathf.Clamp(offset - fillHeight, 0, offset));
+		mask.anchoredPosition = new Vector2(mask.anchoredPosition.x, fillHeight + maskInitY);
 
-		unmask.sizeDelta = new Vector2(unmask.sizeDelta.x, Mathf.Clamp(value2, 0, offset));
+		unmask.sizeDelta = new Vector2(unmask.sizeDelta.x, Mathf.Clamp(fillHeight, 0, offset));
 	}
 
 	void OnEnable()

@@ -147,8 +147,8 @@ public class FinalGoods : KLBehavior {
         } else if (!showMoneyOnce) {
             // A new random threshold is drawn every frame, so the popup appears somewhere around x
             // 800 to 860.
-            float f = Random.Range(800, 860);
-            if (rect.anchoredPosition.x > f) {
+            float showX = Random.Range(800, 860);
+            if (rect.anchoredPosition.x > showX) {
                 showMoneyOnce = true;
                 // The popup shows only the money bonuses, not the profit multiplier added at
                 // payout, so it can differ from the cash paid.

@@ -188,16 +188,16 @@ public class Storage : KLBehavior
 
     private void SpawnFinalGoods(BigInteger profit, float CountBatteryCapacityNum)
     {
-        GameObject obj = LeanPool.Spawn(hamalPrefab);
-        obj.transform.SetParent(this.transform);
-        obj.transform.SetAsFirstSibling();
-        obj.GetComponent<RectTransform>().anchoredPosition = spawnPoint.anchoredPosition;
-        obj.GetComponent<RectTransform>().Rotate(new Vector3(0, 0, 33));
-        obj.GetComponent<FinalGoods>().Initialize(profit, this, 1f, CountBatteryCapacityNum);
+        GameObject goods = LeanPool.Spawn(hamalPrefab);
+        goods.transform.SetParent(this.transform);
+        goods.transform.SetAsFirstSibling();
+        goods.GetComponent<RectTransform>().anchoredPosition = spawnPoint.anchoredPosition;
+        goods.GetComponent<RectTransform>().Rotate(new Vector3(0, 0, 33));
+        goods.GetComponent<FinalGoods>().Initialize(profit, this, 1f, CountBatteryCapacityNum);
         // Spawn time and last item are recorded here, which is what the interval and distance
         // checks in Update read.
         lastSpawnTime = Time.time;
-        lastHamster = obj;
+        lastHamster = goods;
     }
 
     private void LateUpdate()
@@ -207,8 +207,8 @@ public class Storage : KLBehavior
         if (spawnScale > 1f)
         {
             currMinDis = slideMindDis;
-            float spawnTime = Time.time - speedUPTime;
-            if (spawnTime > GameAlgorithm.GetConveyorSpeedSlideDuration())
+            float elapsed = Time.time - speedUPTime;
+            if (elapsed > GameAlgorithm.GetConveyorSpeedSlideDuration())
             {
                 currMinDis = minDis;
                 spawnScale = 1;
