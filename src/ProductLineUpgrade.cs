@@ -539,10 +539,9 @@ public class ProductLineUpgrade : NormalPanel, IObserver
     }
 
     /// <summary>
-    /// Parameters are named in reverse order from how they are passed and are not used; the price
-    /// comes from cost_five.
+    /// The parameters are not used; the price comes from cost_five.
     /// </summary>
-    void CheckUpgradeFive(int lineIndex, int level)
+    void CheckUpgradeFive(int level, int lineIndex)
     {
         BigInteger _levelupCost = cost_five;
         if (Config.moreAccount > 0)
