@@ -49,7 +49,7 @@ public class ClickFlyItemRewardPanel : NormalPanel
 		// Starts at zero scale so Show can grow the panel to full size with an elastic ease.
 		selfRectTr.transform.localScale = Vector2.zero;
 		selfRectTr.gameObject.SetActive(true);
-		var show = selfRectTr.Show().SetEase(Ease.OutElastic);
+		selfRectTr.Show().SetEase(Ease.OutElastic);
 
 		GameAlgorithm.hallowData.TotalMonsterNum[Type]++;
 		GameAlgorithm.hallowData.TodayMonsterNum[Type]++;
