@@ -123,10 +123,10 @@ public class GameDoubleBuff : KLBehavior {
 
     void UpdateButton(){
         int count = GameController.GetDoubleBuffCount();
-        int nextDurationMin = GetDurationWithCount(count);
+        int nextDuration = GetDurationWithCount(count);
                 
         // The label is in minutes; 432000 / 60 gives "7200" followed by the localized suffix.
-        txt_show.text = string.Concat((nextDurationMin/60).ToString(),  content);
+        txt_show.text = string.Concat((nextDuration/60).ToString(),  content);
     }
     public void StartDoubleBuff () {
         { CommonWorkFlow.SoundManager.MSoundManager.PlaySound("se", 1.0f); }
