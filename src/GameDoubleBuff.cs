@@ -176,7 +176,7 @@ public class GameDoubleBuff : KLBehavior {
         }
     }
 
-    void pv()
+    void OnVideoAdCallback()
     {
         SDKSupervisorDemo._ins.log2TT("gt_ad_show_end",
            new string[] { "lev", "ad_type", "ad_position_type", "ad_position", "ad_reason" },

@@ -329,7 +329,7 @@ public class SignInView : MonoBehaviour
     /// <summary>
     /// Repeats the end-of-ad events of the doubled click and pays the doubled reward.
     /// </summary>
-    void aas()
+    void OnVideoAdCallback()
     {
         SDKSupervisorDemo._ins.log2TT("gt_ad_show_end", new[] { "lev", "ad_type", "ad_position_type", "ad_position", "ad_reason", "ad_reasonid" }, new[] { GameController.GetUiLevel().ToString(), "video", "多倍奖励", "diamond_sign", "0", "0" });
         SDKSupervisorDemo.NewDesignEvent("Signin_ads_end:2");

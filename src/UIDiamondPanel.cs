@@ -701,7 +701,7 @@ public class UIDiamondPanel : NormalPanel
         }
     }
 
-    private void abb()
+    private void OnVideoAdCallback()
     {
         SDKSupervisorDemo._ins.log2TT("gt_ad_show_end",
             new string[] { "lev", "ad_type", "ad_position_type", "ad_position", "ad_reason", "ad_reasonid" },
