@@ -89,11 +89,11 @@ public class GameOverRewardPanel : NormalPanel
             InitPanelInfo(obj.commonFloat, obj.commonInt);
 
             float time = obj.commonFloat;
-            float holdAccleratorThread = obj.floatArGreenTime;
+            float holdAccleratorSeconds = obj.floatArGreenTime;
 
             // This is the share of the race spent holding the accelerator, as a percentage; for
             // example, 6 s held over a 30 s race gives 20.
-            float holdAccleratorTime = holdAccleratorThread / time * 100;
+            float holdAccleratorPercent = holdAccleratorSeconds / time * 100;
 
             // A time below 20 or at 90 and above leaves x at its value from the previous match,
             // because no branch sets it.
@@ -103,10 +103,10 @@ public class GameOverRewardPanel : NormalPanel
             else if (time >= 35 && time < 40) { x = 3; }
             else if (time >= 40 && time < 90) { x = 4; }
             // A share of 80 or more, or a negative one, leaves y at its previous value.
-            if (holdAccleratorTime >= 0f && holdAccleratorTime < 20f) { y = 0; }
-            else if (holdAccleratorTime >= 20f && holdAccleratorTime < 40f) { y = 1; }
-            else if (holdAccleratorTime >= 20f && holdAccleratorTime < 60f) { y = 2; }
-            else if (holdAccleratorTime >= 60f && holdAccleratorTime < 80f) { y = 3; }
+            if (holdAccleratorPercent >= 0f && holdAccleratorPercent < 20f) { y = 0; }
+            else if (holdAccleratorPercent >= 20f && holdAccleratorPercent < 40f) { y = 1; }
+            else if (holdAccleratorPercent >= 20f && holdAccleratorPercent < 60f) { y = 2; }
+            else if (holdAccleratorPercent >= 60f && holdAccleratorPercent < 80f) { y = 3; }
 
             // The event name is built from the two buckets; for example, a 27 s race with 30% held
             // sends "pk_main_finish_1_1".
