@@ -190,7 +190,7 @@ public class GameOverRewardPanel : NormalPanel
             GameController._instance.mLogicScheduler.UnSchedule("GameOverRewardPanelCheckAdsButton");
             GameOverRewardPanelObj.gameObject.SetActive(false);
             // The game speed returns to 2 only while a countdown buff of type 0 is still running.
-            if (ADS.Instance.randombuff.countdownTime > 0 && (int)ADS.Instance.randombuff.type == 0)
+            if (ADS.Instance.randombuff.countdownTime > 0 && ADS.Instance.randombuff.type == RandomBuffType.Speed)
             {
                 Time.timeScale = 2;
             }
