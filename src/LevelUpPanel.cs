@@ -118,10 +118,10 @@ public class LevelUpPanel : NormalPanel
         else
         {
             LevelupAction(type);
-            int temp = GameController.GetLevel() + 1;
+            int uiLevel = GameController.GetLevel() + 1;
             // Full-screen ads are considered only on levels above 8 that divide by 3, such as 9,
             // 12 and 15.
-            if (temp > 8 && temp % 3 == 0)
+            if (uiLevel > 8 && uiLevel % 3 == 0)
             {
                 // Zero means no full-screen ad has been shown yet, so the cooldown is skipped the
                 // first time.
