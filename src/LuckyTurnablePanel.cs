@@ -232,8 +232,8 @@ public class LuckyTurnablePanel : MonoBehaviour
             // RewardValue as a plain number.
             if (item.Type == 0)
             {
-               var stringMoney = CountRewardMoney(GameAlgorithm.TurnableRewwardItemInfoList[i].RewardValue);        // 广告转盘的收益
-                rewardItemText[i].text = stringMoney.ToUnitDecimal(1);                             // 这个转盘的每个item的物体对应的金额
+               var rewardMoney = CountRewardMoney(GameAlgorithm.TurnableRewwardItemInfoList[i].RewardValue);        // 广告转盘的收益
+                rewardItemText[i].text = rewardMoney.ToUnitDecimal(1);                             // 这个转盘的每个item的物体对应的金额
             }
             else
             {
