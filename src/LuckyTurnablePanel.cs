@@ -254,15 +254,15 @@ public class LuckyTurnablePanel : MonoBehaviour
         var rewardMoney = GameController.GetCurrentLevelupNeed();                             // 获取收益基值      
         // The multiplier is cut off at 3 decimals by the int cast. For example, a base of 10000
         // with multiplier 1.5 gives 10000*1500/1000 = 15000.
-        rewardMoney = rewardMoney * (BigInteger)(int)(itemRewardNum * 1000) / (BigInteger)1000;   // 每个转盘不同物体的对应倍数值
+        rewardMoney = rewardMoney * (int)(itemRewardNum * 1000) / 1000;   // 每个转盘不同物体的对应倍数值
         int maxProductLineLevel = GameController.GetMaxProductLineLevel();                     // 产品线获取
         MutilPowerData MutilPowerData= GameController.RenturnMutilPowerData(maxProductLineLevel);
         if (MutilPowerData != null)
         {
             // Multiply before dividing by 1000 so the base is not truncated first. A multiplier of
             // 2.25 adds ×2250/1000.
-            rewardMoney = rewardMoney * (BigInteger)(int)(MutilPowerData.profitTypeMulti*1000); // 更新收益金额
-            rewardMoney = rewardMoney / (BigInteger)1000;
+            rewardMoney = rewardMoney * (int)(MutilPowerData.profitTypeMulti*1000); // 更新收益金额
+            rewardMoney = rewardMoney / 1000;
         }
         return rewardMoney;
     }
@@ -608,7 +608,7 @@ public class LuckyTurnablePanel : MonoBehaviour
         {
             // The doubling uses BigInteger, so it cannot overflow. The diamond branch doubles an
             // int.
-            DalmeRex.Observer.Send(null, UniEventType.OnUpdateMoney, rewardProfit * (BigInteger)2);    // 给玩家加对应金额
+            DalmeRex.Observer.Send(null, UniEventType.OnUpdateMoney, rewardProfit * 2);    // 给玩家加对应金额
 
             MSoundManager.PlaySound("getGold", 1f);
             ADS.Instance.PlayAnimation_Gather(1);
@@ -618,8 +618,8 @@ public class LuckyTurnablePanel : MonoBehaviour
                 GameController.GetUiLevel().ToString(),
                 "金币",
                 "diamond_draw",
-                GameController.SplitStr((rewardProfit * (BigInteger)2).ToString()),
-                GameController.ReturnStrLength((rewardProfit * (BigInteger)2).ToString()),
+                GameController.SplitStr((rewardProfit * 2).ToString()),
+                GameController.ReturnStrLength((rewardProfit * 2).ToString()),
                 GameController.SplitStr(GameController.GetMoney().ToString()),
                 GameController.ReturnStrLength(GameController.GetMoney().ToString())
                 });
