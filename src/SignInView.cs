@@ -26,7 +26,7 @@ public class SignInView : MonoBehaviour
     //签到行文本
     private Text[] itemLineText;
 
-    private Text[] awakeCountText;
+    private Text[] awardCountText;
     //完成签到对象
     private GameObject[] finishSignInObj;
 
@@ -62,7 +62,7 @@ public class SignInView : MonoBehaviour
 
         itemLineText = new Text[signInItems.Length];
         finishSignInObj = new GameObject[signInItems.Length];
-        awakeCountText = new Text[signInItems.Length];
+        awardCountText = new Text[signInItems.Length];
 
         // The reward label for item i reads GameAlgorithm.DailSignGemNum[i], so that table needs
         // at least as many entries as there are ItemList buttons.
@@ -73,9 +73,9 @@ public class SignInView : MonoBehaviour
             finishSignInObj[i] = signInItems[i].transform.Find("Finish").gameObject;
 
 
-            awakeCountText[i] = signInItems[i].transform.Find("AwardCount").GetComponent<Text>();
+            awardCountText[i] = signInItems[i].transform.Find("AwardCount").GetComponent<Text>();
 
-            awakeCountText[i].text = GameAlgorithm.DailSignGemNum[i].ToString();
+            awardCountText[i].text = GameAlgorithm.DailSignGemNum[i].ToString();
         }
 
         // All line texts share the first item's colour, which is used later to undo the white
