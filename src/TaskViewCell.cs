@@ -97,7 +97,7 @@ public class TaskViewCell : BaseCell<TaskCellData>
 
         // The 0.03 offset leaves a visible sliver at zero progress, e.g. 0/10 gives 0.03. Unity
         // clamps the value to the slider's range.
-        slider.value = (float)tempInt_taskGoal / (float)targeInt_taskGoal + 0.03f;
+        slider.value = (float)tempInt_taskGoal / targeInt_taskGoal + 0.03f;
 
 
         // Resets the state left by the item this cell last showed.
