@@ -50,9 +50,7 @@ public class TaskViewController : BaseController<TaskCellData>
             if (tempLsit.Count - 1 < countIndex)
             {
 
-                TaskCellData tempTCellData= tempLsit[tempLsit.Count - 1];
-                
-                targeInt_taskGoal = tempTCellData.int_taskGoal;
+                targeInt_taskGoal = tempLsit[tempLsit.Count - 1].int_taskGoal;
             }
             else
             {
