@@ -31,7 +31,7 @@ public class PK_HamsterMove : MonoBehaviour
     [HideInInspector]
     public FloatEnergyMove floatEnergy;
 
-    private CEventObj obj = new CEventObj();
+    private CEventObj floorSpeedEvent = new CEventObj();
 
     private Animator mineAnimator;
     private float timersa;
@@ -74,10 +74,10 @@ public class PK_HamsterMove : MonoBehaviour
                     {
                         floorSpeed = playerSpeed;
                         playerSpeed = 0;
-                        obj.commonBool = true;
-                        obj.commonFloat = floorSpeed;
-                        CEventMonitor<CEventObj>.DisPatchEvent("SetRobotHamsterFloorSpeed", obj);
-                        CEventMonitor<CEventObj>.DisPatchEvent("FloorMove", obj);
+                        floorSpeedEvent.commonBool = true;
+                        floorSpeedEvent.commonFloat = floorSpeed;
+                        CEventMonitor<CEventObj>.DisPatchEvent("SetRobotHamsterFloorSpeed", floorSpeedEvent);
+                        CEventMonitor<CEventObj>.DisPatchEvent("FloorMove", floorSpeedEvent);
                     }
                     floorSpeed = CalculateAcceleration(floorSpeed);
                     mineAnimator.speed = MineAnimatorSpeedController(floorSpeed);
@@ -241,12 +241,12 @@ public class PK_HamsterMove : MonoBehaviour
         }
         else
         {
-            float num1 = speed - floatEnergy.MinSpeed;//speed大于min
-            float num2 = Config.pkAnimatorMaxSpeed - Config.pkAnimatorMinSpeed;//maxAnimatorSpeed大于minAnimatorSpeed
-            // This assumes speedD_Value is MaxSpeed minus MinSpeed; num1 is above zero because the
-            // min case returns earlier.
-            float num3 = floatEnergy.speedD_Value / (float)num1;
-            resultValue = num2 / (float)num3 + Config.pkAnimatorMinSpeed;
+            float speedAboveMin = speed - floatEnergy.MinSpeed;//speed大于min
+            float animatorSpeedRange = Config.pkAnimatorMaxSpeed - Config.pkAnimatorMinSpeed;//maxAnimatorSpeed大于minAnimatorSpeed
+            // This assumes speedD_Value is MaxSpeed minus MinSpeed; speedAboveMin is above zero
+            // because the min case returns earlier.
+            float speedRangeRatio = floatEnergy.speedD_Value / (float)speedAboveMin;
+            resultValue = animatorSpeedRange / (float)speedRangeRatio + Config.pkAnimatorMinSpeed;
         }
         return resultValue;
 
