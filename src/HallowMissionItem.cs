@@ -68,7 +68,7 @@ public class HallowMissionItem : MonoBehaviour
             num_Txt.text = Currentnum + " / " + targetnum;
             // Progress shows as a ratio, for example 3 kills of a target of 10 fills 0.3 of the
             // bar.
-            Schedule_img.fillAmount = (float)Currentnum / (float)targetnum;
+            Schedule_img.fillAmount = Currentnum / targetnum;
 
             if (Currentnum >= targetnum)
             {

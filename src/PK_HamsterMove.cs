@@ -245,8 +245,8 @@ public class PK_HamsterMove : MonoBehaviour
             float animatorSpeedRange = Config.pkAnimatorMaxSpeed - Config.pkAnimatorMinSpeed;//maxAnimatorSpeed大于minAnimatorSpeed
             // This assumes speedD_Value is MaxSpeed minus MinSpeed; speedAboveMin is above zero
             // because the min case returns earlier.
-            float speedRangeRatio = floatEnergy.speedD_Value / (float)speedAboveMin;
-            resultValue = animatorSpeedRange / (float)speedRangeRatio + Config.pkAnimatorMinSpeed;
+            float speedRangeRatio = floatEnergy.speedD_Value / speedAboveMin;
+            resultValue = animatorSpeedRange / speedRangeRatio + Config.pkAnimatorMinSpeed;
         }
         return resultValue;
 

@@ -292,7 +292,7 @@ public class UIHamster_IntroductionPanel : NormalPanel
         contentTex.text = string.Format(timetext, timeSpan.Hours, timeSpan.Minutes);
 
         adminBtnText.text = GameAlgorithm.cacualteCost().lvupDiamondCost.ToString();
-        adminSlider.value = (GameController.GainUserData().AdminPlayerIndex + 1f) / (float)GameAlgorithm.WorldAdminConfigs.Count + 0.03f;
+        adminSlider.value = (GameController.GainUserData().AdminPlayerIndex + 1f) / GameAlgorithm.WorldAdminConfigs.Count + 0.03f;
     }
 
     public void OpenOnshow()

@@ -605,7 +605,7 @@ public class UIPKGamePanel : NormalPanel
                 // The float Random.Range includes both ends, so adding 1f lets the record go up to
                 // pk_ai_time_ceil + 1. For example, floor 30 and ceil 40 give a value anywhere
                 // from 30.0 to 41.0.
-                robotData.personalRecordTime = UnityEngine.Random.Range((float)copyRobotJsonData[j].pk_ai_time_floor, copyRobotJsonData[j].pk_ai_time_ceil + 1f);
+                robotData.personalRecordTime = UnityEngine.Random.Range(copyRobotJsonData[j].pk_ai_time_floor, copyRobotJsonData[j].pk_ai_time_ceil + 1f);
                 robotData.icon_SpriteArrayIndex = UnityEngine.Random.Range(0, GameAlgorithm.hamsterPKGameIconSpriteDic.Count);
                 robotData.pk_ai_speed_floor = copyRobotJsonData[j].pk_ai_speed_floor;
                 robotData.pk_ai_speed_ceil = copyRobotJsonData[j].pk_ai_speed_ceil;                
