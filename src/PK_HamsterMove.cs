@@ -36,7 +36,7 @@ public class PK_HamsterMove : MonoBehaviour
     private Animator mineAnimator;
     private float timersa;
     /// <summary>
-    /// beginAccelerateTime and timersa are never read in the shown code.
+    /// beginAccelerateTime and timersa are never read.
     /// </summary>
     private float beginAccelerateTime = 4;
 
