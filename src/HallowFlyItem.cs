@@ -76,15 +76,15 @@ public class HallowFlyItem : MonoBehaviour
         _type = type;
         anItemFly.Play();
         float proportionY = 0.3f;
-        float targetY;
+        float startY;
         // End y, drawn independently of the start y, so the path slants; with a 1920 px screen
         // both fall within ±576.
-        float yM =
+        float endY =
             UnityEngine.Random.Range(-Screen.height * proportionY, Screen.height * proportionY);
-        targetY = UnityEngine.Random.Range(-Screen.height * proportionY, Screen.height * proportionY);
+        startY = UnityEngine.Random.Range(-Screen.height * proportionY, Screen.height * proportionY);
         // Starts off-screen at x -1000 and moves linearly to x 1000; on arrival it destroys
         // itself.
-        selfRectTr.anchoredPosition = new Vector2(-1000f, targetY);
+        selfRectTr.anchoredPosition = new Vector2(-1000f, startY);
         // A type outside 0–2 shows no visual and logs no show event.
         switch (type)
         {
@@ -100,7 +100,7 @@ public class HallowFlyItem : MonoBehaviour
         }
         UpdateAnimTime();
         //添加动画结束监听
-        DOTween.To(() => selfRectTr.anchoredPosition, x => selfRectTr.anchoredPosition = x, new Vector2(1000, yM),
+        DOTween.To(() => selfRectTr.anchoredPosition, x => selfRectTr.anchoredPosition = x, new Vector2(1000, endY),
                     speedTime)
                 .SetEase(Ease.Linear)
                 .OnComplete(() => { DestroySelf(); });
