@@ -53,14 +53,14 @@ public class HallowMissionItem : MonoBehaviour
     {
         // Each mission type keeps its own progress record, selected by the type passed to
         // InitCell.
-        HallowMission herolocInfo = GameAlgorithm.HallowMissionItemDataList[_infoType];
+        HallowMission missionProgress = GameAlgorithm.HallowMissionItemDataList[_infoType];
 
 
-         if (herolocInfo.isMax == false)
+         if (missionProgress.isMax == false)
         {
             // Missions are stored flat with MissionLength entries per type, so type 2 at step 3
             // with length 5 reads entry 2*5+3 = 13.
-            HallowMissionInfo infoData = GameAlgorithm.HallowMissionInfoList[_infoType * MissionLength + herolocInfo.Index];
+            HallowMissionInfo infoData = GameAlgorithm.HallowMissionInfoList[_infoType * MissionLength + missionProgress.Index];
             float Currentnum =   GameAlgorithm.hallowData.TotalMonsterNum[_infoType];
             int targetnum = infoData.MissionTargetNum;
 

@@ -211,27 +211,27 @@ public class HallowMissionShopPanel : NormalPanel
     int rewardNum;
     private void MissilonLevelUp(string keyName, CEventObj CEventObj)
     {
-        HallowMission currentInfo = GameAlgorithm.HallowMissionItemDataList[CEventObj.MissionType];
+        HallowMission missionProgress = GameAlgorithm.HallowMissionItemDataList[CEventObj.MissionType];
 
         // Each task type owns MissionLength consecutive entries in HallowMissionInfoList, as
         // HallowMissionItem shows them. For example, type 1 at Index 2 reads entry 1*5+2 = 7.
-        CurrentInfo = GameAlgorithm.HallowMissionInfoList[CEventObj.MissionType * MissionLength + currentInfo.Index];
+        CurrentInfo = GameAlgorithm.HallowMissionInfoList[CEventObj.MissionType * MissionLength + missionProgress.Index];
         // The reward is read before Index goes up, so the ad panel offers the step that was just
         // finished.
         rewardNum = CurrentInfo.RewardNum;
-        currentInfo.Index += 1;
-        if (currentInfo.Index >= MissionLength)
+        missionProgress.Index += 1;
+        if (missionProgress.Index >= MissionLength)
         {
             // Index is clamped to MissionLength and isMax is set, which later moves the row to the
             // end of the list.
-            currentInfo.Index = MissionLength;
-            currentInfo.isMax = true;
+            missionProgress.Index = MissionLength;
+            missionProgress.isMax = true;
         }
         AdsReward_Txt.text = rewardNum + "糖果";
         SDKSupervisorDemo.NewDesignEvent("halloween_task_click" + CurrentInfo.Id);
         // HallowMission is written back after editing, because the local copy would not change the
         // list if the type is a struct.
-        GameAlgorithm.HallowMissionItemDataList[CEventObj.MissionType] = currentInfo;
+        GameAlgorithm.HallowMissionItemDataList[CEventObj.MissionType] = missionProgress;
         OpenAdsPanel();
     }
     public void UpdateMissilonCell()
