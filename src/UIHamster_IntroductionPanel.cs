@@ -93,9 +93,9 @@ public class UIHamster_IntroductionPanel : NormalPanel
         tip_SignInButton.onClick.AddListener(() =>
         {
             SoundManager.MSoundManager.PlaySound(SoundManager.CommonSoundList.se, 1f);
-            Tweener tweener2 = noEnoughDiamandTipRect.DOScale(0, .2f);
-            tweener2.SetEase(Ease.Linear);
-            tweener2.OnComplete(() =>
+            Tweener tweener = noEnoughDiamandTipRect.DOScale(0, .2f);
+            tweener.SetEase(Ease.Linear);
+            tweener.OnComplete(() =>
             {
                 isInTip = false;
                 noEnoughDiamandTip.SetActive(false);
@@ -114,10 +114,10 @@ public class UIHamster_IntroductionPanel : NormalPanel
         {
             SoundManager.MSoundManager.PlaySound(SoundManager.CommonSoundList.se, 1f);
 
-            Tweener tweener2 = noEnoughDiamandTipRect.DOScale(0, .2f);
-            tweener2.SetEase(Ease.Linear);
+            Tweener tweener = noEnoughDiamandTipRect.DOScale(0, .2f);
+            tweener.SetEase(Ease.Linear);
 
-            tweener2.OnComplete(() =>
+            tweener.OnComplete(() =>
             {
                 isInTip = false;
                 noEnoughDiamandTip.SetActive(false);
@@ -211,9 +211,9 @@ public class UIHamster_IntroductionPanel : NormalPanel
         LocationToEnoughtDiamondHamster();
     }
 
-    void OnToggleListener(bool arg0)
+    void OnToggleListener(bool isOn)
     {
-        if (!arg0)
+        if (!isOn)
         {
             return;
         }
@@ -387,21 +387,21 @@ public class UIHamster_IntroductionPanel : NormalPanel
     {
         for (int i = 0; i < GameAlgorithm.hamsterIllustratedSpriteList.Count; i++)
         {
-            HamsterIntroductionItem obj = Instantiate(hamsterItemPrefab, hamsterParent);
+            HamsterIntroductionItem item = Instantiate(hamsterItemPrefab, hamsterParent);
             switch (i % 3)
             {
                 case 0:
-                    obj._hamsterType = HamsterBookType.moreGold;
+                    item._hamsterType = HamsterBookType.moreGold;
                     break;
                 case 1:
-                    obj._hamsterType = HamsterBookType.moreExp;
+                    item._hamsterType = HamsterBookType.moreExp;
                     break;
                 case 2:
-                    obj._hamsterType = HamsterBookType.levelupCount;
+                    item._hamsterType = HamsterBookType.levelupCount;
                     break;
             }
-            obj.id_Hamster = i;
-            hamsterItemList.Add(obj);
+            item.id_Hamster = i;
+            hamsterItemList.Add(item);
         }
     }
     /// <summary>
@@ -505,9 +505,9 @@ public class UIHamster_IntroductionPanel : NormalPanel
             return;
         }
         SoundManager.MSoundManager.PlaySound(SoundManager.CommonSoundList.se, 1f);
-        Tweener tweener2 = noEnoughDiamandTipRect.DOScale(0, .2f);
-        tweener2.SetEase(Ease.Linear);
-        tweener2.OnComplete(() =>
+        Tweener tweener = noEnoughDiamandTipRect.DOScale(0, .2f);
+        tweener.SetEase(Ease.Linear);
+        tweener.OnComplete(() =>
         {
             isInTip = false;
             noEnoughDiamandTip.SetActive(false);
