@@ -142,10 +142,10 @@ public class PKGamePanel : MonoBehaviour {
             schedule += Time.fixedDeltaTime;
             for (int i = 0; i < floorTrArray.Length; i++) {
                 if (floorTrArray[i].isMove) {
-                    Vector3 originPos = floorTrArray[i].transform.localPosition;
+                    Vector3 floorPos = floorTrArray[i].transform.localPosition;
                     // When a floor has scrolled past its OverPos it jumps back to its origin, and
                     // the mile counter advances, giving an endless two-tile track.
-                    if (originPos.x <= -floorTrArray[i].OverPos.x) {
+                    if (floorPos.x <= -floorTrArray[i].OverPos.x) {
                         floorTrArray[i].transform.localPosition = floorTrArray[i].originPos;
                         LoopFloorBulid(string.Empty, null);
                     }
@@ -367,9 +367,9 @@ public class PKGamePanel : MonoBehaviour {
             if (!hamsterMoveItem[i].isArriveDestination)
             {
                 //总距离减去位移距离
-                float minSpeedDistance = Config.pkTotalDistance - hamsterMoveItem[i].playerDisplacement;
+                float remainingDistance = Config.pkTotalDistance - hamsterMoveItem[i].playerDisplacement;
                 PKHamsterData robotData = GameAlgorithm.pkRobotHamsterData[i];
-                robotData.personalRecordTime = minSpeedDistance;
+                robotData.personalRecordTime = remainingDistance;
                 GameAlgorithm.pkRobotHamsterData[i] = robotData;
             }
         }
