@@ -133,8 +133,7 @@ public class PKGamePanel : MonoBehaviour {
                             HamsterMoveToDestination(i, HamasterAnimtor[i]);
                         }
                     }
-                    Vector2 relativePos = new Vector2(rate * fillAmountBGRect.rect.width - fillAmountBGRect.rect.width / 2, playerFloat.position.y);
-                    robotFloatArray[i].position = relativePos;
+                    robotFloatArray[i].position = new Vector2(rate * fillAmountBGRect.rect.width - fillAmountBGRect.rect.width / 2, playerFloat.position.y);
                 }
             }
             pkGameCalculateTimeText.text = GameController._instance.ReturnPKPersonalRecordStr(schedule);
@@ -336,8 +335,7 @@ public class PKGamePanel : MonoBehaviour {
         playerFloat.position = new Vector2(-fillAmountBGRect.rect.width / 2, playerFloat.position.y);
         for (int i = 0; i < robotFloatArray.Length; i++)
         {
-            Vector2 relativePos = new Vector2(-fillAmountBGRect.rect.width / 2, playerFloat.position.y);
-            robotFloatArray[i].position = relativePos;
+            robotFloatArray[i].position = new Vector2(-fillAmountBGRect.rect.width / 2, playerFloat.position.y);
         }
         for (int i = 0; i < HamasterAnimtor.Length; i++) {
             HamasterAnimtor[i].speed = 1;
