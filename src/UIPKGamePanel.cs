@@ -585,16 +585,16 @@ public class UIPKGamePanel : NormalPanel
         // With weights 3, 5 and 2 (total 10), a draw of 0 to 2 picks the first row, 3 to 7 the
         // second and 8 to 9 the third.
         int randoWeight = UnityEngine.Random.Range(0, totalWeight);
-        int totalWeight2 = 0;
+        int runningWeight = 0;
 
         for (int j = 0; j < copyRobotJsonData.Count; j++)
         {
-            totalWeight2 += copyRobotJsonData[j].pk_ai_weight;
+            runningWeight += copyRobotJsonData[j].pk_ai_weight;
 
             // This is a cumulative-weight pick: the first row whose running sum exceeds the draw
             // is chosen. If copyRobotJsonData is empty, totalWeight stays 0, the loop never runs
             // and no robot is added.
-            if (randoWeight < totalWeight2)
+            if (randoWeight < runningWeight)
             {
                 robotData = new PKHamsterData();
                 robotData.hamsterID = copyRobotJsonData[j].pk_ai_id;
