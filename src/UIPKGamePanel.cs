@@ -155,7 +155,7 @@ public class UIPKGamePanel : NormalPanel
     /// </summary>
     private void CreateRobot()
     {
-        for (int i = 0; i < 3; i++)
+        for (int i = 0; i < GameAlgorithm.robotCount; i++)
         {
             PK_RobotItem pKRobotItem = Instantiate(_pkRobotItemPre, robotParent);
             pkRobotItemList.Add(pKRobotItem);
@@ -564,7 +564,7 @@ public class UIPKGamePanel : NormalPanel
         {
             GameAlgorithm.pkRobotHamsterData = new List<PKHamsterData>();
             levelRange = GameAlgorithm.pkRobotHamsterJsonData[GameAlgorithm.pkRobotHamsterJsonData.Count-1].pk_ai_level;
-            for (int i = 0; i < 3; i++)
+            for (int i = 0; i < GameAlgorithm.robotCount; i++)
             {
                 CalculateWeight();
             }
@@ -639,7 +639,7 @@ public class UIPKGamePanel : NormalPanel
                 copyRobotJsonData.Add(GameAlgorithm.pkRobotHamsterJsonData[i]);
             }
         }
-        for (int i = 0; i < 3; i++)
+        for (int i = 0; i < GameAlgorithm.robotCount; i++)
         {
             CalculateWeight();
         }
@@ -668,7 +668,7 @@ public class UIPKGamePanel : NormalPanel
         // Slot 3 is the player. Slots 0 to 2 take the robots in the order they appear in
         // GameAlgorithm.pkRobotHamsterData, so the player always lands last in
         // hamsterObj.pkHamsterDataList.
-        int playerIndex = 3;
+        int playerIndex = GameAlgorithm.robotCount;
         int robotIndex = 0;
         for (int i = 0; i < 4; i++)
         {
