@@ -21,18 +21,18 @@ public class PK_AudienceMove : MonoBehaviour
     {
         rect = GetComponent<RectTransform>();
         float newNum = 0;
-        if (Screen.width > 1080)
+        if (Screen.width > GameAlgorithm.standardWidth)
         {
             // Screens wider than 1080 pull the end point back by half the extra width. Example:
             // width 1280 gives newNum 100.
-            newNum = (Screen.width - 1080) / 2f;
+            newNum = (Screen.width - GameAlgorithm.standardWidth) / 2f;
             OverPos = new Vector2(rect.rect.width / 2 + Screen.width / 2 - newNum, transform.localPosition.y);
         }
-        else if (Screen.width < 1080)
+        else if (Screen.width < GameAlgorithm.standardWidth)
         {
             // Narrower screens add half the missing width to half the screen. Example: width 900
             // gives 450 + 90 = 540.
-            newNum = Screen.width / 2f + (1080 - Screen.width) / 2f;
+            newNum = Screen.width / 2f + (GameAlgorithm.standardWidth - Screen.width) / 2f;
             OverPos = new Vector2(rect.rect.width / 2 + newNum, transform.localPosition.y);
         }
         else

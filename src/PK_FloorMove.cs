@@ -33,14 +33,14 @@ public class PK_FloorMove : MonoBehaviour
         float newNum = 0;
         // Same width-based end position rule as PK_AudienceMove, using 1080 as the reference
         // width.
-        if (Screen.width > 1080)
+        if (Screen.width > GameAlgorithm.standardWidth)
         {
-            newNum = (Screen.width - 1080) / 2f;
+            newNum = (Screen.width - GameAlgorithm.standardWidth) / 2f;
             OverPos = new Vector2(rect.rect.width / 2 + Screen.width / 2 - newNum, transform.localPosition.y);
         }
-        else if (Screen.width < 1080)
+        else if (Screen.width < GameAlgorithm.standardWidth)
         {
-            newNum = Screen.width / 2f + (1080 - Screen.width) / 2f;
+            newNum = Screen.width / 2f + (GameAlgorithm.standardWidth - Screen.width) / 2f;
             OverPos = new Vector2(rect.rect.width / 2 + newNum, transform.localPosition.y);
         }
         else
