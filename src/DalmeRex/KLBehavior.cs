@@ -13,14 +13,14 @@ namespace DalmeRex
         /// </summary>
         public virtual void Awake()
         {
-            var temp_Trb_Attributes = GetAttributes<SubscribeAttribute>();
-            if (temp_Trb_Attributes.Length != 0)
+            var subscribeAttributes = GetAttributes<SubscribeAttribute>();
+            if (subscribeAttributes.Length != 0)
             {
-                Observer.AddListener(this, temp_Trb_Attributes[0].types);
+                Observer.AddListener(this, subscribeAttributes[0].types);
             }
 
-            var tem_Sgl_Attributes = GetAttributes<SingletonAttribute>();
-            if (tem_Sgl_Attributes.Length != 0)
+            var singletonAttributes = GetAttributes<SingletonAttribute>();
+            if (singletonAttributes.Length != 0)
             {
                 Singleton.AddInstance(this);
             }
@@ -42,22 +42,22 @@ namespace DalmeRex
 
         T[] GetAttributes<T>()
         {
-            List<T> lst_Trb = new List<T>();
+            List<T> matches = new List<T>();
             // false skips inherited attributes, so a subclass is not registered through its base
             // class's marker.
-            var temp_Attributes = GetType().GetCustomAttributes(false);
-            if (temp_Attributes.Length > 0)
+            var attributes = GetType().GetCustomAttributes(false);
+            if (attributes.Length > 0)
             {
-                for (int i = 0; i < temp_Attributes.Length; i++)
+                for (int i = 0; i < attributes.Length; i++)
                 {
                     // Exact type match; attributes derived from T are not returned.
-                    if (typeof(T) == temp_Attributes[i].GetType())
+                    if (typeof(T) == attributes[i].GetType())
                     {
-                        lst_Trb.Add((T)temp_Attributes[i]);
+                        matches.Add((T)attributes[i]);
                     }
                 }
             }
-            return lst_Trb.ToArray();
+            return matches.ToArray();
         }
 
     }
