@@ -30,14 +30,14 @@ public class ResolutionAdaptation :KLBehavior {
         }
         else
         {
-            float aspectRatio4 = 1920f / 1080f;
+            float standardAspectRatio = 1920f / 1080f;
             float standard = 960f;  //实际游戏面板的短边
 
             Resolution resolution = Screen.currentResolution;
-            float w = resolution.height;
-            float h = resolution.width;
-            float aspectRatio = w / h;
-                 diff = aspectRatio / aspectRatio4;
+            float height = resolution.height;
+            float width = resolution.width;
+            float aspectRatio = height / width;
+                 diff = aspectRatio / standardAspectRatio;
             float newY = -standard * (diff - 1);
             float newOrthoSize = standard * diff;
             //camera开始改变
