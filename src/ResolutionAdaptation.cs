@@ -44,7 +44,7 @@ public class ResolutionAdaptation :KLBehavior {
             cam.transform.position = new Vector3(cam.transform.position.x, newY, cam.transform.position.z);
             Canvas_ui.anchoredPosition = cam.transform.position;
             cam.orthographicSize = newOrthoSize;
-            Config.cameraSizeOffset = newOrthoSize - 960f;
+            Config.cameraSizeOffset = newOrthoSize - standard;
 
             //画布reset
             content_CaculateBuffTime.anchoredPosition = new Vector2(content_CaculateBuffTime.anchoredPosition.x,
