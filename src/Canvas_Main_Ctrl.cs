@@ -174,18 +174,18 @@ public class Canvas_Main_Ctrl : MonoBehaviour
 
     void MoveRectBtn()
     {
-        RectTransform rect1 = diamondEnvelopesButton.GetComponent<RectTransform>();
-        RectTransform rect2 = hamster_IntroductionButton.GetComponent<RectTransform>();
-        RectTransform rect3 = signIn_Task_AchievementButton.GetComponent<RectTransform>();
+        RectTransform diamondRect = diamondEnvelopesButton.GetComponent<RectTransform>();
+        RectTransform introductionRect = hamster_IntroductionButton.GetComponent<RectTransform>();
+        RectTransform signInRect = signIn_Task_AchievementButton.GetComponent<RectTransform>();
         // The three side buttons slide together from x -82.5 to 67.5, a 150-unit move over one
         // second.
         float x = -82.5f;
 
         DOTween.To(() => x, d => x = d, 67.5f, 1).OnUpdate(() =>
         {
-            rect1.anchoredPosition = new Vector2(x, rect1.anchoredPosition.y);
-            rect2.anchoredPosition = new Vector2(x, rect2.anchoredPosition.y);
-            rect3.anchoredPosition = new Vector2(x, rect3.anchoredPosition.y);
+            diamondRect.anchoredPosition = new Vector2(x, diamondRect.anchoredPosition.y);
+            introductionRect.anchoredPosition = new Vector2(x, introductionRect.anchoredPosition.y);
+            signInRect.anchoredPosition = new Vector2(x, signInRect.anchoredPosition.y);
         }).SetEase(Ease.InOutBack);
     }
 
@@ -269,14 +269,14 @@ public class Canvas_Main_Ctrl : MonoBehaviour
         // The event end is shown as the start date plus two days.
         EndHallowTime = BegTime.AddDays(2).ToString("yyyy年MM月dd日");
 
-        TimeSpan TS1 = new TimeSpan(BegTime.Ticks);
-        TimeSpan TS2 = new TimeSpan(EndTime.Ticks);
+        TimeSpan beginSpan = new TimeSpan(BegTime.Ticks);
+        TimeSpan endSpan = new TimeSpan(EndTime.Ticks);
 
-        TimeSpan TS3 = TS1.Subtract(TS2).Duration();
+        TimeSpan elapsed = beginSpan.Subtract(endSpan).Duration();
 
-        // TS3 is the absolute distance between the start date and now, in whole days. When that
+        // elapsed is the absolute distance between the start date and now, in whole days. When that
         // count changes, the three monster counters and mission slots are reset for the new day.
-        if (TS3.Days != GameAlgorithm.hallowData.LastDay)
+        if (elapsed.Days != GameAlgorithm.hallowData.LastDay)
         {
             for (int i = 0; i < 3; i++)
             {
@@ -285,7 +285,7 @@ public class Canvas_Main_Ctrl : MonoBehaviour
                 GameAlgorithm.HallowMissionItemDataList[i] = new HallowMission() { Index = 0, CurrtntInt_taskGoal = 0, isMax = false };
             }
         }
-        GameAlgorithm.hallowData.LastDay = TS3.Days;
+        GameAlgorithm.hallowData.LastDay = elapsed.Days;
 
         // Once the day count reaches the configured length, the event button and the shade behind
         // it are hidden.
@@ -730,10 +730,10 @@ public class Canvas_Main_Ctrl : MonoBehaviour
             return;
         }
 
-        BaseBuff tempbuff = GameAlgorithm.BaseBuffDic[BaseBuffType.LowCapacity.ToString()];
+        BaseBuff buffLow = GameAlgorithm.BaseBuffDic[BaseBuffType.LowCapacity.ToString()];
 
         // An active low-capacity or over-capacity buff hides the warning, whatever the ratio is.
-        if (tempbuff.Duration <= 0)
+        if (buffLow.Duration <= 0)
         {
             BaseBuff buffOver = GameAlgorithm.BaseBuffDic[BaseBuffType.OverCapacity.ToString()];
             if (buffOver.Duration <= 0)
@@ -791,26 +791,26 @@ public class Canvas_Main_Ctrl : MonoBehaviour
 
         for (int i = 0; i < GameAlgorithm.TaskCellDataStringKey.Count; i++)
         {
-            string t1 = GameAlgorithm.TaskCellDataStringKey[i];
-            TaskPlayerDataIndex tempTaskP = GameAlgorithm.TaskPlayerDataIndex[t1];
-            int taskProgress = tempTaskP.CurrtntInt_taskGoal;
+            string taskKey = GameAlgorithm.TaskCellDataStringKey[i];
+            TaskPlayerDataIndex playerTask = GameAlgorithm.TaskPlayerDataIndex[taskKey];
+            int taskProgress = playerTask.CurrtntInt_taskGoal;
 
             int taskGoal = 0;
             // When the player's index has run past the last configured stage, the last stage's
             // goal is reused, so the lookup never reads out of range.
-            if (GameAlgorithm.WorldTaskCellDataDir[t1].Count - 1 < tempTaskP.DataIndex)
+            if (GameAlgorithm.WorldTaskCellDataDir[taskKey].Count - 1 < playerTask.DataIndex)
             {
-                var tempGoal = GameAlgorithm.WorldTaskCellDataDir[t1][GameAlgorithm.WorldTaskCellDataDir[t1].Count - 1];
+                var tempGoal = GameAlgorithm.WorldTaskCellDataDir[taskKey][GameAlgorithm.WorldTaskCellDataDir[taskKey].Count - 1];
                 taskGoal = tempGoal.int_taskGoal;
             }
             else
             {
-                taskGoal = GameAlgorithm.WorldTaskCellDataDir[t1][tempTaskP.DataIndex].int_taskGoal;
+                taskGoal = GameAlgorithm.WorldTaskCellDataDir[taskKey][playerTask.DataIndex].int_taskGoal;
             }
 
             // A task counts only while it is not maxed. One claimable task is enough, so the scan
             // stops at the first hit.
-            if (taskProgress >= taskGoal && !tempTaskP.isMax)
+            if (taskProgress >= taskGoal && !playerTask.isMax)
             {
                 isHaves = true;
                 break;
@@ -864,9 +864,9 @@ public class Canvas_Main_Ctrl : MonoBehaviour
             {
                 // The mission info list holds MissionLength stages per mission row, so row i, stage
                 // Index lives at i*MissionLength+Index. Row 1, stage 2 maps to entry 7.
-                HallowMissionInfo missionTargetNum = GameAlgorithm.HallowMissionInfoList[i * ADS.Instance.HallowShopMissionPanel.MissionLength + MissionInfo.Index];
+                HallowMissionInfo missionStage = GameAlgorithm.HallowMissionInfoList[i * ADS.Instance.HallowShopMissionPanel.MissionLength + MissionInfo.Index];
                 float monsterNum = GameAlgorithm.hallowData.TotalMonsterNum[i];
-                int maxNum = missionTargetNum.MissionTargetNum;
+                int maxNum = missionStage.MissionTargetNum;
                 // A mission is ready once the total monster count reaches the target for its
                 // current stage.
                 if (monsterNum >= maxNum)
@@ -918,8 +918,8 @@ public class Canvas_Main_Ctrl : MonoBehaviour
         GameAlgorithm.TaskPlayerDataIndex.Clear();
         for (int i = 0; i < GameAlgorithm.TaskCellDataStringKey.Count; i++)
         {
-            string t1 = GameAlgorithm.TaskCellDataStringKey[i];
-            GameAlgorithm.TaskPlayerDataIndex.Add(t1, new TaskPlayerDataIndex() { DataIndex = 0, CurrtntInt_taskGoal = 0 });
+            string taskKey = GameAlgorithm.TaskCellDataStringKey[i];
+            GameAlgorithm.TaskPlayerDataIndex.Add(taskKey, new TaskPlayerDataIndex() { DataIndex = 0, CurrtntInt_taskGoal = 0 });
         }
     }
 
