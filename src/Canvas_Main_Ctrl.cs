@@ -373,7 +373,7 @@ public class Canvas_Main_Ctrl : MonoBehaviour
                 string timeStr = serverTime.ToString("yyyy/MM/dd");
                 // Seconds left until midnight of the server day. At 22:30:00 this is 86400 - 81000
                 // = 5400.
-                Config.beijing_Diamond = (int)(86400 - (serverTime.Hour * (60 * 60) + serverTime.Minute * 60 + serverTime.Second));
+                Config.beijing_Diamond = 86400 - (serverTime.Hour * (60 * 60) + serverTime.Minute * 60 + serverTime.Second);
                 if (timeStr != GameController.GainUserData().diamondTimeStr)
                 {
                     // On a new server day, the daily count is treated as refreshed, so only video
@@ -415,7 +415,7 @@ public class Canvas_Main_Ctrl : MonoBehaviour
                 string timeStr = serverTime.ToString("yyyy/MM/dd");
                 // Same midnight countdown as for diamonds, stored for the turntable. At 23:59:30
                 // it is 30.
-                GameAlgorithm.LuckyTurnableUseData.TurnableBeijingTime = (int)(86400 - (serverTime.Hour * (60 * 60) + serverTime.Minute * 60 + serverTime.Second));
+                GameAlgorithm.LuckyTurnableUseData.TurnableBeijingTime = 86400 - (serverTime.Hour * (60 * 60) + serverTime.Minute * 60 + serverTime.Second);
                 if (timeStr != GameAlgorithm.LuckyTurnableUseData.CurrentDayTimeStr)
                 {
                     if (SDKSupervisorDemo._ins.HasVideoADS)
@@ -461,7 +461,7 @@ public class Canvas_Main_Ctrl : MonoBehaviour
             // scaled by 10,000,000.
             DateTime serverTime = new DateTime(Config.webTicks * 10000000);
             string timeStr = serverTime.ToString("yyyy/MM/dd");
-            Config.beijing_Diamond = (int)(86400 - (serverTime.Hour * (60 * 60) + serverTime.Minute * 60 + serverTime.Second));
+            Config.beijing_Diamond = 86400 - (serverTime.Hour * (60 * 60) + serverTime.Minute * 60 + serverTime.Second);
             if (isAutoShow)
             {
                 if (timeStr != GameController.GainUserData().signTimeStr)
@@ -496,7 +496,7 @@ public class Canvas_Main_Ctrl : MonoBehaviour
             // date does not bring the badge back.
             DateTime serverTime = new DateTime(Config.webTicks * 10000000);
             string timeStr = serverTime.ToString("yyyy/MM/dd");
-            Config.beijing_Diamond = (int)(86400 - (serverTime.Hour * (60 * 60) + serverTime.Minute * 60 + serverTime.Second));
+            Config.beijing_Diamond = 86400 - (serverTime.Hour * (60 * 60) + serverTime.Minute * 60 + serverTime.Second);
             if (timeStr != GameController.GainUserData().signTimeStr)
             {
                 SignInRedPointObjSign(true);
@@ -548,7 +548,7 @@ public class Canvas_Main_Ctrl : MonoBehaviour
         {
             DateTime serverTime = new DateTime(Config.webTicks * 10000000);
             string timeStr = serverTime.ToString("yyyy/MM/dd");
-            Config.beijing_Diamond = (int)(86400 - (serverTime.Hour * (60 * 60) + serverTime.Minute * 60 + serverTime.Second));
+            Config.beijing_Diamond = 86400 - (serverTime.Hour * (60 * 60) + serverTime.Minute * 60 + serverTime.Second);
             // This runs once per new server day. currentDayTime records the day so the same day is
             // not processed twice.
             if (timeStr != GameController.GainUserData().currentDayTime)
@@ -745,7 +745,7 @@ public class Canvas_Main_Ctrl : MonoBehaviour
                 {
                     // Both sides are scaled instead of divided, so any ratio above 1.2 warns.
                     // Consumption 121 against output 100 shows the warning.
-                    if (batteryConsume * (BigInteger)10 > hamsterOutputCount * (BigInteger)12)
+                    if (batteryConsume * 10 > hamsterOutputCount * 12)
                     {
                         GameController._instance.OpenCloseGameObject(capacityWarningButton.gameObject, true);
                         warningState = "产能不足";
@@ -759,7 +759,7 @@ public class Canvas_Main_Ctrl : MonoBehaviour
                 {
                     // This mirrors the shortage branch. Output 121 against consumption 100 is
                     // above 1.2, so the surplus warning shows.
-                    if (hamsterOutputCount * (BigInteger)10 > batteryConsume * (BigInteger)12)
+                    if (hamsterOutputCount * 10 > batteryConsume * 12)
                     {
                         GameController._instance.OpenCloseGameObject(capacityWarningButton.gameObject, true);
                         warningState = "产能过剩";
@@ -800,8 +800,7 @@ public class Canvas_Main_Ctrl : MonoBehaviour
             // goal is reused, so the lookup never reads out of range.
             if (GameAlgorithm.WorldTaskCellDataDir[taskKey].Count - 1 < playerTask.DataIndex)
             {
-                var tempGoal = GameAlgorithm.WorldTaskCellDataDir[taskKey][GameAlgorithm.WorldTaskCellDataDir[taskKey].Count - 1];
-                taskGoal = tempGoal.int_taskGoal;
+                taskGoal = GameAlgorithm.WorldTaskCellDataDir[taskKey][GameAlgorithm.WorldTaskCellDataDir[taskKey].Count - 1].int_taskGoal;
             }
             else
             {
