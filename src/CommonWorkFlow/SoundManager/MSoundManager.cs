@@ -48,11 +48,11 @@ namespace CommonWorkFlow.SoundManager
                 Debug.LogError("音乐列表不存在Key:" + _strID);
                 return;
             }
-            SoundDemoAudioData tempSoundDemoAudioData = soundDemoAudioDatas[_strID];
-            int Index = EazySoundManager.PlaySound(tempSoundDemoAudioData.audioclip, vol);
-            tempSoundDemoAudioData.audio = EazySoundManager.GetAudio(Index);
+            SoundDemoAudioData audioData = soundDemoAudioDatas[_strID];
+            int audioID = EazySoundManager.PlaySound(audioData.audioclip, vol);
+            audioData.audio = EazySoundManager.GetAudio(audioID);
             // The entry is written back so it holds the audio started by this call.
-            soundDemoAudioDatas[_strID] = tempSoundDemoAudioData;
+            soundDemoAudioDatas[_strID] = audioData;
 
         }
 
@@ -66,8 +66,8 @@ namespace CommonWorkFlow.SoundManager
             // Kept so ChangeMusicPitch acts on the track started most recently here.
             musicSound = soundDemoAudioDatas[_strID];
            
-            int Index = EazySoundManager.PlayMusic(musicSound.audioclip, vol);
-            musicSound.audio = EazySoundManager.GetAudio(Index);
+            int audioID = EazySoundManager.PlayMusic(musicSound.audioclip, vol);
+            musicSound.audio = EazySoundManager.GetAudio(audioID);
             musicSound.audio.Loop = isloop;
             soundDemoAudioDatas[_strID] = musicSound;
 
@@ -87,10 +87,10 @@ namespace CommonWorkFlow.SoundManager
 
 
             // An unknown ID is not checked here, so the indexer throws KeyNotFoundException.
-            SoundDemoAudioData tempSoundDemoAudioData = soundDemoAudioDatas[_strID];
-            int Index = EazySoundManager.PlayUISound(tempSoundDemoAudioData.audioclip, vol);
-            tempSoundDemoAudioData.audio = EazySoundManager.GetAudio(Index);
-            soundDemoAudioDatas[_strID] = tempSoundDemoAudioData;
+            SoundDemoAudioData audioData = soundDemoAudioDatas[_strID];
+            int audioID = EazySoundManager.PlayUISound(audioData.audioclip, vol);
+            audioData.audio = EazySoundManager.GetAudio(audioID);
+            soundDemoAudioDatas[_strID] = audioData;
 
 
         }
