@@ -100,7 +100,7 @@ namespace CommonWorkFlow.SoundManager
         /// </summary>
         /// <param name="_strID">Выберите аудио</param>
         /// <returns></returns>
-        public static float getAudioPlayIndex(string _strID)
+        public static float getAudioLength(string _strID)
         {
 
             // AudioClip.length is in seconds; an unknown ID throws as in PlayUISound.
