@@ -1041,9 +1041,9 @@ public class SDKSupervisorDemo : SDKSupervisor
         }
         if (jobj.ContainsKey("scene_id"))
         {
-            string key_enter_method = jobj.GetString("scene_id");
+            string scene_id = jobj.GetString("scene_id");
             jobj.Remove("scene_id");
-            jobj.Add("scene_id", int.Parse(key_enter_method));
+            jobj.Add("scene_id", int.Parse(scene_id));
         }
         if (jobj.ContainsKey("scene_lev"))
         {
