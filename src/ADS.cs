@@ -518,7 +518,7 @@ public class ADUnlock : KLBehavior
 			SDKSupervisorDemo._ins.log2TT("gt_ad_button_click", new string[]{"lev","ad_type","ad_position_type","ad_position","ad_reason","ad_reasonid"},
 			new string[]{ GameController.GetUiLevel().ToString(),"vedio","解锁物品","unlock_ProductLine",line.index.ToString(),line.index.ToString()});
 
-			string str = SDKSupervisorDemo._ins.DelayScends(new string[]{ GameController.GetUiLevel().ToString(),"video","解锁物品","unlock_ProductLine",line.index.ToString(),line.index.ToString()}); 
+			SDKSupervisorDemo._ins.DelayScends(new string[]{ GameController.GetUiLevel().ToString(),"video","解锁物品","unlock_ProductLine",line.index.ToString(),line.index.ToString()}); 
 			SDKSupervisorDemo._ins.log2TT("gt_ad_show_end", new string[]{"lev","ad_type","ad_position_type","ad_position","ad_reason"},
 			new string[]{ GameController.GetUiLevel().ToString(),"video","解锁物品","unlock_ProductLine",line.index.ToString()});
 

@@ -8,8 +8,7 @@ public static class FileUtility
                                                     /// </summary>
     public static string GetUrl()
     {
-        string path = Application.persistentDataPath + "/";
-        return path;
+        return Application.persistentDataPath + "/";
     }
 
     /// <summary>
@@ -27,8 +26,7 @@ public static class FileUtility
     public static T Load<T>(string fileName)
     {
         string json = PlayerPrefs.GetString(userDataName);
-        T outPut = JsonUtility.FromJson<T>(json);
-        return outPut;
+        return JsonUtility.FromJson<T>(json);
     }
 
     public static bool Exist(string fileName)

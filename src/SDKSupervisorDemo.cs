@@ -352,8 +352,7 @@ public class SDKSupervisorDemo : SDKSupervisor
 
     public int CaculateUnluck()
     {
-        int result = 0;
-        return result;
+        return 0;
     }
 
     public void RemoveADS()

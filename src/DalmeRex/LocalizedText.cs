@@ -38,11 +38,10 @@ namespace DalmeRex
         private static void SetLanguage(string lang)
         {
             currentLanguage = lang;
-            var lst = list_allLocalizedText;
 
             // Every live label is updated before the game-wide event goes out, so listeners see
             // translated text.
-            foreach (var text in lst)
+            foreach (var text in list_allLocalizedText)
             {
                 text.OnLanguageChanged();
             }
