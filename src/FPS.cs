@@ -33,9 +33,9 @@ public class FPS : MonoBehaviour
             timeCount = i;
         }
 
-        foreach (var val in list_fps)
+        foreach (var sample in list_fps)
         {
-            total += val;
+            total += sample;
         }
         Debug.LogWarning("一分钟平均帧率:" + total / list_fps.Count);
         

@@ -70,11 +70,11 @@ public static class HttpListenUtility
 
     private static void GetContext(IAsyncResult ar)
     {
-        HttpListener tmp_listen = ar.AsyncState as HttpListener;
-        HttpListenerContext context = tmp_listen.EndGetContext(ar);
+        HttpListener listener = ar.AsyncState as HttpListener;
+        HttpListenerContext context = listener.EndGetContext(ar);
         // Start waiting for the next request before handling this one, so a slow callback or
         // response never stops the listener from accepting connections.
-        tmp_listen.BeginGetContext(GetContext, tmp_listen);
+        listener.BeginGetContext(GetContext, listener);
         HttpListenerRequest request = context.Request;
         HttpListenerResponse response = context.Response;
         response.ContentType = "text/html";

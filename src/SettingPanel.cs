@@ -67,9 +67,9 @@ public class SettingPanel : NormalPanel {
     /// </summary>
     public void Privacy()
     {
-        GameObject obj = Instantiate(privacy);
-        obj.transform.SetParent(transform.parent);
-        obj.transform.GetComponent<RectTransform>().anchoredPosition = Vector3.zero;
+        GameObject privacyPanel = Instantiate(privacy);
+        privacyPanel.transform.SetParent(transform.parent);
+        privacyPanel.transform.GetComponent<RectTransform>().anchoredPosition = Vector3.zero;
     }
     public void OpenLanuagePanel()
     {
