@@ -21,7 +21,7 @@ namespace UnityEngine
     {
         const float AngularDrag = 0.05f;
         float bodyMass = 1f;
-        float gravity = 1f;
+        float gravityFactor = 1f;
         internal Vector2 force;
         internal float torque;
 
@@ -31,8 +31,8 @@ namespace UnityEngine
 
         public float gravityScale
         {
-            get { return gravity; }
-            set { gravity = value; }
+            get { return gravityFactor; }
+            set { gravityFactor = value; }
         }
 
         public bool isKinematic
@@ -88,7 +88,7 @@ namespace UnityEngine
                 return;
             if (bodyType == RigidbodyType2D.Dynamic)
             {
-                velocity += (Physics2D.gravity * gravity + force / bodyMass) * dt;
+                velocity += (Physics2D.gravity * gravityFactor + force / bodyMass) * dt;
                 if (torque != 0f)
                     angularVelocity += torque / Inertia() * Mathf.Rad2Deg * dt;
                 angularVelocity *= 1f / (1f + dt * AngularDrag);
