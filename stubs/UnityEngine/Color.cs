@@ -66,7 +66,7 @@ namespace UnityEngine
         // "#RGB", "#RGBA", "#RRGGBB", "#RRGGBBAA" or a colour name
         public static bool TryParseHtmlString(string htmlString, out Color color)
         {
-            color = new Color(0f, 0f, 0f, 1f);
+            color = Color.black;
             if (string.IsNullOrEmpty(htmlString)) return false;
             string s = htmlString;
             if (s[0] != '#')
