@@ -110,7 +110,7 @@ namespace NativeSdk
             }
             if (adType == RewardedVideo)
             {
-                Send("{\"msgType\":1,\"adType\":2,\"reward\":1}");
+                Send("{\"msgType\":1,\"adType\":" + RewardedVideo + ",\"reward\":1}");
             }
             Send("{\"msgType\":2,\"adType\":" + adType + ",\"adPlayStatus\":0}");
             ReportLoaded(adType);
