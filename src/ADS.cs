@@ -511,8 +511,8 @@ public class ADUnlock : KLBehavior
 	public void UnlockLine()
 	{
 		SoundManager.MSoundManager.PlaySound("se", 1f);
-		// Counts a view without showing an ad here; once enough views are recorded, the next click
-		// opens the line.
+		// Counts a view without showing an ad here; the view that reaches the count opens the line
+		// (UpdateUI).
 		if (watchCount < needCount)
 		{
 			SDKSupervisorDemo._ins.log2TT("gt_ad_button_click", new string[]{"lev","ad_type","ad_position_type","ad_position","ad_reason","ad_reasonid"},

@@ -316,8 +316,8 @@ public class UIPKGamePanel : NormalPanel
             return;
         }
 
-        // Attempt counts change inside the close callback. Further clicks during the animation can
-        // pass the remaining-attempts check and queue more decrements.
+        // Attempt counts change inside the close callback. Further clicks during the animation
+        // pass the remaining-attempts check, but ClosePanelAnimation ignores them while it runs.
         ClosePanelAnimation(() =>
         {            
             if (GameController.GainUserData().isFirstParticipatePKGame)
@@ -661,9 +661,8 @@ public class UIPKGamePanel : NormalPanel
     private void GainRobotHamsterSpeed()
     {
         hamsterObj.pkHamsterDataList = new List<PKHamsterMoveData>();
-        // Only one PKHamsterMoveData instance is created, and all four Add calls put that same
-        // reference into the list. Each pass overwrites the fields set by the one before, so every
-        // entry ends up holding whatever the final pass wrote.
+        // PKHamsterMoveData is a struct: each Add stores a copy, so every entry keeps the values
+        // its own pass wrote.
         PKHamsterMoveData pkHamsterData = new PKHamsterMoveData();
         // Slot 3 is the player. Slots 0 to 2 take the robots in the order they appear in
         // GameAlgorithm.pkRobotHamsterData, so the player always lands last in

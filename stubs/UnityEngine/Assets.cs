@@ -69,7 +69,7 @@ namespace UnityEngine
     {
     }
 
-    // No sound data: a blank clip is 0 s long; AudioClip.Create gives one a length.
+    // No sound data: a blank clip is 0 s long.
     public class AudioClip : Object
     {
         protected AudioClip()
